@@ -1,0 +1,13 @@
+using System;
+
+namespace Common
+{
+    /// <summary>
+    /// Limited to properties, at most once on each.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Property, AllowMultiple = false)]
+    public class XmlCommentAttribute : Attribute
+    {
+        public String Value{get;set;}
+    }
+}

@@ -1,0 +1,136 @@
+using System;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using System.Windows.Forms.Design;
+using AltaNex.NET.DataStructure;
+using log4net;
+
+namespace AltaNex.NET.PropertyEditors
+{
+    /// <summary>
+    /// A <see cref="System.Drawing.Design.UITypeEditor"/> to edit and paint .WAV contents of <see cref="WaveContentFile"/>s.
+    /// </summary>
+    /// <remarks>
+    /// This editor is based on a <see cref="UITypeEditorEditStyle.Modal"/> and uses an <see cref="IWindowsFormsEditorService"/>.
+    /// The editor uses a <see cref="WaveContentEditorControl"/>.
+    /// In the <see cref="UITypeEditor.EditValue"/> the editor is first preset to the .WAV contents it shall be editing and
+    /// must get an <see cref="IWindowsFormsEditorService"/> from the passed in <paramref name="provider"/>.
+    /// Next the <see cref="WaveContentEditorControl"/> gets passed to the editor service and is shown as a dialog.
+    /// As soon as <see cref="IWindowsFormsEditorService.ShowDialog"/> returns, it's time to close and return the value.
+    /// Now the value (a .WAV content) selected in the <see cref="WaveContentEditorControl"/> is returned.
+    /// </remarks>
+    internal class WaveContentEditor : UITypeEditor
+    {
+        private Document _document = null;
+
+        /// <summary>
+        /// Shared by every edit and created on first use through the Control property.
+        /// </summary>
+        [NonSerialized] private static WaveContentEditorControl _control;
+
+        private static WaveContentEditorControl Control
+        {
+            get
+            {
+                if (_control == null)
+                {
+                    _control = new WaveContentEditorControl {BackColor = Color.FromKnownColor(KnownColor.Control)};
+                    // The CloseRequested handler is attached only on creation, so it is never
+                    // subscribed twice.
+                    _control.CloseRequested += _control_CloseRequested;
+                }
+                return _control;
+            }
+        }
+
+        /// <summary>
+        /// The <see cref="IWindowsFormsEditorService"/> to show the <see cref="WaveContentEditorControl"/> with.
+        /// </summary>
+        private static IWindowsFormsEditorService _editorService = null;
+
+        /// <summary>
+        /// Replaced by a new form on every EditValue call.
+        /// </summary>
+        private static Form _holderForm = null;
+
+        /// <summary>
+        /// Acts only while the control is shown and a service has been obtained; before the first
+        /// edit the service is still null.
+        /// </summary>
+        private static void _control_CloseRequested()
+        {
+            if (_control.Visible && _editorService != null) _editorService.CloseDropDown();
+        }
+
+        /// <summary>
+        /// Gets the <see cref="UITypeEditorEditStyle"/> to be used when the type editor will edit a value.
+        /// </summary>
+        /// <returns>
+        /// As an example this returns the <see cref="UITypeEditorEditStyle.Modal"/> enumeration value to indicate the type of editing
+        /// interface offered by this editor. In this case a modal directory of color will be shown.
+        /// </returns>
+        /// <param name="context">An <see cref="T:System.ComponentModel.ITypeDescriptorContext"/> that can be used to gain
+        /// additional context information.</param>
+        public override UITypeEditorEditStyle GetEditStyle(System.ComponentModel.ITypeDescriptorContext context)
+        {
+            return UITypeEditorEditStyle.Modal;
+        }
+
+        /// <summary>
+        /// edits the specified <paramref name="value"/> using the mechanism this editor provides.
+        /// </summary>
+        /// <param name="context">An <see cref="T:System.ComponentModel.ITypeDescriptorContext"/> that can be used to gain additional context information.</param>
+        /// <param name="provider">A service provider object through which editing services may be obtained.</param>
+        /// <param name="value">The object to be edited.</param>
+        /// <returns>The new value of the object. If the value of the object has not changed, this should return the same object it was passed.</returns>
+        public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
+        {
+            // Reading Control.Width creates the shared control on the first edit, so the form is
+            // built before the control is used below. It is 100 pixels larger than the control in
+            // each direction.
+            _holderForm = new Form()
+            {
+                ShowInTaskbar = false,
+                Width = Control.Width + 100,
+                Height = Control.Height + 100,
+                FormBorderStyle = FormBorderStyle.FixedToolWindow,
+                MinimizeBox = false,
+                MaximizeBox = false,
+                StartPosition = FormStartPosition.CenterParent,
+                Parent = null,
+                TopLevel = true
+            };
+            // A value of another type becomes null here.
+            var waveContentFile = value as WaveContentFile;
+
+            // The incoming wave is added to the shared control's Waves and then selected, so the
+            // dialog opens on it; the Add happens on every edit, also for null.
+            Control.Waves.Add(waveContentFile);
+            Control.SelectedWave = waveContentFile;
+
+            //Get the service
+            if (_editorService == null)
+                _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+
+            // A control has a single parent, so this moves it out of the form used in the previous
+            // edit.
+            _holderForm.Controls.Add(Control);
+            // The editor service is kept from the first edit and reused; this blocks until the
+            // holder form is closed.
+            _editorService.ShowDialog(_holderForm);
+            // There is no OK or Cancel check: whatever wave is selected when the dialog closes is
+            // returned.
+            waveContentFile = Control.SelectedWave;
+            return waveContentFile;
+        }
+
+        public override bool IsDropDownResizable
+        {
+            get
+            {
+                return true;
+            }
+        }
+    }
+}
