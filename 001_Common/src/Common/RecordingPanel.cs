@@ -399,9 +399,9 @@ namespace Common
             {
                 int found= SetDefaultDeviceByFriendlyName("LX-4000");
                 if (found >= 0)
-                    pictureBoxInfo.Image = new Icon(QUABEZO_Create.Properties.Resources.Headset, 128, 128).ToBitmap();
+                    pictureBoxInfo.Image = new Icon(KMD_Create.Properties.Resources.Headset, 128, 128).ToBitmap();
                 else
-                    pictureBoxInfo.Image = new Icon(QUABEZO_Create.Properties.Resources.Microfone, 128, 128).ToBitmap();
+                    pictureBoxInfo.Image = new Icon(KMD_Create.Properties.Resources.Microfone, 128, 128).ToBitmap();
 
                 if (waveIn == null)
                 {
@@ -454,9 +454,9 @@ namespace Common
                 // When no device matched and DefaultAudioIn is null, both sides are null and the
                 // headset icon is shown.
                 if (MicrophoneName==Common.Media.Settings.DefaultAudioIn)
-                   pictureBoxInfo.Image = new Icon(QUABEZO_Create.Properties.Resources.Headset, 128, 128).ToBitmap();
+                   pictureBoxInfo.Image = new Icon(KMD_Create.Properties.Resources.Headset, 128, 128).ToBitmap();
                 else
-                    pictureBoxInfo.Image = new Icon(QUABEZO_Create.Properties.Resources.Microfone, 128, 128).ToBitmap();
+                    pictureBoxInfo.Image = new Icon(KMD_Create.Properties.Resources.Microfone, 128, 128).ToBitmap();
 
               
                 if (waveIn == null)
@@ -943,7 +943,7 @@ namespace Common
                     panelPlay.Location= new System.Drawing.Point(128, 32);
 
 
-                    pictureBoxInfo.Image = new Icon(QUABEZO_Create.Properties.Resources.Speaker, 128, 128).ToBitmap();
+                    pictureBoxInfo.Image = new Icon(KMD_Create.Properties.Resources.Speaker, 128, 128).ToBitmap();
 
                     this.audioPlayer = new Common.Media.AudioPlayer();
                     this.audioPlayer.PlaybackStopped += audioPlayer_PlaybackStopped;

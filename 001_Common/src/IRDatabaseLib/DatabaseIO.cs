@@ -1,5 +1,4 @@
 using System;
-using System.Data.OleDb;
 using System.Data.SqlServerCe;
 using System.Collections.Generic;
 using System.Diagnostics;

@@ -1,8 +1,7 @@
 using System;
 using System.Windows.Forms;
 using AltaNex.NET.DataStructure;
-using AltaNex.NET.KMDCreate;
-using AltaNex.NET.Util;
+using static AltaNex.NET.KMDCreate;
 
 namespace DrawTools
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-using AltaNex.NET.KMDCreate;
+using static AltaNex.NET.KMDCreate;
 using AltaNex.NET.DataStructure;
 
 namespace DrawTools

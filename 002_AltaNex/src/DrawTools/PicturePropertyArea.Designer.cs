@@ -77,7 +77,7 @@ namespace DrawTools
             // 
             // selectTextPropsPB
             // 
-            this.selectTextPropsPB.Image = global::QUABEZO_Create.Properties.Resources.Text1;
+            this.selectTextPropsPB.Image = global::KMD_Create.Properties.Resources.Text1;
             this.selectTextPropsPB.Location = new System.Drawing.Point(478, 13);
             this.selectTextPropsPB.Name = "selectTextPropsPB";
             this.selectTextPropsPB.Size = new System.Drawing.Size(28, 28);

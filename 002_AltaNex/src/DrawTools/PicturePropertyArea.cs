@@ -40,21 +40,21 @@ namespace DrawTools
 
         public override void Close()
         {
-            QUABEZOElement.UpdatePictureAlignment -= UpdatePictureAlignment;
-            QUABEZOElement.UpdatePictureSize -= UpdatePictureSize;
+            KMDElement.UpdatePictureAlignment -= UpdatePictureAlignment;
+            KMDElement.UpdatePictureSize -= UpdatePictureSize;
             base.Close();
         }
 
         private void ConvertObjectToView()
         {
-            pictureAlignmentCmb.Text = QUABEZOElement.GetPictureAlignment().GetDescription();
-            pictureSizeCmb.Text = QUABEZOElement.GetPictureSizeMode().GetDescription();
-            pictureModeCmb.Text = QUABEZOElement.GetPictureMode().GetDescription();
+            pictureAlignmentCmb.Text = KMDElement.GetPictureAlignment().GetDescription();
+            pictureSizeCmb.Text = KMDElement.GetPictureSizeMode().GetDescription();
+            pictureModeCmb.Text = KMDElement.GetPictureMode().GetDescription();
             // The element's update events are subscribed here, on every call, and Close
             // unsubscribes each only once. Calling SetObject more than once adds a handler each
             // time.
-            QUABEZOElement.UpdatePictureAlignment += UpdatePictureAlignment;
-            QUABEZOElement.UpdatePictureSize += UpdatePictureSize;
+            KMDElement.UpdatePictureAlignment += UpdatePictureAlignment;
+            KMDElement.UpdatePictureSize += UpdatePictureSize;
             UpdatePictureRectangle();
         }
 
@@ -66,7 +66,7 @@ namespace DrawTools
         public override void SetObject(object drawRectangleArg)
         {
             drawRectangle = (DrawRectangle) drawRectangleArg;
-            QUABEZOElement = drawRectangle.QUABEZOElement;
+            KMDElement = drawRectangle.KMDElement;
             ConvertObjectToView();
         }
 
@@ -74,10 +74,10 @@ namespace DrawTools
         {
             // The rectangle is recomputed unless both alignment and size are manual; in that case
             // the rectangle the user drew is kept as it is.
-            if (QUABEZOElement.GetPictureAlignment() != Alignment.Manual ||
-                QUABEZOElement.GetPictureSizeMode() != PictureSizeMode.Manual)
+            if (KMDElement.GetPictureAlignment() != Alignment.Manual ||
+                KMDElement.GetPictureSizeMode() != PictureSizeMode.Manual)
                 drawRectangle.Rectangle =
-                    QUABEZOElement.DeterminePictureRectangle(drawArea.cellZoomFactor, drawRectangle.Rectangle);                
+                    KMDElement.DeterminePictureRectangle(drawArea.cellZoomFactor, drawRectangle.Rectangle);                
             drawArea.Refresh();
         }
 
@@ -147,15 +147,15 @@ namespace DrawTools
             // The selected index is cast straight to the enum, so the combo items must stay in the
             // same order as the enum's values; this relies on the user-choosable values starting
             // at zero with no gaps.
-            QUABEZOElement.PictureAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
+            KMDElement.PictureAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
             // Only in cell editing with a cell attached is the choice copied to the cell, into the
             // picture or symbol field that matches the element type. Other element types update
             // only the element.
             if (editMode == EditMode.CellPropertyEdit && QUABEZOCell != null)
             {
-                if (QUABEZOElement.Type == ElementType.PictureFromFile)
+                if (KMDElement.Type == ElementType.PictureFromFile)
                     QUABEZOCell.PictureAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
-                else if (QUABEZOElement.Type == ElementType.SymbolFromFile)
+                else if (KMDElement.Type == ElementType.SymbolFromFile)
                     QUABEZOCell.SymbolAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
             }
             // The modified flag is set on the grandparent, which the cast requires to be a
@@ -174,13 +174,13 @@ namespace DrawTools
             // pushed from the element does not write back into the element and cell or mark the
             // panel as modified.
             pictureAlignmentCmb.SelectedIndexChanged -= pictureAlignmentCmb_SelectedIndexChanged;
-            pictureAlignmentCmb.Text = QUABEZOElement.GetPictureAlignment().GetDescription();
+            pictureAlignmentCmb.Text = KMDElement.GetPictureAlignment().GetDescription();
             pictureAlignmentCmb.SelectedIndexChanged += pictureAlignmentCmb_SelectedIndexChanged;
         }
         public void UpdatePictureSize(object sender, EventArgs e)
         {
             pictureSizeCmb.SelectedIndexChanged -= pictureSizeCmb_SelectedIndexChanged;
-            pictureSizeCmb.Text = QUABEZOElement.GetPictureSizeMode().GetDescription();
+            pictureSizeCmb.Text = KMDElement.GetPictureSizeMode().GetDescription();
             pictureSizeCmb.SelectedIndexChanged += pictureSizeCmb_SelectedIndexChanged;
         }
 
@@ -189,12 +189,12 @@ namespace DrawTools
         {
             // The mode change redraws the canvas without recomputing the picture rectangle, since
             // only the caption placement changes.
-            QUABEZOElement.pictureMode = (PictureMode)pictureModeCmb.SelectedIndex;            
+            KMDElement.pictureMode = (PictureMode)pictureModeCmb.SelectedIndex;            
             if (editMode == EditMode.CellPropertyEdit && QUABEZOCell != null)
             {
-                if (QUABEZOElement.Type == ElementType.PictureFromFile)
+                if (KMDElement.Type == ElementType.PictureFromFile)
                     QUABEZOCell.PictureMode = (PictureMode)pictureModeCmb.SelectedIndex;
-                else if (QUABEZOElement.Type == ElementType.SymbolFromFile)
+                else if (KMDElement.Type == ElementType.SymbolFromFile)
                     QUABEZOCell.SymbolMode = (PictureMode)pictureModeCmb.SelectedIndex; 
             }
             // Indexes 1 and 2 are taken as the caption modes, so the text-settings button shows
@@ -221,8 +221,8 @@ namespace DrawTools
             // above- and below-picture caption modes and hidden for all others.
             if (QUABEZOCell == null)
             {
-                if (QUABEZOElement.pictureMode == PictureMode.TextAbovePicture ||
-                    QUABEZOElement.pictureMode == PictureMode.TextBelowPicture)
+                if (KMDElement.pictureMode == PictureMode.TextAbovePicture ||
+                    KMDElement.pictureMode == PictureMode.TextBelowPicture)
                     d.UpdatePictureTextPropertyArea(true, this.drawRectangle);
                 else
                     d.UpdatePictureTextPropertyArea(false, this.drawRectangle);
@@ -231,12 +231,12 @@ namespace DrawTools
 
         private void pictureSizeCmb_SelectedIndexChanged(object sender, EventArgs e)
         {
-            QUABEZOElement.pictureSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex;
+            KMDElement.pictureSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex;
             if (editMode == EditMode.CellPropertyEdit && QUABEZOCell != null)
             {
-                if (QUABEZOElement.Type == ElementType.PictureFromFile)
+                if (KMDElement.Type == ElementType.PictureFromFile)
                     QUABEZOCell.PictureSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex;
-                else if (QUABEZOElement.Type == ElementType.SymbolFromFile)
+                else if (KMDElement.Type == ElementType.SymbolFromFile)
                     QUABEZOCell.SymbolSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex; 
                 
             }

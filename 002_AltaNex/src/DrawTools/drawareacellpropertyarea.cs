@@ -4,7 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Runtime.Serialization.Formatters.Binary;
 
-using AltaNex.NET.KMDCreate;
+using static AltaNex.NET.KMDCreate;
 using AltaNex.NET.DataStructure;
 
 namespace DrawTools

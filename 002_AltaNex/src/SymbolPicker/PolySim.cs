@@ -6,7 +6,6 @@ using System.Runtime.InteropServices;
 using System.Text;
 using System.Windows.Forms;
 using System.Windows.Interop;
-using QUABEZO_Create;
 using Microsoft.Win32;
 
 namespace SymbolPicker

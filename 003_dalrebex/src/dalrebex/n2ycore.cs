@@ -47,10 +47,10 @@ namespace dalrebex
                 LocalAppDirectory = Directory.GetCurrentDirectory();
                 if (!File.Exists(LocalAppDirectory + ZipFile))
                 {
-                    LocalAppDirectory = "C:\\Program Files (x86)\\QUABEZOCreate\\";
+                    LocalAppDirectory = "C:\\Program Files (x86)\\KMDCreate\\";
                     if (!File.Exists(LocalAppDirectory + ZipFile))
                     {
-                        LocalAppDirectory = "C:\\Program Files\\QUABEZOCreate\\";
+                        LocalAppDirectory = "C:\\Program Files\\KMDCreate\\";
                         if (!File.Exists(LocalAppDirectory + ZipFile))
                         {
                             LocalAppDirectory = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData) + "\\KMDgII";

@@ -105,13 +105,13 @@ namespace AltaNex.NET {
          if (doc.Pages.Count > pageIndex) {
             RangeSelection newSelection = CellSelector.CreateSelection(doc.Pages[pageIndex], 0, 0, 1, 1);
             int newCellIndex = 0;
-            Cell oldSelectedCell = QUABEZOCreate.TargetCell;
+            Cell oldSelectedCell = KMDCreate.TargetCell;
             bool inputAreaFound = false;
 
             // With no target cell recorded, the start point is taken from the active page's
             // selection, whether that is a cell, an input area or a range.
             if (oldSelectedCell == null) {
-               ISelectable sel = QUABEZOCreate.GetActivePage().Selection;
+               ISelectable sel = KMDCreate.GetActivePage().Selection;
 
                if (sel != null) {
                   Type t = sel.GetType();
@@ -159,10 +159,10 @@ namespace AltaNex.NET {
                      newRow = oldSelectedCell.Row;
                      // A stored reference cell takes precedence as the start point and is used
                      // only once.
-                     if (QUABEZOCreate.RefCell != null) {
-                        newCol = QUABEZOCreate.RefCell.Column;
-                        newRow = QUABEZOCreate.RefCell.Row;
-                        QUABEZOCreate.RefCell = null;
+                     if (KMDCreate.RefCell != null) {
+                        newCol = KMDCreate.RefCell.Column;
+                        newRow = KMDCreate.RefCell.Row;
+                        KMDCreate.RefCell = null;
                      }
 
                      switch (keyPressed.Value) {
@@ -186,9 +186,9 @@ namespace AltaNex.NET {
                   if (!newSelectedCell._underInputArea) {
                      newSelection = CellSelector.CreateSelection(doc.Pages[pageIndex], newSelectedCell.Column, newSelectedCell.Row, 1, 1);
 
-                     if(!QUABEZOCreate.AppFrm._runningOnPC) doc.Pages[pageIndex].MakeSelection(newSelectedCell, newSelectedCell.Column, newSelectedCell.Row, 1, 1);
+                     if(!KMDCreate.AppFrm._runningOnPC) doc.Pages[pageIndex].MakeSelection(newSelectedCell, newSelectedCell.Column, newSelectedCell.Row, 1, 1);
                      newSelectedCell._hasChanged = true;
-                     QUABEZOCreate.TargetCell = newSelectedCell;
+                     KMDCreate.TargetCell = newSelectedCell;
                   }
                   else {
                      foreach (InputArea currInputArea in doc.Pages[pageIndex].InputAreas) {
@@ -198,7 +198,7 @@ namespace AltaNex.NET {
                            currInputArea.Selected = true;
                            newSelectedCell._hasChanged = true;
                            newSelectedCell._selected = false;
-                           QUABEZOCreate.TargetCell = newSelectedCell;
+                           KMDCreate.TargetCell = newSelectedCell;
                            CellSelector._prevCell = newSelectedCell;
 
                            doc.Pages[pageIndex].Selection = currInputArea;
@@ -214,7 +214,7 @@ namespace AltaNex.NET {
                      newSelection = null;
                   }
 
-                  if (!QUABEZOCreate.AppFrm._runningOnPC) QUABEZOCreate.AppFrm.setSubject(doc.Pages[pageIndex], newSelectedCell.CellIndex);
+                  if (!KMDCreate.AppFrm._runningOnPC) KMDCreate.AppFrm.setSubject(doc.Pages[pageIndex], newSelectedCell.CellIndex);
                }
             }
             if (!inputAreaFound) {
@@ -222,7 +222,7 @@ namespace AltaNex.NET {
             }
             doc.Pages[pageIndex].Refresh(string.Empty, null);
 
-            QUABEZOCreate.LastClickedPF.Refresh();
+            KMDCreate.LastClickedPF.Refresh();
          }
          return ret;
       }

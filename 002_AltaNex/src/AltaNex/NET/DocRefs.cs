@@ -351,7 +351,7 @@ namespace AltaNex.NET
             foreach (Cell c in pageArg.Cells)
             {
                 UpdateRefCount(c, false);
-                QUABEZOCreate.Doc.soundIRActionRefs.DeleteActionRef(c);
+                KMDCreate.Doc.soundIRActionRefs.DeleteActionRef(c);
             }
         }
 
@@ -479,7 +479,7 @@ namespace AltaNex.NET
                 if (count == 0)
                 {
                     _refCounts.Remove(refCountNameArg);
-                    File.Delete(QUABEZOCreate.ProjectDirectory + "\\Picture\\" + refCount.ImageUniqueName);
+                    File.Delete(KMDCreate.ProjectDirectory + "\\Picture\\" + refCount.ImageUniqueName);
                 }
             }
             return count;
@@ -496,7 +496,7 @@ namespace AltaNex.NET
             foreach (Element e in cellArg.Elements)
             {
                 // Only these element types hold image files; every other element is skipped.
-                if ((e.Type == ElementType.Image) || (e.Type == ElementType.BlissFromFile) || (e.Type == ElementType.SymbolFromFile) )
+                if ((e.Type == ElementType.PictureFromFile) || (e.Type == ElementType.BlissFromFile) || (e.Type == ElementType.SymbolFromFile) )
                 {
                     // Rebuilding adds to counts already present, so running it twice for the same
                     // cell counts its images twice.
@@ -560,7 +560,7 @@ namespace AltaNex.NET
             bool ret = false; //are there images reference to count on element
             // Must list the same image types as ReconstructRefCount so that increments and
             // decrements stay balanced.
-            if ((elementArg.Type == ElementType.Image) || (elementArg.Type == ElementType.BlissFromFile) || (elementArg.Type == ElementType.SymbolFromFile) )
+            if ((elementArg.Type == ElementType.PictureFromFile) || (elementArg.Type == ElementType.BlissFromFile) || (elementArg.Type == ElementType.SymbolFromFile) )
             {
                 if (incrRefArg)
                 {
@@ -676,13 +676,13 @@ namespace AltaNex.NET
                   if (extension == "png" || extension == "gif" || extension == "bmp")
                   {
                      if (!UserAction.Playing) uniqueName += ".png"; //final name version {filename}_{guid}.png
-                     targetImage.Save(QUABEZOCreate.ProjectDirectory + "\\Picture\\" + uniqueName,
+                     targetImage.Save(KMDCreate.ProjectDirectory + "\\Picture\\" + uniqueName,
                         System.Drawing.Imaging.ImageFormat.Png);
                   }
                   else
                   {
                      if (!UserAction.Playing) uniqueName += ".jpg";   //second name version - unique now due to guid in the name
-                     targetImage.Save(QUABEZOCreate.ProjectDirectory + "\\Picture\\" + uniqueName,
+                     targetImage.Save(KMDCreate.ProjectDirectory + "\\Picture\\" + uniqueName,
                         System.Drawing.Imaging.ImageFormat.Jpeg);
                   }
                   graphicHandler.Dispose();
@@ -696,7 +696,7 @@ namespace AltaNex.NET
                 // During playback the recorded name already includes its extension.
                 if (!UserAction.Playing) uniqueName += fileInfo.Extension;
                 // copy image to existing image folder in the project
-                fileInfo.CopyTo(QUABEZOCreate.ProjectDirectory + "\\Picture\\" + uniqueName);
+                fileInfo.CopyTo(KMDCreate.ProjectDirectory + "\\Picture\\" + uniqueName);
             }
 
             return uniqueName;
@@ -726,7 +726,7 @@ namespace AltaNex.NET
                 {
                     // Counts can reach zero without the file being deleted, so files with zero
                     // references are removed here before saving.
-                    File.Delete(QUABEZOCreate.ProjectDirectory + "\\Picture\\" + refCount.ImageUniqueName);
+                    File.Delete(KMDCreate.ProjectDirectory + "\\Picture\\" + refCount.ImageUniqueName);
                     deleteThese.Add(refCount.ImageFileName);
                 }
             }
@@ -741,7 +741,7 @@ namespace AltaNex.NET
       {
          // The summary file sits beside the project directory, named after it with a .kdf
          // extension.
-         XML.Serialize<DocRefs>(QUABEZOCreate.ProjectDirectory + ".kdf", this);
+         XML.Serialize<DocRefs>(KMDCreate.ProjectDirectory + ".kdf", this);
       }
       /// <summary>
       /// save information outside the quabezo. file format for datapreservetion
@@ -751,7 +751,7 @@ namespace AltaNex.NET
       {
          // Clearing unused images first keeps them out of the saved ImageRefCounts.
          RemoveObsoleteFiles();
-         DocName = QUABEZOCreate.Doc.Name;
+         DocName = KMDCreate.Doc.Name;
          SaveToKdf();
       }
 
@@ -846,7 +846,7 @@ namespace AltaNex.NET
         {
             get
             {
-                string fileName = QUABEZOCreate.ProjectDirectory;
+                string fileName = KMDCreate.ProjectDirectory;
                 if (String.IsNullOrEmpty(fileName))
                     return String.Empty;
                 fileName += @"\" + ContentType.Cache.GetSubDirectory() + @"\";
@@ -862,7 +862,7 @@ namespace AltaNex.NET
         {
             get
             {
-                string fileName = QUABEZOCreate.ProjectDirectory;
+                string fileName = KMDCreate.ProjectDirectory;
                 if (String.IsNullOrEmpty(fileName))
                     return String.Empty;
                 fileName += @"\" + ContentType.Pages.GetSubDirectory() + @"\";
@@ -1024,7 +1024,7 @@ namespace AltaNex.NET
                         }
                     }
                     // add the sound IR actions stored for this cell, so they are rendered when the page is loaded
-                    foreach (Action saref in QUABEZOCreate.Doc.soundIRActionRefs.GetActionRef(cell))
+                    foreach (Action saref in KMDCreate.Doc.soundIRActionRefs.GetActionRef(cell))
                     {
                         saref.Parent = cell;
                         saref.TranslateParameters();
@@ -1090,7 +1090,7 @@ namespace AltaNex.NET
                 SoundDuration = 0L;
                 foreach (Cell c in page.Cells)
                 {
-                    QUABEZOCreate.Doc.soundIRActionRefs.AddActionRef(c, c.SoundIRActions);
+                    KMDCreate.Doc.soundIRActionRefs.AddActionRef(c, c.SoundIRActions);
                     SoundDuration += c.SoundDuration;
                 }
             }

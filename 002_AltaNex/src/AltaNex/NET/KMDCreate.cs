@@ -81,7 +81,7 @@ namespace AltaNex.NET
         public static bool ShowInfo = true;
         public static bool UserActionsMode = false;
 
-        public static KMDConfig KmdConfig = null;
+        public static QUABEZOConfig KmdConfig = null;
 
 
         public static System.Collections.Generic.Dictionary<string, string> KeyBoardParameterMap = null;
@@ -205,10 +205,10 @@ namespace AltaNex.NET
             if (!Directory.Exists(LocalAppDirectory))
                 Directory.CreateDirectory(LocalAppDirectory);
 
-            KmdConfig = new KMDConfig();
+            KmdConfig = new QUABEZOConfig();
             string pathOfConfig = LocalAppDirectory + "\\" + "KMDConfig.xml";
             if (File.Exists(pathOfConfig))
-                DataStructure.XML.Deserialize<KMDConfig>(pathOfConfig, ref KmdConfig);
+                DataStructure.XML.Deserialize<QUABEZOConfig>(pathOfConfig, ref KmdConfig);
 
             ProjectDirectory = LocalAppDirectory + "\\Project";
             ProjectCacheDirectory = ProjectDirectory + "\\" + DataStructure.ContentType.Cache.GetSubDirectory() + "\\";

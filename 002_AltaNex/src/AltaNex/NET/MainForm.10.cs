@@ -227,9 +227,9 @@ namespace AltaNex.NET
             // folder.
             ToolStripMenuItem importeerTileSetsTSMI = new ToolStripMenuItem("Importeer bibliotheek set");
 
-            // DetectKMDUsbDrive returns String.Empty when no drive is present. Otherwise its
+            // DetectQUABEZOUsbDrive returns String.Empty when no drive is present. Otherwise its
             // result is used as a prefix that is directly followed by "KMDgII\...".
-            string driveName = DetectKMDUsbDrive();
+            string driveName = DetectQUABEZOUsbDrive();
             if (driveName != String.Empty)
             {
                 if (Directory.Exists(driveName + "KMDgII\\Libraries"))
@@ -301,7 +301,7 @@ namespace AltaNex.NET
             documentManagerTSB.DropDownItems.Add(new ToolStripSeparator());
 
             ToolStripMenuItem importeerSetTSMI = new ToolStripMenuItem("Importeer set");
-            string driveName = DetectKMDUsbDrive();
+            string driveName = DetectQUABEZOUsbDrive();
 
             // With no USB drive, "Importeer set" is still shown, but as an empty submenu.
             if (driveName != String.Empty)

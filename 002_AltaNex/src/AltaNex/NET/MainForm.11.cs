@@ -8,7 +8,6 @@ using System.Management;
 using Microsoft.Win32;
 using Rebex.Net;
 using Rebex.IO.Compression;
-using KMD_Create.Classes;
 
 namespace AltaNex.NET
 {

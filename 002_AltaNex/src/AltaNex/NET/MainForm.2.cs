@@ -23,9 +23,9 @@ namespace AltaNex.NET
 
         private void HandleConvertDeviceType(DeviceType targetDeviceTypeArg)
         {
-            if (QUABEZOCreate.Doc != null)
+            if (KMDCreate.Doc != null)
             {
-                DeviceType currentDeviceTypeLcl = QUABEZOCreate.Doc.docRefs.DeviceType.Value;
+                DeviceType currentDeviceTypeLcl = KMDCreate.Doc.docRefs.DeviceType.Value;
                 string testString = string.Empty;
                 DialogResult yesnoresult = DialogResult.No;
                 const float DEFAULTWIDTH = 800f;
@@ -148,18 +148,18 @@ namespace AltaNex.NET
                     // Device type is switched before scaling, so a later failure leaves the
                     // document marked with the target type.
                     setDeviceType(targetDeviceTypeArg);
-                    QUABEZOCreate.Doc.docRefs.DeviceType = targetDeviceTypeArg;
+                    KMDCreate.Doc.docRefs.DeviceType = targetDeviceTypeArg;
                     //Realy convert
                     Page newDefaultPage = null;
-                    string docPrefixConvertDir = QUABEZOCreate.ProjectDirectory + "\\Sheet";
+                    string docPrefixConvertDir = KMDCreate.ProjectDirectory + "\\Sheet";
                     //check on defaultpage
-                    if (File.Exists(QUABEZOCreate.ProjectDirectory + "\\DefaultPage.xml"))
+                    if (File.Exists(KMDCreate.ProjectDirectory + "\\DefaultPage.xml"))
                         newDefaultPage = HandleNewSheet();
-                    int aantalPaginas = QUABEZOCreate.Doc.docRefs.AllPageRefs.Count;
+                    int aantalPaginas = KMDCreate.Doc.docRefs.AllPageRefs.Count;
                     int bladTeller = 0;
                     // First pass scales only pages already held in memory; pages still on disk are
                     // handled in the second pass, so each page is scaled exactly once.
-                    foreach (PageRef pageRef in QUABEZOCreate.Doc.docRefs.AllPageRefs)
+                    foreach (PageRef pageRef in KMDCreate.Doc.docRefs.AllPageRefs)
                     {
                         //Hier de paginas inladen en verwerken;
                         if (pageRef.page != null)
@@ -179,7 +179,7 @@ namespace AltaNex.NET
                     // The in-memory scaled pages must reach the working copy before the default
                     // page file is replaced and pages are reloaded from disk, otherwise those
                     // edits would be lost on reload.
-                    if (!QUABEZOCreate.AppFrm.StoreTempDocToDisk())
+                    if (!KMDCreate.AppFrm.StoreTempDocToDisk())
                     {
                         _singleProgressBar.Hide();
                         MessageBox.Show("Tijdelijke opslag niet gelukt. Opslaan is afgebroken.");
@@ -191,7 +191,7 @@ namespace AltaNex.NET
                         //Voeg de nieuwe pagina toe
                         //Verwijder eerst de huidige DefaulPage
                         //in temp bestand beheren
-                        string spath = QUABEZOCreate.ProjectDirectory + "\\DefaultPage.xml";
+                        string spath = KMDCreate.ProjectDirectory + "\\DefaultPage.xml";
                         // File.Copy without overwrite throws if the target exists, so the old
                         // default page file is deleted first.
                         if (File.Exists(spath))
@@ -203,7 +203,7 @@ namespace AltaNex.NET
 
                     // Saved again because removing the new default page changed the page list
                     // after the first save.
-                    if (!QUABEZOCreate.AppFrm.StoreTempDocToDisk())
+                    if (!KMDCreate.AppFrm.StoreTempDocToDisk())
                     {
                         _singleProgressBar.Hide();
                         MessageBox.Show("Tijdelijke opslag niet gelukt. Opslaan is afgebroken.");
@@ -211,9 +211,9 @@ namespace AltaNex.NET
                     }
                   
                     //bewerk nu alle bladen op disk  
-                    aantalPaginas = QUABEZOCreate.Doc.docRefs.AllPageRefs.Count;
+                    aantalPaginas = KMDCreate.Doc.docRefs.AllPageRefs.Count;
                     bladTeller = 0;
-                    foreach (PageRef pageRef in QUABEZOCreate.Doc.docRefs.AllPageRefs)
+                    foreach (PageRef pageRef in KMDCreate.Doc.docRefs.AllPageRefs)
                     {
                         // Second pass picks up only pages not in memory and not deleted; pages
                         // scaled in the first pass keep a non-null page and are skipped here.
@@ -231,7 +231,7 @@ namespace AltaNex.NET
                             }
                             else
                             {
-                                loadedPage.Parent = QUABEZOCreate.Doc;
+                                loadedPage.Parent = KMDCreate.Doc;
                                 string pageName = String.Format("Bezig met Verwerken met Blad:{0}" + loadedPage.Name, loadedPage.PageNumber);
                                 _singleProgressBar.labelzipUpdate(pageName);
                                 _singleProgressBar.progressBarFileUpdate(bladTeller++, aantalPaginas);
@@ -241,7 +241,7 @@ namespace AltaNex.NET
                                 loadedPage.PageNumber = pageRef.PageNr;
 
                                 FileActions.SavePage(loadedPage, docPrefixConvertDir + "\\" + pageRef.UniquePageName + ".xml");
-                                loadedPage.GenerateCache(QUABEZOCreate.ProjectDirectory);
+                                loadedPage.GenerateCache(KMDCreate.ProjectDirectory);
                                 // Clearing the reference before disposing keeps the page ref from
                                 // pointing at a disposed page; the scaled version now lives only
                                 // in the saved sheet file.
@@ -252,12 +252,12 @@ namespace AltaNex.NET
                     }
 
                     //herlaad set
-                    string backupProjectPath = QUABEZOCreate.PathOfSet;
-                    string backupProjectName = QUABEZOCreate.Doc.Name;
-                    QUABEZOCreate.AppFrm.CloseCurrentProject();
-                    QUABEZOCreate.AppFrm.LoadSet(QUABEZOCreate.ProjectDirectory);
-                    QUABEZOCreate.PathOfSet = string.Empty;
-                    QUABEZOCreate.Doc.Name = backupProjectName;
+                    string backupProjectPath = KMDCreate.PathOfSet;
+                    string backupProjectName = KMDCreate.Doc.Name;
+                    KMDCreate.AppFrm.CloseCurrentProject();
+                    KMDCreate.AppFrm.LoadSet(KMDCreate.ProjectDirectory);
+                    KMDCreate.PathOfSet = string.Empty;
+                    KMDCreate.Doc.Name = backupProjectName;
                     _singleProgressBar.Hide();
                 }
             }
@@ -270,11 +270,11 @@ namespace AltaNex.NET
 
             if (folderBrowserDialog.ShowDialog(this) == DialogResult.OK)
             {
-                QUABEZOCreate.QuabezoConfig.LibraryDirectory = folderBrowserDialog.SelectedPath;
-                QUABEZOCreate.QuabezoConfig.SaveConfig();
-                QUABEZOCreate.LibraryDirectory = QUABEZOCreate.QuabezoConfig.LibraryDirectory + "\\Library\\";
-                if (!Directory.Exists(QUABEZOCreate.LibraryDirectory))
-                    Directory.CreateDirectory(QUABEZOCreate.LibraryDirectory);
+                KMDCreate.KmdConfig.LibraryDirectory = folderBrowserDialog.SelectedPath;
+                KMDCreate.KmdConfig.SaveConfig();
+                KMDCreate.LibraryDirectory = KMDCreate.KmdConfig.LibraryDirectory + "\\Library\\";
+                if (!Directory.Exists(KMDCreate.LibraryDirectory))
+                    Directory.CreateDirectory(KMDCreate.LibraryDirectory);
             }
         }
 
@@ -285,9 +285,9 @@ namespace AltaNex.NET
         public bool HandleCloseProject()
         {
             bool retVal = true;
-            if (QUABEZOCreate.Doc != null && QUABEZOCreate.Doc._hasChanged)
+            if (KMDCreate.Doc != null && KMDCreate.Doc._hasChanged)
             {
-                DialogResult confirmSaveD = MessageBox.Show("Document '" + QUABEZOCreate.Doc.Name + "' is gewijzigd. Opslaan?", "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
+                DialogResult confirmSaveD = MessageBox.Show("Document '" + KMDCreate.Doc.Name + "' is gewijzigd. Opslaan?", "", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
                 if (confirmSaveD == DialogResult.Yes)
                 {
                     HandleSaveDocument(false, null);
@@ -311,25 +311,25 @@ namespace AltaNex.NET
 
         public void CloseCurrentProject()
         {
-            QUABEZOCreate.AppFrm._recordMode = RecordMode.None;
-            QUABEZOCreate.AppFrm.CloseAllPageForms();
-            if (QUABEZOCreate.LastClickedPF != null)
+            KMDCreate.AppFrm._recordMode = RecordMode.None;
+            KMDCreate.AppFrm.CloseAllPageForms();
+            if (KMDCreate.LastClickedPF != null)
             {
-                QUABEZOCreate.LastClickedPF.Close();
+                KMDCreate.LastClickedPF.Close();
             }
-            if (QUABEZOCreate.Doc != null)
+            if (KMDCreate.Doc != null)
             {
-                QUABEZOCreate.Doc.Unload();
+                KMDCreate.Doc.Unload();
             }
-            QUABEZOCreate.Doc = null;
-            QUABEZOCreate.AppFrm.Document = null;
-            QUABEZOCreate.AppFrm.loadedDocs.Clear();
-            QUABEZOCreate.PathOfSet = string.Empty;
+            KMDCreate.Doc = null;
+            KMDCreate.AppFrm.Document = null;
+            KMDCreate.AppFrm.loadedDocs.Clear();
+            KMDCreate.PathOfSet = string.Empty;
             // Page numbering restarts at 1 for the next set opened.
             Page._pageNo = 1;
-            QUABEZOCreate.AppFrm._pageList.ClearPanel();
-            QUABEZOCreate.AppFrm._pageList._pageThumbnails.Clear();
-            QUABEZOCreate.AppFrm._pageList.Refresh();
+            KMDCreate.AppFrm._pageList.ClearPanel();
+            KMDCreate.AppFrm._pageList._pageThumbnails.Clear();
+            KMDCreate.AppFrm._pageList.Refresh();
         }
 
         /// <summary>
@@ -345,12 +345,12 @@ namespace AltaNex.NET
             // Cuts the directory and its trailing backslash from the path, leaving only the last
             // path part, e.g. "C:\Sets\Demo" gives "Demo".
             string fileName = path.Substring(devideStrLenght);
-            if (QUABEZOCreate.Doc.IsDevice)
+            if (KMDCreate.Doc.IsDevice)
                 fileName = "Apparaat\\" + fileName;
-            if (!string.IsNullOrWhiteSpace(QUABEZOCreate.Doc.OwnerAlias))
-                fileName = QUABEZOCreate.Doc.OwnerAlias + "\\" + fileName;
+            if (!string.IsNullOrWhiteSpace(KMDCreate.Doc.OwnerAlias))
+                fileName = KMDCreate.Doc.OwnerAlias + "\\" + fileName;
 
-            string keyStr = "Software\\Contoso\\BRASAREL\\RecentlyOpened";
+            string keyStr = BRASAREL.C_STR_RECENTLY_OPENED_KEY;
 
             RegistryKey subKey = Registry.CurrentUser.OpenSubKey(keyStr, true);
             if (subKey == null)
@@ -388,16 +388,16 @@ namespace AltaNex.NET
 
         private void HandelLoadToGoXml()
         {
-            if (QUABEZOCreate.OpenDirectXmlPath != null)
+            if (KMDCreate.OpenDirectXmlPath != null)
             {
-                if (File.Exists(QUABEZOCreate.OpenDirectXmlPath))
+                if (File.Exists(KMDCreate.OpenDirectXmlPath))
                 {
                     // The zip is expected in the parent of the folder that holds the chosen xml,
                     // e.g. "X\Sub\file.xml" looks for "X\T3DataSet.zip".
-                    DirectoryInfo di = new DirectoryInfo(Path.GetDirectoryName(QUABEZOCreate.OpenDirectXmlPath));
+                    DirectoryInfo di = new DirectoryInfo(Path.GetDirectoryName(KMDCreate.OpenDirectXmlPath));
                     string sheetPath = di.Parent.FullName;
-                    QUABEZOCreate.OpenDirectZipPath = sheetPath + "\\T3DataSet.zip";
-                    if (File.Exists(QUABEZOCreate.OpenDirectZipPath))
+                    KMDCreate.OpenDirectZipPath = sheetPath + "\\T3DataSet.zip";
+                    if (File.Exists(KMDCreate.OpenDirectZipPath))
                     {
                         HandelLoadToGoZip();
                     }
@@ -411,29 +411,29 @@ namespace AltaNex.NET
         /// </summary>
         private async void HandelLoadToGoZip()
         {
-            if (QUABEZOCreate.OpenDirectZipPath != null)
+            if (KMDCreate.OpenDirectZipPath != null)
             {
-                if (File.Exists(QUABEZOCreate.OpenDirectZipPath))
+                if (File.Exists(KMDCreate.OpenDirectZipPath))
                 {
                     if (_singleProgressBar == null)
                         _singleProgressBar = new SingleProgressBarCompact();
                     _singleProgressBar.StartTask("Bladen Set van ToGo open", Progressmode.Message);
                     _singleProgressBar.Show();
-                    QuickDocRefs Info = SafeArchive.QuikZipReadKDF(QUABEZOCreate.OpenDirectZipPath);
-                    DirectoryInfo SheetDir = new DirectoryInfo(Path.GetDirectoryName(QUABEZOCreate.OpenDirectZipPath));
-                    QUABEZOCreate.OpenDirectKdfName = Info.DocName;
+                    QuickDocRefs Info = SafeArchive.QuikZipReadKDF(KMDCreate.OpenDirectZipPath);
+                    DirectoryInfo SheetDir = new DirectoryInfo(Path.GetDirectoryName(KMDCreate.OpenDirectZipPath));
+                    KMDCreate.OpenDirectKdfName = Info.DocName;
 
                     SafeArchive myProjectArchive = new SafeArchive("Importeren ToGo Zip bestand afgebroken", true);
                     myProjectArchive.ProgressChanged += new EventHandler<ZipProgressChangedEventArgs>(myProjectArchive_ProgressChanged);
                     myProjectArchive.AbortMessage = "Importeren ToGo Zip bestand afgebroken";
-                    bool safeUnpack = await System.Threading.Tasks.Task.Run(() => myProjectArchive.SafeUnpack(QUABEZOCreate.OpenDirectZipPath, QUABEZOCreate.LocalAppDirectory) );
+                    bool safeUnpack = await System.Threading.Tasks.Task.Run(() => myProjectArchive.SafeUnpack(KMDCreate.OpenDirectZipPath, KMDCreate.LocalAppDirectory) );
 
                     // Action refs and the set are read only after a complete unpack; on failure
                     // the progress form is just hidden.
                     if (safeUnpack)
                     {     
                         LoadToGoActionRefs(SheetDir.FullName);
-                        LoadSetToGo(QUABEZOCreate.ProjectDirectory);
+                        LoadSetToGo(KMDCreate.ProjectDirectory);
                     }
                     _singleProgressBar.HideMe();
                 }
@@ -455,7 +455,7 @@ namespace AltaNex.NET
                 {
                     XML.Deserialize(filePath, ref conversionIRActions);
                     IRActionRefs = conversionIRActions.ConvertToCreateActionRefs();
-                    IRActionRefs.SaveToDisk(QUABEZOCreate.ProjectDirectory + "\\SoundIRActionRefs.xml");
+                    IRActionRefs.SaveToDisk(KMDCreate.ProjectDirectory + "\\SoundIRActionRefs.xml");
                 }
             }
             catch (Exception e)
@@ -471,13 +471,13 @@ namespace AltaNex.NET
             // into the working copy.
             if (FileActions.IsSetDirectory(projPathArg))
             {
-                QUABEZOCreate.SetLoaded = false;
+                KMDCreate.SetLoaded = false;
                 if (Document != null)
                 {
                     Document.Dispose();
                     Document = null;
                 }
-                QUABEZOCreate.LastClickedPF = null;
+                KMDCreate.LastClickedPF = null;
                 CloseAllPageForms();
                 DocumentUnload();
                 Document = Document.EmptyDocument;
@@ -488,31 +488,31 @@ namespace AltaNex.NET
                         setDeviceType((DeviceType)Document.docRefs.DeviceType);
                     else
                         setDeviceType(DeviceType.T3);
-                    QUABEZOCreate.PathOfSet = projPathArg;
+                    KMDCreate.PathOfSet = projPathArg;
                     foreach (PageRef pageRef in Document.docRefs.PageRefList)
                     {
-                        QUABEZOCreate.AppFrm._pageList.AddPageThumbnail(pageRef);
+                        KMDCreate.AppFrm._pageList.AddPageThumbnail(pageRef);
                     }
                 }
                 else
                     Document = Document.EmptyDocument;
-                QUABEZOCreate.Doc = Document;
-                QUABEZOCreate.SetLoaded = true;
-                if (QUABEZOCreate.DocumentIrDatabase != null)
+                KMDCreate.Doc = Document;
+                KMDCreate.SetLoaded = true;
+                if (KMDCreate.DocumentIrDatabase != null)
                 {
-                    QUABEZOCreate.DocumentIrDatabase.closeIrDb();
-                    QUABEZOCreate.DocumentIrDatabase = null;
+                    KMDCreate.DocumentIrDatabase.closeIrDb();
+                    KMDCreate.DocumentIrDatabase = null;
                 }
                 // The shared local ir.sdf is always removed first so a database from the previous
                 // set never stays attached; a new one is opened only when the set has a backup
                 // copy.
-                if (File.Exists(QUABEZOCreate.LocalAppDirectory + "\\ir.sdf"))
-                    File.Delete(QUABEZOCreate.LocalAppDirectory + "\\ir.sdf");
+                if (File.Exists(KMDCreate.LocalAppDirectory + "\\ir.sdf"))
+                    File.Delete(KMDCreate.LocalAppDirectory + "\\ir.sdf");
 
                 if (File.Exists(projPathArg + "\\Backup\\ir.sdf"))
                 {
-                    File.Copy((projPathArg + "\\Backup\\ir.sdf"), QUABEZOCreate.LocalAppDirectory + "\\ir.sdf");
-                    QUABEZOCreate.DocumentIrDatabase = new DatabaseIO(QUABEZOCreate.LocalAppDirectory + "\\ir.sdf");
+                    File.Copy((projPathArg + "\\Backup\\ir.sdf"), KMDCreate.LocalAppDirectory + "\\ir.sdf");
+                    KMDCreate.DocumentIrDatabase = new DatabaseIO(KMDCreate.LocalAppDirectory + "\\ir.sdf");
                 }
                 this.Refresh();
                 return true;
@@ -533,7 +533,7 @@ namespace AltaNex.NET
             bool checkOnDevice = false;
             // A set counts as a device set when it sits in the device folder or in a customer
             // devices folder; such sets need a licence file to open.
-            if ((pathArg == QUABEZOCreate.DeviceDirectory) || (pathArg.Contains(QUABEZOCreate.ClientDirectory) && pathArg.Contains("KMDG_Devices")))
+            if ((pathArg == KMDCreate.DeviceDirectory) || (pathArg.Contains(KMDCreate.ClientDirectory) && pathArg.Contains("KMDG_Devices")))
             {
                 if (!File.Exists(docPath + "\\LicenceSettings.LIC"))
                 {
@@ -546,23 +546,23 @@ namespace AltaNex.NET
 
             if (FileActions.IsSetDirectory(docPath))
             {
-                QUABEZOCreate.PathOfSet = docPath;
+                KMDCreate.PathOfSet = docPath;
                 // Editing happens on a copy in the project directory, never on the source set.
                 CopyProjectFilesToTempProject(docPath, docWadiMode);
-                LoadSet(QUABEZOCreate.ProjectDirectory);
+                LoadSet(KMDCreate.ProjectDirectory);
                 Cursor.Current = Cursors.Default;
                 // Set again because loading sets it to the working-copy directory.
-                QUABEZOCreate.PathOfSet = docPath; // does not reset in load;
-                QUABEZOCreate.Doc.Name = docNameArg;
-                QUABEZOCreate.Doc.IsDevice = false;
+                KMDCreate.PathOfSet = docPath; // does not reset in load;
+                KMDCreate.Doc.Name = docNameArg;
+                KMDCreate.Doc.IsDevice = false;
                 _singleProgressBar.StartSubTask("Lees plaatjes gebruik:\n" + docNameArg, docWadiMode);
 
                 if (checkOnDevice)
                 {
                     _singleProgressBar.StartSubTask("Lees Apparaat set:\n" + docNameArg, docWadiMode);                   
-                    if (QUABEZOCreate.Doc.LoadDeviceLicenseFile(docPath + "\\LicenceSettings.LIC"))
+                    if (KMDCreate.Doc.LoadDeviceLicenseFile(docPath + "\\LicenceSettings.LIC"))
                     {
-                        QUABEZOCreate.Doc.IsDevice = true;
+                        KMDCreate.Doc.IsDevice = true;
                         docWadiMode = Progressmode.ReadFromHdDevice;
                     }
                     else
@@ -574,22 +574,22 @@ namespace AltaNex.NET
                         return;
                     }
                 }
-                if (pathArg.Contains(QUABEZOCreate.ClientDirectory))
+                if (pathArg.Contains(KMDCreate.ClientDirectory))
                 {
-                    QUABEZOCreate.Doc.OwnerAlias = pathArg.Substring(QUABEZOCreate.ClientDirectory.Length);
-                    if (QUABEZOCreate.Doc.IsDevice)
-                        QUABEZOCreate.Doc.OwnerAlias = QUABEZOCreate.Doc.OwnerAlias.Substring(0, QUABEZOCreate.Doc.OwnerAlias.Length - "KMDG_Devices".Length - 2);
+                    KMDCreate.Doc.OwnerAlias = pathArg.Substring(KMDCreate.ClientDirectory.Length);
+                    if (KMDCreate.Doc.IsDevice)
+                        KMDCreate.Doc.OwnerAlias = KMDCreate.Doc.OwnerAlias.Substring(0, KMDCreate.Doc.OwnerAlias.Length - "KMDG_Devices".Length - 2);
                     else
-                        QUABEZOCreate.Doc.OwnerAlias = QUABEZOCreate.Doc.OwnerAlias.Substring(0, QUABEZOCreate.Doc.OwnerAlias.Length - "KMDG_Projects".Length - 2);
-                    QUABEZOCreate.Doc.OwnerQuabezoName = QUABEZOCreate.AppFrm.userRefs.GetClientQuabezoName(QUABEZOCreate.Doc.OwnerAlias);
-                    QUABEZOCreate.Doc.IsOwned = true;
+                        KMDCreate.Doc.OwnerAlias = KMDCreate.Doc.OwnerAlias.Substring(0, KMDCreate.Doc.OwnerAlias.Length - "KMDG_Projects".Length - 2);
+                    KMDCreate.Doc.OwnerKmdName = KMDCreate.AppFrm.userRefs.GetClientQuabezoName(KMDCreate.Doc.OwnerAlias);
+                    KMDCreate.Doc.IsOwned = true;
 
                 }
 
                 AddToRecentList(docPath);
             }
           
-            QUABEZOCreate.CurrentPrjPath = pathArg;
+            KMDCreate.CurrentPrjPath = pathArg;
 
             _singleProgressBar.Hide();
             Cursor.Current = Cursors.Default;
@@ -605,7 +605,7 @@ namespace AltaNex.NET
             Document = Document.EmptyDocument;
             string docPath = pathArg + docNameArg;
             bool checkOnDevice = false;
-            if ((pathArg == QUABEZOCreate.DeviceDirectory) || (pathArg.Contains(QUABEZOCreate.ClientDirectory) && pathArg.Contains("KMDG_Devices")))
+            if ((pathArg == KMDCreate.DeviceDirectory) || (pathArg.Contains(KMDCreate.ClientDirectory) && pathArg.Contains("KMDG_Devices")))
             {
                 if (!File.Exists(docPath + "\\LicenceSettings.LIC"))
                 {
@@ -618,21 +618,21 @@ namespace AltaNex.NET
 
             if (FileActions.IsSetDirectory(docPath))
             {
-                QUABEZOCreate.PathOfSet = docPath;
-                QUABEZOCreate.SetLoaded = false;
+                KMDCreate.PathOfSet = docPath;
+                KMDCreate.SetLoaded = false;
                 Progressmode docWadiMode = Progressmode.ReadFromHdDevice;
                
 
                 CopyProjectFilesToTempProject(docPath, docWadiMode);
-                LoadSet(QUABEZOCreate.ProjectDirectory);
+                LoadSet(KMDCreate.ProjectDirectory);
                 Cursor.Current = Cursors.Default;
-                QUABEZOCreate.PathOfSet = docPath; // does not reset in load;
-                QUABEZOCreate.Doc.Name = docNameArg;
-                QUABEZOCreate.Doc.IsDevice = false;
+                KMDCreate.PathOfSet = docPath; // does not reset in load;
+                KMDCreate.Doc.Name = docNameArg;
+                KMDCreate.Doc.IsDevice = false;
                 if (checkOnDevice)
                 {
-                    if (QUABEZOCreate.Doc.LoadDeviceLicenseFile(docPath + "\\LicenceSettings.LIC"))
-                        QUABEZOCreate.Doc.IsDevice = true;
+                    if (KMDCreate.Doc.LoadDeviceLicenseFile(docPath + "\\LicenceSettings.LIC"))
+                        KMDCreate.Doc.IsDevice = true;
                     else
                     {
                         MessageBox.Show("Ongeldige licentie voor apparaat " + docNameArg + ". Openen afgebroken!");
@@ -654,13 +654,13 @@ namespace AltaNex.NET
         {
             if (FileActions.IsSetDirectory(projPathArg))
             {
-                QUABEZOCreate.SetLoaded = false;
+                KMDCreate.SetLoaded = false;
                 if (Document != null)
                 {
                     Document.Dispose();
                     Document = null;
                 }
-                QUABEZOCreate.LastClickedPF = null;
+                KMDCreate.LastClickedPF = null;
                 CloseAllPageForms();
                 DocumentUnload();
                 Document = Document.EmptyDocument;
@@ -671,27 +671,27 @@ namespace AltaNex.NET
                         setDeviceType((DeviceType)Document.docRefs.DeviceType);
                     else
                         setDeviceType(DeviceType.T3);
-                    QUABEZOCreate.PathOfSet = projPathArg;
+                    KMDCreate.PathOfSet = projPathArg;
                     foreach (PageRef pageRef in Document.docRefs.PageRefList)
                     {
-                        QUABEZOCreate.AppFrm._pageList.AddPageThumbnail(pageRef);
+                        KMDCreate.AppFrm._pageList.AddPageThumbnail(pageRef);
                     }
                 }
                 else
                     Document = Document.EmptyDocument;
-                QUABEZOCreate.Doc = Document;
-                QUABEZOCreate.SetLoaded = true;
-                if (QUABEZOCreate.DocumentIrDatabase != null)
+                KMDCreate.Doc = Document;
+                KMDCreate.SetLoaded = true;
+                if (KMDCreate.DocumentIrDatabase != null)
                 {
-                    QUABEZOCreate.DocumentIrDatabase.closeIrDb();
-                    QUABEZOCreate.DocumentIrDatabase = null;
+                    KMDCreate.DocumentIrDatabase.closeIrDb();
+                    KMDCreate.DocumentIrDatabase = null;
                 }
-                if (File.Exists(QUABEZOCreate.LocalAppDirectory + "\\ir.sdf"))
-                    File.Delete(QUABEZOCreate.LocalAppDirectory + "\\ir.sdf");
+                if (File.Exists(KMDCreate.LocalAppDirectory + "\\ir.sdf"))
+                    File.Delete(KMDCreate.LocalAppDirectory + "\\ir.sdf");
                 if (File.Exists(projPathArg + "\\Backup\\ir.sdf"))
                 {
-                    File.Copy((projPathArg + "\\Backup\\ir.sdf"), QUABEZOCreate.LocalAppDirectory + "\\ir.sdf");
-                    QUABEZOCreate.DocumentIrDatabase = new DatabaseIO(QUABEZOCreate.LocalAppDirectory + "\\ir.sdf");
+                    File.Copy((projPathArg + "\\Backup\\ir.sdf"), KMDCreate.LocalAppDirectory + "\\ir.sdf");
+                    KMDCreate.DocumentIrDatabase = new DatabaseIO(KMDCreate.LocalAppDirectory + "\\ir.sdf");
                 }
                 this.Refresh();
                 return true;
@@ -739,14 +739,14 @@ namespace AltaNex.NET
         /// </summary>
         public bool CopyProjectFilesToTempProject(string projPathArg, Progressmode modeArg)
         {
-            if (deleteDocument(QUABEZOCreate.ProjectDirectory))
+            if (deleteDocument(KMDCreate.ProjectDirectory))
             {
                 DirectoryInfo source = new DirectoryInfo(projPathArg);
-                DirectoryInfo target = new DirectoryInfo(QUABEZOCreate.ProjectDirectory);
+                DirectoryInfo target = new DirectoryInfo(KMDCreate.ProjectDirectory);
                 CopyAll(source, target, modeArg);
                 //copy kdf
                 if (File.Exists(projPathArg + ".kdf"))
-                    File.Copy(projPathArg + ".kdf", QUABEZOCreate.ProjectDirectory + ".kdf");
+                    File.Copy(projPathArg + ".kdf", KMDCreate.ProjectDirectory + ".kdf");
                 return true;
             }
             return false;
@@ -754,7 +754,7 @@ namespace AltaNex.NET
 
         private bool deleteTempProject()
         {
-            return deleteDocument(QUABEZOCreate.ProjectDirectory);
+            return deleteDocument(KMDCreate.ProjectDirectory);
         }
 
         #endregion //Methods

@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.Diagnostics;
 using AltaNex.NET;
 
-using DocToolkit.Clipboard;
 using System.Security.Permissions;
 
 using System.ComponentModel;
@@ -219,13 +218,13 @@ namespace AltaNex.NET
         {
             // With no document loaded nothing is saved. Result stays null, which the completed
             // handler treats as a successful save.
-            if (QUABEZOCreate.Doc == null) return;
+            if (KMDCreate.Doc == null) return;
             System.Windows.Forms.Cursor.Current = System.Windows.Forms.Cursors.WaitCursor;
 
             // The path and name are read once here, before any save step. Later changes to them do
             // not affect this save.
-            string ProjectDir = QUABEZOCreate.PathOfSet;
-            string ProjectName = QUABEZOCreate.Doc.Name;
+            string ProjectDir = KMDCreate.PathOfSet;
+            string ProjectName = KMDCreate.Doc.Name;
             int myFileResult = 0;
 
             switch (saveMethode)
@@ -234,7 +233,7 @@ namespace AltaNex.NET
                 // value decides whether the disk save follows. Otherwise the set is copied to the
                 // stick, and myFileResult stays 0, so no disk save follows.
                 case SaveMethode.SendToT3:
-                    if (!string.IsNullOrEmpty(saveMyDeviceFile) && QUABEZOCreate.Doc.IsDevice == true)
+                    if (!string.IsNullOrEmpty(saveMyDeviceFile) && KMDCreate.Doc.IsDevice == true)
                         SynchronizeWithDevice(saveMydriveToUse, saveMyDeviceFile, out myFileResult);
                     else
                         SendProjectToUSBStick(saveMydriveToUse);
@@ -242,7 +241,7 @@ namespace AltaNex.NET
                 // Without a device file, or on a non-device document, nothing happens, and
                 // myFileResult stays 0.
                 case SaveMethode.SendToToGo:
-                    if (!string.IsNullOrEmpty(saveMyDeviceFile) && QUABEZOCreate.Doc.IsDevice == true)
+                    if (!string.IsNullOrEmpty(saveMyDeviceFile) && KMDCreate.Doc.IsDevice == true)
                         SynchronizeWithDevice(saveMydriveToUse, saveMyDeviceFile, out myFileResult);
                     break;
                 default:
@@ -351,21 +350,21 @@ namespace AltaNex.NET
                 case SaveMethode.SaveDocument:
                 case SaveMethode.UserSaveAsButton:
                     // The previous project path is put back only for device documents.
-                    if (QUABEZOCreate.Doc.IsDevice) QUABEZOCreate.CurrentPrjPath = saveOldPath;
+                    if (KMDCreate.Doc.IsDevice) KMDCreate.CurrentPrjPath = saveOldPath;
                     break;
                 case SaveMethode.SaveLibraryPage:
-                    QUABEZOCreate.CurrentPrjPath = saveOldPath;
+                    KMDCreate.CurrentPrjPath = saveOldPath;
                     break;
                 // A library save replaced the path, the set directory and the document name, so
                 // all three are restored.
                 case SaveMethode.SaveLibrary:
-                    QUABEZOCreate.CurrentPrjPath = saveOldPath;
-                    QUABEZOCreate.PathOfSet = saveOldPrjDir;
-                    QUABEZOCreate.Doc.Name = saveOldPrjName;
+                    KMDCreate.CurrentPrjPath = saveOldPath;
+                    KMDCreate.PathOfSet = saveOldPrjDir;
+                    KMDCreate.Doc.Name = saveOldPrjName;
                     break;
                 // The export runs only after the worker has finished.
                 case SaveMethode.ExportCurrentDocument:
-                    HandleExportDocument(QUABEZOCreate.Doc.Name);
+                    HandleExportDocument(KMDCreate.Doc.Name);
                     break;
                 case SaveMethode.UserSaveButton:
                 default:
@@ -408,18 +407,18 @@ namespace AltaNex.NET
 
             AltaNex.NET.DataStructure.Page myMemoryPage = null;
 
-            string myPath = QUABEZOCreate.ProjectDirectory + "\\Sheet";
-            if (File.Exists(QUABEZOCreate.ProjectDirectory + "\\DefaultPage.xml"))
+            string myPath = KMDCreate.ProjectDirectory + "\\Sheet";
+            if (File.Exists(KMDCreate.ProjectDirectory + "\\DefaultPage.xml"))
             {
                 myMemoryPage = HandleNewSheet();
             }
 
             // The maximum counts every page reference, including those skipped in this pass, so
             // the bar may not reach its end.
-            int progressbarMaxItem = QUABEZOCreate.Doc.docRefs.AllPageRefs.Count;
+            int progressbarMaxItem = KMDCreate.Doc.docRefs.AllPageRefs.Count;
             int progressbarItem = 0;
 
-            foreach (PageRef pr in QUABEZOCreate.Doc.docRefs.AllPageRefs)
+            foreach (PageRef pr in KMDCreate.Doc.docRefs.AllPageRefs)
             {
                 // Only pages already loaded are handled here. The second loop handles the ones
                 // with a null page.
@@ -574,9 +573,9 @@ namespace AltaNex.NET
             }
 
             // The counter restarts for the second pass over the same references.
-            progressbarMaxItem = QUABEZOCreate.Doc.docRefs.AllPageRefs.Count;
+            progressbarMaxItem = KMDCreate.Doc.docRefs.AllPageRefs.Count;
             progressbarItem = 0;
-            foreach (PageRef pr in QUABEZOCreate.Doc.docRefs.AllPageRefs)
+            foreach (PageRef pr in KMDCreate.Doc.docRefs.AllPageRefs)
             {
                 // Pages converted in the first pass are skipped here, as are deleted pages.
                 if (pr.page == null && !pr.pageDeleted)
@@ -587,7 +586,7 @@ namespace AltaNex.NET
 
                     myMemoryPage = pr.LoadPage();
                     // The loaded page is attached to the current document.
-                    if (myMemoryPage != null) myMemoryPage.Parent = QUABEZOCreate.Doc;
+                    if (myMemoryPage != null) myMemoryPage.Parent = KMDCreate.Doc;
                     if (myMemoryPage == null)
                     {
                         // A page that fails to load is reported, and the loop continues with the

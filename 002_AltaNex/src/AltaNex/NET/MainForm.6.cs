@@ -39,7 +39,7 @@ namespace AltaNex.NET
                 }
                 ShowMode(driveArg);
 
-                switch (QUABEZOCreate.Doc.docRefs.DeviceType)
+                switch (KMDCreate.Doc.docRefs.DeviceType)
                 {
                     case DeviceType.T3MicroPortrait:
                     case DeviceType.T3MicroLandscape:
@@ -70,21 +70,21 @@ namespace AltaNex.NET
                     return;
                 }
                 //kdf project bestand toevoegen aan zip
-                if (Directory.Exists(QUABEZOCreate.ProjectDirectory))
+                if (Directory.Exists(KMDCreate.ProjectDirectory))
                 {
                     // The zip is built in the local application directory, not on the stick, so a
                     // failed build leaves nothing half-written on the destination drive.
-                    archive = new SafeArchive(QUABEZOCreate.LocalAppDirectory + "\\" + zipFileName);
+                    archive = new SafeArchive(KMDCreate.LocalAppDirectory + "\\" + zipFileName);
                     archive.ProgressChanged += new EventHandler<ZipProgressChangedEventArgs>(myProjectArchive_ProgressChanged);
                     archive.AbortMessage = consoleErrorLine;
-                    ArchiveOperationResult archiveOperationAdd = archive.Add(QUABEZOCreate.ProjectDirectory);
+                    ArchiveOperationResult archiveOperationAdd = archive.Add(KMDCreate.ProjectDirectory);
                     // When adding the folder affects no files, the send is stopped before anything
                     // reaches the stick.
                     if (archiveOperationAdd.FilesAffected > 0)
                     {
-                        if (File.Exists(QUABEZOCreate.ProjectDirectory + ".kdf"))
+                        if (File.Exists(KMDCreate.ProjectDirectory + ".kdf"))
                         {
-                            ArchiveOperationResult archiveOperationAdd2 = archive.Add(QUABEZOCreate.ProjectDirectory + ".kdf");
+                            ArchiveOperationResult archiveOperationAdd2 = archive.Add(KMDCreate.ProjectDirectory + ".kdf");
                             if (archiveOperationAdd2.FilesAffected > 0)
                             {
                                 archive.Close();
@@ -107,7 +107,7 @@ namespace AltaNex.NET
                     _singleProgressBar.SetSubArgs("Het project kon niet gevonden worden", "Verzenden project afgebroken!", Progressmode.Exclamation);
                     return;
                 }
-                if (QUABEZOCreate.Doc.IsDevice)
+                if (KMDCreate.Doc.IsDevice)
                 {
                 }
                 _singleProgressBar.SetSubArgs("Zip bestand kopiëren naar de usb stick", Progressmode.CopyZipMoveFile);
@@ -201,7 +201,7 @@ namespace AltaNex.NET
             {
                 // The set is only written when the document's serial number matches the one stored
                 // on the device.
-                if (QUABEZOCreate.Doc.SerialNumber != QUABEZOCreate.Doc.SerialNumberConnectedDevice)
+                if (KMDCreate.Doc.SerialNumber != KMDCreate.Doc.SerialNumberConnectedDevice)
                 {
                     _singleProgressBar.Hide();
                     MessageBox.Show("Licentie aangesloten apparaat niet correct",
@@ -210,16 +210,16 @@ namespace AltaNex.NET
                 }
                 else
                 {
-                    String setPath = driveArg + "Sheets\\" + QUABEZOCreate.Doc.SetNameConnectedDevice;
+                    String setPath = driveArg + "Sheets\\" + KMDCreate.Doc.SetNameConnectedDevice;
                     if (!Directory.Exists(setPath))
                     {
                         //no set exist on pc, send project to t3
                         _singleProgressBar.StartSubTask("Verzenden bladenset");
-                        createActions = QUABEZOCreate.Doc.soundIRActionRefs.ConvertToT3ActionRefs();
-                        createSounds = QUABEZOCreate.Doc.soundIRActionRefs.ConvertToT3SoundFiles();
-                        createActions.SaveToDisk(QUABEZOCreate.ProjectDirectory + "\\action.xml");
-                        createSounds.SaveToDisk(QUABEZOCreate.ProjectDirectory + "\\Sound.xml");
-                        FileActions.CopyDirectory(QUABEZOCreate.ProjectDirectory, setPath);
+                        createActions = KMDCreate.Doc.soundIRActionRefs.ConvertToT3ActionRefs();
+                        createSounds = KMDCreate.Doc.soundIRActionRefs.ConvertToT3SoundFiles();
+                        createActions.SaveToDisk(KMDCreate.ProjectDirectory + "\\action.xml");
+                        createSounds.SaveToDisk(KMDCreate.ProjectDirectory + "\\Sound.xml");
+                        FileActions.CopyDirectory(KMDCreate.ProjectDirectory, setPath);
                         //set naam van project kan wijzigen na opslaan op disk
                         foreach (WavFile wavFile in createSounds.WavFiles)
                         {
@@ -240,18 +240,18 @@ namespace AltaNex.NET
                         // The device's Orig files become the merge baseline and its current files
                         // are saved as the T3Device versions, which SynchronizeWithDevice then
                         // reads.
-                        FileActions.SafeCopy(setPath + "\\actionOrig.xml", QUABEZOCreate.ProjectDirectory + "\\actionOrig.xml");
-                        FileActions.SafeCopy(setPath + "\\SoundOrig.xml", QUABEZOCreate.ProjectDirectory + "\\SoundOrig.xml");
-                        FileActions.SafeCopy(setPath + "\\action.xml", QUABEZOCreate.ProjectDirectory + "\\actionT3Device.xml");
-                        FileActions.SafeCopy(setPath + "\\Sound.xml", QUABEZOCreate.ProjectDirectory + "\\SoundT3Device.xml");
+                        FileActions.SafeCopy(setPath + "\\actionOrig.xml", KMDCreate.ProjectDirectory + "\\actionOrig.xml");
+                        FileActions.SafeCopy(setPath + "\\SoundOrig.xml", KMDCreate.ProjectDirectory + "\\SoundOrig.xml");
+                        FileActions.SafeCopy(setPath + "\\action.xml", KMDCreate.ProjectDirectory + "\\actionT3Device.xml");
+                        FileActions.SafeCopy(setPath + "\\Sound.xml", KMDCreate.ProjectDirectory + "\\SoundT3Device.xml");
                         // The project Backup folder is replaced, not merged, so it mirrors exactly
                         // the device backup folder.
-                        if (Directory.Exists(QUABEZOCreate.ProjectDirectory + "\\Backup"))
-                            Directory.Delete(QUABEZOCreate.ProjectDirectory + "\\Backup", true);
+                        if (Directory.Exists(KMDCreate.ProjectDirectory + "\\Backup"))
+                            Directory.Delete(KMDCreate.ProjectDirectory + "\\Backup", true);
                         // The device backup lives at the drive root, not inside the set folder.
                         setPath = driveArg + "Backup"; //directory has another name
                         if (Directory.Exists(setPath))
-                            FileActions.CopyDirectory(setPath, QUABEZOCreate.ProjectDirectory + "\\Backup");
+                            FileActions.CopyDirectory(setPath, KMDCreate.ProjectDirectory + "\\Backup");
                         return true;
                     }
                 }
@@ -270,7 +270,7 @@ namespace AltaNex.NET
             else
             {
                 //wrong licence is stored on device
-                if (QUABEZOCreate.Doc.SerialNumber != QUABEZOCreate.Doc.SerialNumberConnectedDevice)
+                if (KMDCreate.Doc.SerialNumber != KMDCreate.Doc.SerialNumberConnectedDevice)
                 {
                     _singleProgressBar.Hide();
                     MessageBox.Show("Licentie aangesloten apparaat niet correct",
@@ -279,16 +279,16 @@ namespace AltaNex.NET
                 }
                 else
                 {
-                    String setPath = driveArg + "Sheets\\" + QUABEZOCreate.Doc.SetNameConnectedDevice;
+                    String setPath = driveArg + "Sheets\\" + KMDCreate.Doc.SetNameConnectedDevice;
                     if (!Directory.Exists(setPath))
                     {
                         //no set exist on pc, send project to t3
                         _singleProgressBar.StartSubTask("Verzenden bladenset");
-                        createActions = QUABEZOCreate.Doc.soundIRActionRefs.ConvertToT3ActionRefs();
-                        createSounds = QUABEZOCreate.Doc.soundIRActionRefs.ConvertToT3SoundFiles();
-                        createActions.SaveToDisk(QUABEZOCreate.ProjectDirectory + "\\action.xml");
-                        createSounds.SaveToDisk(QUABEZOCreate.ProjectDirectory + "\\Sound.xml");
-                        FileActions.CopyDirectory(QUABEZOCreate.ProjectDirectory, setPath);
+                        createActions = KMDCreate.Doc.soundIRActionRefs.ConvertToT3ActionRefs();
+                        createSounds = KMDCreate.Doc.soundIRActionRefs.ConvertToT3SoundFiles();
+                        createActions.SaveToDisk(KMDCreate.ProjectDirectory + "\\action.xml");
+                        createSounds.SaveToDisk(KMDCreate.ProjectDirectory + "\\Sound.xml");
+                        FileActions.CopyDirectory(KMDCreate.ProjectDirectory, setPath);
                         //set naam van project kan wijzigen na opslaan op disk
                         foreach (WavFile wavFile in createSounds.WavFiles)
                         {
@@ -301,15 +301,15 @@ namespace AltaNex.NET
                     }
                     else
                     {
-                        FileActions.SafeCopy(setPath + "\\actionOrig.xml", QUABEZOCreate.ProjectDirectory + "\\actionOrig.xml");
-                        FileActions.SafeCopy(setPath + "\\SoundOrig.xml", QUABEZOCreate.ProjectDirectory + "\\SoundOrig.xml");
-                        FileActions.SafeCopy(setPath + "\\action.xml", QUABEZOCreate.ProjectDirectory + "\\actionT3Device.xml");
-                        FileActions.SafeCopy(setPath + "\\Sound.xml", QUABEZOCreate.ProjectDirectory + "\\SoundT3Device.xml");
-                        if (Directory.Exists(QUABEZOCreate.ProjectDirectory + "\\Backup"))
-                            Directory.Delete(QUABEZOCreate.ProjectDirectory + "\\Backup", true);
+                        FileActions.SafeCopy(setPath + "\\actionOrig.xml", KMDCreate.ProjectDirectory + "\\actionOrig.xml");
+                        FileActions.SafeCopy(setPath + "\\SoundOrig.xml", KMDCreate.ProjectDirectory + "\\SoundOrig.xml");
+                        FileActions.SafeCopy(setPath + "\\action.xml", KMDCreate.ProjectDirectory + "\\actionT3Device.xml");
+                        FileActions.SafeCopy(setPath + "\\Sound.xml", KMDCreate.ProjectDirectory + "\\SoundT3Device.xml");
+                        if (Directory.Exists(KMDCreate.ProjectDirectory + "\\Backup"))
+                            Directory.Delete(KMDCreate.ProjectDirectory + "\\Backup", true);
                         setPath = driveArg + "Backup"; //directory has another name
                         if (Directory.Exists(setPath))
-                            FileActions.CopyDirectory(setPath, QUABEZOCreate.ProjectDirectory + "\\Backup");
+                            FileActions.CopyDirectory(setPath, KMDCreate.ProjectDirectory + "\\Backup");
                         return true;
                     }
                 }
@@ -319,17 +319,17 @@ namespace AltaNex.NET
         {
             // A plain T3 keeps its set under a folder named after the document's serial number. No
             // device info or serial check is done here.
-            String setPath = driveArg + "T3sync_" + QUABEZOCreate.Doc.SerialNumber + "\\SET\\";
+            String setPath = driveArg + "T3sync_" + KMDCreate.Doc.SerialNumber + "\\SET\\";
             // Stale copies from an earlier sync are deleted first, so if the device has no set or
             // zip the merge starts from empty lists instead of old data.
-            if (File.Exists(QUABEZOCreate.ProjectDirectory + "\\actionT3Device.xml"))
-                File.Delete(QUABEZOCreate.ProjectDirectory + "\\actionT3Device.xml");
-            if (File.Exists(QUABEZOCreate.ProjectDirectory + "\\actionOrig.xml"))
-                File.Delete(QUABEZOCreate.ProjectDirectory + "\\actionOrig.xml");
+            if (File.Exists(KMDCreate.ProjectDirectory + "\\actionT3Device.xml"))
+                File.Delete(KMDCreate.ProjectDirectory + "\\actionT3Device.xml");
+            if (File.Exists(KMDCreate.ProjectDirectory + "\\actionOrig.xml"))
+                File.Delete(KMDCreate.ProjectDirectory + "\\actionOrig.xml");
             if (Directory.Exists(setPath))
             {
                 //set exist on disc --> copy action and sound to project dir
-                FileActions.SafeCopy(setPath + "action.xml", QUABEZOCreate.ProjectDirectory + "\\actionT3Device.xml");
+                FileActions.SafeCopy(setPath + "action.xml", KMDCreate.ProjectDirectory + "\\actionT3Device.xml");
                 // The action.xml stored inside the last zip sent to the device serves as the
                 // common original for the three-way merge.
                 if (File.Exists(setPath + "T3DataSet.zip"))
@@ -338,14 +338,14 @@ namespace AltaNex.NET
                     ZipArchive archive = new ZipArchive(setPath + "T3DataSet.zip", ArchiveOpenMode.Open,
                                                         ArchiveAccessMode.Read);
                     if (archive.FileExists("Project\\action.xml"))
-                        archive.ExtractFile("Project\\action.xml", QUABEZOCreate.ProjectDirectory + "\\actionOrig.xml");
+                        archive.ExtractFile("Project\\action.xml", KMDCreate.ProjectDirectory + "\\actionOrig.xml");
                 }
             }
-            if (Directory.Exists(QUABEZOCreate.ProjectDirectory + "\\Backup"))
-                Directory.Delete(QUABEZOCreate.ProjectDirectory + "\\Backup", true);
-            setPath = driveArg + "T3sync_" + QUABEZOCreate.Doc.SerialNumber + "\\Backup";
+            if (Directory.Exists(KMDCreate.ProjectDirectory + "\\Backup"))
+                Directory.Delete(KMDCreate.ProjectDirectory + "\\Backup", true);
+            setPath = driveArg + "T3sync_" + KMDCreate.Doc.SerialNumber + "\\Backup";
             if (Directory.Exists(setPath))
-                FileActions.CopyDirectory(setPath, QUABEZOCreate.ProjectDirectory + "\\Backup");
+                FileActions.CopyDirectory(setPath, KMDCreate.ProjectDirectory + "\\Backup");
             // This always returns true, so a plain T3 always goes on to the merge, even with empty
             // lists.
             return true;
@@ -429,17 +429,17 @@ namespace AltaNex.NET
                         }
                 }
                 _singleProgressBar.StartSubTask("Analyse veranderingen", Progressmode.Message);
-                createActions = QUABEZOCreate.Doc.soundIRActionRefs.ConvertToT3ActionRefs();
+                createActions = KMDCreate.Doc.soundIRActionRefs.ConvertToT3ActionRefs();
                 // When a file is missing the matching list stays empty. With an empty original
                 // every action then counts as newly added on its side.
                 origActions = new IrActions();
                 t3Actions = new IrActions();
                 //read actions to modify on t3 device 
-                if (File.Exists(QUABEZOCreate.ProjectDirectory + "\\actionT3Device.xml"))
-                    XML.Deserialize<IrActions>(QUABEZOCreate.ProjectDirectory + "\\actionT3Device.xml", ref t3Actions);
+                if (File.Exists(KMDCreate.ProjectDirectory + "\\actionT3Device.xml"))
+                    XML.Deserialize<IrActions>(KMDCreate.ProjectDirectory + "\\actionT3Device.xml", ref t3Actions);
                 //read orignal actions
-                if (File.Exists(QUABEZOCreate.ProjectDirectory + "\\actionOrig.xml"))
-                    XML.Deserialize<IrActions>(QUABEZOCreate.ProjectDirectory + "\\actionOrig.xml", ref origActions);
+                if (File.Exists(KMDCreate.ProjectDirectory + "\\actionOrig.xml"))
+                    XML.Deserialize<IrActions>(KMDCreate.ProjectDirectory + "\\actionOrig.xml", ref origActions);
                 //convert to dictionary
                 createActionDict = createActions.ConvertToActionDict();
                 origActionDict = origActions.ConvertToActionDict();
@@ -565,7 +565,7 @@ namespace AltaNex.NET
                     File.Delete(driveArg + "IrCreate.SDF");
                 // The SDF document file on the stick is always replaced with the local copy after
                 // a successful merge.
-                FileActions.SafeCopy(QUABEZOCreate.LocalAppDirectory + "\\IrCreate.SDF", driveArg + "IrCreate.SDF");
+                FileActions.SafeCopy(KMDCreate.LocalAppDirectory + "\\IrCreate.SDF", driveArg + "IrCreate.SDF");
                 // The out value is 1 only when every step up to the SDF copy succeeded. Every
                 // early return and the catch leave it at 0.
                 SaveToDisk = 1;   
@@ -578,7 +578,7 @@ namespace AltaNex.NET
             }
             // These success messages are reached only when the try block finished without an early
             // return.
-            switch (QUABEZOCreate.Doc.docRefs.DeviceType)
+            switch (KMDCreate.Doc.docRefs.DeviceType)
             {
                 case DeviceType.T3MicroPortrait:
                 case DeviceType.T3MicroLandscape:
@@ -598,7 +598,7 @@ namespace AltaNex.NET
 
         private void updateT3Micro(String driveArg, String deviceFileArg)
         {
-            String setPath = driveArg + "Sheets\\" + QUABEZOCreate.Doc.SetNameConnectedDevice;
+            String setPath = driveArg + "Sheets\\" + KMDCreate.Doc.SetNameConnectedDevice;
 
             // setPath + "Backup" names a sibling folder, not a subfolder: Sheets\Name gives
             // Sheets\NameBackup. The old backup is wiped so it only holds what this sync replaces.
@@ -612,7 +612,7 @@ namespace AltaNex.NET
 
             //bladen toevoegen / verwijderen / vervangen
             Dictionary<String, PageRef> deviceSheetRefDict = Document.LoadDocRefs(setPath).ValidPageRefDictionary; //device docrefs
-            Dictionary<String, PageRef> createSheetRefDict = QUABEZOCreate.Doc.docRefs.ValidPageRefDictionary; //document docrefs
+            Dictionary<String, PageRef> createSheetRefDict = KMDCreate.Doc.docRefs.ValidPageRefDictionary; //document docrefs
             PageRef createSheetRef;
             PageRef deviceSheetRef;
             String sheetPath = setPath + "\\" + ContentType.Pages.GetSubDirectory() + "\\";
@@ -668,7 +668,7 @@ namespace AltaNex.NET
             FileActions.SafeCopy(setPath + "\\action.xml", setPath + "\\actionOrig.xml");
             // The document's actions are replaced by the merged result so the Sound.xml written
             // below matches the merged actions.
-            QUABEZOCreate.Doc.soundIRActionRefs = createActions.ConvertToCreateActionRefs();
+            KMDCreate.Doc.soundIRActionRefs = createActions.ConvertToCreateActionRefs();
 
             _singleProgressBar.StartSubTask("Verzenden audio");
             //audio bestanden beheren 
@@ -688,11 +688,11 @@ namespace AltaNex.NET
             {
                 // Audio added on the device is brought into the project wave directory so the PC
                 // keeps it too.
-                FileActions.SafeCopy(setPath + "\\Sound\\" + copyFile, QUABEZOCreate.ProjectWaveDirectory + "\\" + copyFile);
+                FileActions.SafeCopy(setPath + "\\Sound\\" + copyFile, KMDCreate.ProjectWaveDirectory + "\\" + copyFile);
             }
             FileActions.SafeMove(setPath + "\\Sound.xml", setPath + "Backup\\Sound.xml");
             FileActions.SafeMove(setPath + "\\SoundOrig.xml", setPath + "Backup\\SoundOrig.xml");
-            SoundFiles resultSoundFiles = QUABEZOCreate.Doc.soundIRActionRefs.ConvertToT3SoundFiles();
+            SoundFiles resultSoundFiles = KMDCreate.Doc.soundIRActionRefs.ConvertToT3SoundFiles();
             resultSoundFiles.SaveToDisk(setPath + "\\Sound.xml");
             FileActions.SafeCopy(setPath + "\\Sound.xml", setPath + "\\SoundOrig.xml");
 
@@ -707,7 +707,7 @@ namespace AltaNex.NET
             // The old device .kdf is kept as Backup.kdf. The previous Backup.kdf is deleted first
             // so the move has a free target.
             FileActions.SafeMove(setPath + ".kdf", setPath + "Backup.kdf");
-            FileActions.SafeCopy(QUABEZOCreate.ProjectDirectory + ".kdf", setPath + ".kdf");
+            FileActions.SafeCopy(KMDCreate.ProjectDirectory + ".kdf", setPath + ".kdf");
         }
     }
 }

@@ -656,9 +656,9 @@ namespace AltaNex.NET
         private void HandleBackup()
         {
             Cursor.Current = Cursors.WaitCursor;
-            string usbDrive = DetectKMDUsbDrive();
+            string usbDrive = DetectQUABEZOUsbDrive();
             string pathDestination = "KMDgII\\Backup";
-            // DetectKMDUsbDrive signals "no stick" with an empty string, and every handler checks
+            // DetectQUABEZOUsbDrive signals "no stick" with an empty string, and every handler checks
             // that before building paths.
             if (usbDrive == string.Empty)
             {
@@ -686,7 +686,7 @@ namespace AltaNex.NET
         private void HandleExportDocument(string documentNameArg)
         {
             Cursor.Current = Cursors.WaitCursor;
-            string usbDrive = DetectKMDUsbDrive();
+            string usbDrive = DetectQUABEZOUsbDrive();
             if (usbDrive == string.Empty)
             {
                 MessageBox.Show("Er werd geen KMD USB-Stick gevonden", "Exporteren set afgebroken",
@@ -709,7 +709,7 @@ namespace AltaNex.NET
             bool success = true;
 
             Cursor.Current = Cursors.WaitCursor;
-            string usbDrive = DetectKMDUsbDrive();
+            string usbDrive = DetectQUABEZOUsbDrive();
             if (usbDrive == string.Empty)
             {
                 MessageBox.Show("Er werd geen KMD USB-Stick gevonden", "Exporteren bibliotheek afgebroken",
@@ -750,7 +750,7 @@ namespace AltaNex.NET
         private void HandleExportLibrarySet(string documentNameArg)
         {
             Cursor.Current = Cursors.WaitCursor;
-            string usbDrive = DetectKMDUsbDrive();
+            string usbDrive = DetectQUABEZOUsbDrive();
             if (usbDrive == string.Empty)
             {
                 MessageBox.Show("Er werd geen KMD USB-Stick gevonden", "Exporteren bibliotheek set afgebroken",
@@ -770,7 +770,7 @@ namespace AltaNex.NET
         private void HandleExportEnvironment()
         {
             Cursor.Current = Cursors.WaitCursor;
-            string usbDrive = DetectKMDUsbDrive();
+            string usbDrive = DetectQUABEZOUsbDrive();
             if (usbDrive == string.Empty)
             {
                 MessageBox.Show("Er werd geen KMD USB-Stick gevonden", "Exporteren persoonlijke omgeving afgebroken",
@@ -788,7 +788,7 @@ namespace AltaNex.NET
         private void HandleImportBackup()
         {
             Cursor.Current = Cursors.WaitCursor;
-            string usbDrive = DetectKMDUsbDrive();
+            string usbDrive = DetectQUABEZOUsbDrive();
             // pathDestination is built before the empty-drive check and is not used afterwards.
             string pathDestination = usbDrive + "KMDgII";
             if (usbDrive == string.Empty)
@@ -824,7 +824,7 @@ namespace AltaNex.NET
             string zipUnpackPath = KMDCreate.LocalAppDirectory + "\\saveUnpack\\" + documentName;
             Cursor.Current = Cursors.WaitCursor;
 
-            string usbDrive = DetectKMDUsbDrive();
+            string usbDrive = DetectQUABEZOUsbDrive();
 
             if (usbDrive == string.Empty)
             {

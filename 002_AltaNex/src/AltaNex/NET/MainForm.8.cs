@@ -6,7 +6,6 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Xml.Serialization;
 
-using AltaNex.NET.Management;
 using AltaNex.NET.DataStructure;
 
 namespace AltaNex.NET
@@ -43,7 +42,7 @@ namespace AltaNex.NET
                         // Strip the four characters of ".zip" to get the set name, which is also
                         // its local folder name.
                         oneSet = oneSet.Substring(0, oneSet.Length - 4);   // remove ".zip"
-                        String localPath = QUABEZOCreate.LibraryDirectory + oneSet;
+                        String localPath = KMDCreate.LibraryDirectory + oneSet;
                         bool unpack = true;
                         if (Directory.Exists(localPath))
                         {
@@ -59,7 +58,7 @@ namespace AltaNex.NET
                             String sourcePath = usbQUABEZODrive + "KMDgII\\Library\\" + oneSet + ".zip";
                             // One failed set does not stop the loop; it only suppresses the final
                             // success message.
-                            if (!SafeArchive.SafeUnpack(sourcePath, QUABEZOCreate.LibraryDirectory, "Importeren bibilotheek set afgebroken"))
+                            if (!SafeArchive.SafeUnpack(sourcePath, KMDCreate.LibraryDirectory, "Importeren bibilotheek set afgebroken"))
                                 unpackEverythingOk = false;
                         }
                     }  // foreach (string oneFile in files)
@@ -78,8 +77,8 @@ namespace AltaNex.NET
         /// <param name="documentName"></param>
         private void HandleImportLibrarySet(String documentName)
         {
-            String localPath = QUABEZOCreate.LibraryDirectory + documentName;
-            String unzipPath = QUABEZOCreate.LocalAppDirectory + "\\saveUnpack\\" + documentName;
+            String localPath = KMDCreate.LibraryDirectory + documentName;
+            String unzipPath = KMDCreate.LocalAppDirectory + "\\saveUnpack\\" + documentName;
 
             Cursor.Current = Cursors.WaitCursor;
 
@@ -106,7 +105,7 @@ namespace AltaNex.NET
 
                 // unpack from usb
                 String sourcePath = usbQUABEZODrive + "KMDgII\\Libraries\\" + documentName + ".zip";
-                if (SafeArchive.SafeUnpack(sourcePath, QUABEZOCreate.LibraryDirectory, "Importeren bibilotheek set afgebroken"))
+                if (SafeArchive.SafeUnpack(sourcePath, KMDCreate.LibraryDirectory, "Importeren bibilotheek set afgebroken"))
                     MessageBox.Show("De set is successvol van de USB-Stick geladen", "Importeren bibliotheek set geslaagd",
                                     MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
 
@@ -136,7 +135,7 @@ namespace AltaNex.NET
                     "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (resultMsg == DialogResult.No) return;
                 string sourceFile = usbQUABEZODrive + "KMDgII\\Environment.zip";
-                if (SafeArchive.SafeUnpack(sourceFile, QUABEZOCreate.LocalAppDirectory, "Importeren omgeving afgebroken"))
+                if (SafeArchive.SafeUnpack(sourceFile, KMDCreate.LocalAppDirectory, "Importeren omgeving afgebroken"))
                     MessageBox.Show("De peroonlijke omgeving is successvol geïmporteerd", "Importeren omgeving geslaagd",
                                                              MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
                 Cursor.Current = Cursors.Default;
@@ -163,7 +162,7 @@ namespace AltaNex.NET
             UserAction.HandleActivePage();
             UserAction.HandleActiveCell();
 
-            Cell activeCell = QUABEZOCreate.GetActiveCell();
+            Cell activeCell = KMDCreate.GetActiveCell();
 
             string actionTypeStr = UserAction.HandleParameter(actionTypeArg);
 
@@ -207,7 +206,7 @@ namespace AltaNex.NET
                 }
                 else
                 {
-                    QUABEZOCreate.Doc._hasChanged = true;
+                    KMDCreate.Doc._hasChanged = true;
                     if (UserAction.Playing)
                         action.Parameters = UserAction.PlayParameter();
                     // "Ok" is recorded before the parameters so replay can read the decision
@@ -218,7 +217,7 @@ namespace AltaNex.NET
             }
             else
             {
-                QUABEZOCreate.Doc._hasChanged = true;
+                KMDCreate.Doc._hasChanged = true;
             }
             this.Refresh();
         }  // void HandleAddMenuAction(string actionTypeArg)
@@ -231,10 +230,10 @@ namespace AltaNex.NET
             UserAction.HandleActivePage(); 
             UserAction.RestoreActiveCell(); 
 
-            if (QUABEZOCreate.LastClickedPF != null && QUABEZOCreate.GetActiveCell() != null)
+            if (KMDCreate.LastClickedPF != null && KMDCreate.GetActiveCell() != null)
             {
                 ElementType addType = (ElementType)Enum.Parse(typeof(ElementType), UserAction.PlayParameter(), true);                
-                QUABEZOCreate.LastClickedPF.AddElement(addType, QUABEZOCreate.GetActiveCell());
+                KMDCreate.LastClickedPF.AddElement(addType, KMDCreate.GetActiveCell());
             }
         }
 
@@ -243,8 +242,8 @@ namespace AltaNex.NET
         /// </summary>
         public void HandleAddText()
         {
-            if (QUABEZOCreate.LastClickedPF != null && QUABEZOCreate.GetActiveCell() != null)
-                QUABEZOCreate.LastClickedPF.EditTextInCell();
+            if (KMDCreate.LastClickedPF != null && KMDCreate.GetActiveCell() != null)
+                KMDCreate.LastClickedPF.EditTextInCell();
         }
 
         /// <summary>
@@ -253,7 +252,7 @@ namespace AltaNex.NET
         public void HandleEditPageProperties()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             if (activePage != null)
                 activePage.pageRef.thumbNail.EditPageProperties();
         }   // public void HandleEditPageProperties()
@@ -261,7 +260,7 @@ namespace AltaNex.NET
         public void HandleCellProperties()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             if (activePage != null)
                 activePage.pageRef.pageForm.BringUpEditor(activePage.Cells[0], EditMode.CellAllPropertyEdit);
         }
@@ -269,32 +268,32 @@ namespace AltaNex.NET
         public void HandleSelectTheme(string themeNameArg)
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             String themeName = UserAction.HandleParameter(themeNameArg);            
 
             if (activePage != null)
             {
-                if (QUABEZOCreate.LibThemes.IsValidTheme(themeName))
+                if (KMDCreate.LibThemes.IsValidTheme(themeName))
                 {
                     activePage.ThemeName = themeName;
-                    Theme newTheme = QUABEZOCreate.LibThemes.GetTheme(themeName);
+                    Theme newTheme = KMDCreate.LibThemes.GetTheme(themeName);
                     // The document keeps its own copy of the theme under its full name, so a page
                     // uses that copy and not the library theme directly.
-                    Theme localTheme = QUABEZOCreate.Doc.localThemes.GetTheme(newTheme.FullName());
+                    Theme localTheme = KMDCreate.Doc.localThemes.GetTheme(newTheme.FullName());
                     if (localTheme == null)
                     {
                         // Clone the library theme so later edits to the document copy leave the
                         // library untouched.
                         localTheme = newTheme.Clone() as Theme;
                         localTheme.themeName = localTheme.FullName();
-                        QUABEZOCreate.Doc.localThemes.AddTheme(localTheme.FullName(), localTheme);
+                        KMDCreate.Doc.localThemes.AddTheme(localTheme.FullName(), localTheme);
                     }
                     // Every cell on the page gets the theme by its full name, which is the key of
                     // the document copy.
                     foreach (Cell oneCell in activePage.Cells)
                         oneCell.SetTheme(localTheme.FullName());
                     activePage._hasChanged = true;
-                    QUABEZOCreate.AppFrm.Refresh();
+                    KMDCreate.AppFrm.Refresh();
                 }
             }
         }  // void HandleSelectTheme(string themeNameArg)
@@ -305,17 +304,17 @@ namespace AltaNex.NET
         public void HandleSetPageBackground()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             if (activePage != null)
             {
                 ColorDialog colorDlg = new ColorDialog();
 
                 colorDlg.Color = activePage.Color;
-                colorDlg.CustomColors = QUABEZOCreate.QuabezoConfig.CustomColors;
+                colorDlg.CustomColors = KMDCreate.KmdConfig.CustomColors;
                 if (!UserAction.Playing)
                 {
                     colorDlg.ShowDialog();
-                    QUABEZOCreate.QuabezoConfig.CustomColors = colorDlg.CustomColors;
+                    KMDCreate.KmdConfig.CustomColors = colorDlg.CustomColors;
                     activePage.Color = colorDlg.Color;
                 }
                 else
@@ -328,7 +327,7 @@ namespace AltaNex.NET
                 // A color background replaces any background image.
                 activePage.ClearBackgroundImage();
                 activePage._hasChanged = true;
-                QUABEZOCreate.AppFrm.Refresh();
+                KMDCreate.AppFrm.Refresh();
             }
         }  //   public void HandleSetPageBackground()
 
@@ -338,7 +337,7 @@ namespace AltaNex.NET
         public void HandleSetImageBackground()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
 
             if (activePage != null)
             {
@@ -353,7 +352,7 @@ namespace AltaNex.NET
                     fileDlg.DefaultExt = "jpg";
                     // Set filter for file extension and default file extension 
                     fileDlg.Filter = "Afbeeldingen(*.bmp;*.jpg;*.gif)|*.bmp;*.jpg;*.gif";
-                    fileDlg.InitialDirectory = QUABEZOCreate.CurrentImageDirectory;
+                    fileDlg.InitialDirectory = KMDCreate.CurrentImageDirectory;
                     fileDlg.Title = "Achtergrondafbeelding selecteren";
                     fileDlg.ShowDialog();
                     fileName = fileDlg.FileName;
@@ -383,7 +382,7 @@ namespace AltaNex.NET
                 activePage.SetBackgroundImage(fileName);
                 UserAction.RecordParameter(activePage.BackgroundImageUniqueName);
                 activePage._hasChanged = true;
-                QUABEZOCreate.AppFrm.Refresh();
+                KMDCreate.AppFrm.Refresh();
             }
         }  // void HandleSetImageBackground()
 
@@ -393,13 +392,13 @@ namespace AltaNex.NET
         public void HandleClearBackground()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             if (activePage != null)
             {
                 activePage.ClearBackgroundImage();
                 activePage.Color = System.Drawing.Color.FromArgb(255, Color.White);
                 activePage._hasChanged = true;
-                QUABEZOCreate.AppFrm.Refresh();
+                KMDCreate.AppFrm.Refresh();
             }
         }  // void HandleClearBackground()
 
@@ -409,13 +408,13 @@ namespace AltaNex.NET
         public void HandleSetStandardPage()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             if (activePage != null)
             {
-                String defaultPage = QUABEZOCreate.ProjectDirectory + "\\DefaultPage.xml";
+                String defaultPage = KMDCreate.ProjectDirectory + "\\DefaultPage.xml";
                 // The document is written to disk first so the page's sheet file holds its current
                 // content before it is copied.
-                QUABEZOCreate.AppFrm.StoreTempDocToDisk();
+                KMDCreate.AppFrm.StoreTempDocToDisk();
                 // File.Copy without overwrite fails when the target exists, so the old default
                 // page is deleted first.
                 if (File.Exists(defaultPage)) File.Delete(defaultPage);
@@ -427,50 +426,50 @@ namespace AltaNex.NET
         {
             // An empty parameter is recorded so a replay stays in step with the recorded sequence.
             UserAction.RecordParameter(string.Empty);
-            String defaultPage = QUABEZOCreate.ProjectDirectory + "\\DefaultPage.xml";
-            QUABEZOCreate.AppFrm.StoreTempDocToDisk();
+            String defaultPage = KMDCreate.ProjectDirectory + "\\DefaultPage.xml";
+            KMDCreate.AppFrm.StoreTempDocToDisk();
             if (File.Exists(defaultPage)) File.Delete(defaultPage);
         }
 
         public void HandleCopyPage()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             if (activePage != null)
             {
                 // Write the document first so the sheet file copied here is up to date.
-                QUABEZOCreate.AppFrm.StoreTempDocToDisk();
-                File.Copy(activePage.pageRef.SheetFileName, QUABEZOCreate.ProjectDirectory + "\\PageCopy.xml");
+                KMDCreate.AppFrm.StoreTempDocToDisk();
+                File.Copy(activePage.pageRef.SheetFileName, KMDCreate.ProjectDirectory + "\\PageCopy.xml");
                 PageRef pageRef = new PageRef();
-                Page newPage = pageRef.LoadPage(QUABEZOCreate.ProjectDirectory + "\\PageCopy.xml");
+                Page newPage = pageRef.LoadPage(KMDCreate.ProjectDirectory + "\\PageCopy.xml");
                 // Clearing the reference, parent, id and name makes the loaded copy a new page
                 // rather than a second link to the original.
                 newPage.pageRef = null;
                 newPage.Parent = null;
                 newPage.ID = Guid.NewGuid();
                 newPage.Name = String.Empty;
-                QUABEZOCreate.AppFrm.AddPage(newPage);
+                KMDCreate.AppFrm.AddPage(newPage);
                 // The copy is stored before the temporary file is deleted.
-                QUABEZOCreate.AppFrm.StoreTempDocToDisk();
-                File.Delete(QUABEZOCreate.ProjectDirectory + "\\PageCopy.xml");
+                KMDCreate.AppFrm.StoreTempDocToDisk();
+                File.Delete(KMDCreate.ProjectDirectory + "\\PageCopy.xml");
             }
         }
 
         public void HandleDeletePage()
         {
             UserAction.HandleActivePage();
-            Page activePage = QUABEZOCreate.GetActivePage();
+            Page activePage = KMDCreate.GetActivePage();
             if (activePage != null)
             {
                 PageThumbnail thumbNail = activePage.pageRef.thumbNail;
                 // Index, top and height are read before the page is removed, while the thumbnail
                 // is still in the list.
-                int currentIndex = QUABEZOCreate.AppFrm._pageList._pageThumbnails.IndexOf(thumbNail);
+                int currentIndex = KMDCreate.AppFrm._pageList._pageThumbnails.IndexOf(thumbNail);
                 int topOfDeletedPage = thumbNail.Top;
-                QUABEZOCreate.AppFrm.removePage(activePage.pageRef);
-                QUABEZOCreate.SetActivePage(null);
+                KMDCreate.AppFrm.removePage(activePage.pageRef);
+                KMDCreate.SetActivePage(null);
                 _pageNavigator.ShowPage(null);
-                int count = QUABEZOCreate.AppFrm._pageList._pageThumbnails.Count;
+                int count = KMDCreate.AppFrm._pageList._pageThumbnails.Count;
                 int height = thumbNail.Height;
                 int distance = thumbNail.Height / 2;
                 int j = 0;
@@ -481,7 +480,7 @@ namespace AltaNex.NET
                 {
                     int oldPos = topOfDeletedPage + j * 57;
                     int newPos = oldPos + j * distance;
-                    QUABEZOCreate.AppFrm._pageList._pageThumbnails[i].Top = newPos;
+                    KMDCreate.AppFrm._pageList._pageThumbnails[i].Top = newPos;
                 }
             }
         }
@@ -495,14 +494,14 @@ namespace AltaNex.NET
         {            
             UserAction.HandleActivePage();   
             UserAction.HandleActiveCell();   
-            if (QUABEZOCreate.LastClickedPF != null && QUABEZOCreate.GetActiveCell() != null)
+            if (KMDCreate.LastClickedPF != null && KMDCreate.GetActiveCell() != null)
             {
-                Cell cell = QUABEZOCreate.GetActiveCell();
+                Cell cell = KMDCreate.GetActiveCell();
                 Border oldBorder = null;
                 if (cell.Border != null)
                     oldBorder = (Border)cell.Border.Clone();
                 DrawTools.BorderPropertyArea borderArea = new DrawTools.BorderPropertyArea(
-                    (Border)cell.GetBorder().Clone(), cell, QUABEZOCreate.LastClickedPF);
+                    (Border)cell.GetBorder().Clone(), cell, KMDCreate.LastClickedPF);
                 DrawTools.DialogUCContainerForm borderDlg =
                     new DrawTools.DialogUCContainerForm(borderArea, 10, 5, cell);
                 borderDlg.Text = string.Empty;
@@ -514,7 +513,7 @@ namespace AltaNex.NET
                     {
                         cell.Border = oldBorder;
                         cell._hasChanged = true;
-                        QUABEZOCreate.LastClickedPF.Refresh();
+                        KMDCreate.LastClickedPF.Refresh();
                         UserAction.RecordParameter("Cancel");
                         return;
                     }                    
@@ -544,8 +543,8 @@ namespace AltaNex.NET
                 UserAction.RecordParameter(newBorder.Radius.ToString());
                 UserAction.RecordParameter(newBorder.Transparency.ToString());
                 UserAction.RecordParameter(newBorder.Width.ToString());
-                QUABEZOCreate.GetActiveCell()._hasChanged = true;
-                QUABEZOCreate.LastClickedPF.Refresh();
+                KMDCreate.GetActiveCell()._hasChanged = true;
+                KMDCreate.LastClickedPF.Refresh();
             }
         }        
 
@@ -554,16 +553,16 @@ namespace AltaNex.NET
             UserAction.HandleActivePage();
             UserAction.HandleActiveCell();            
 
-            if (QUABEZOCreate.LastClickedPF != null && QUABEZOCreate.GetActiveCell() != null)
+            if (KMDCreate.LastClickedPF != null && KMDCreate.GetActiveCell() != null)
             {
-                Cell cell = QUABEZOCreate.GetActiveCell();
+                Cell cell = KMDCreate.GetActiveCell();
                 Background oldBackground = null;
 
                 if (cell.Background != null)
                     oldBackground = (Background)cell.Background.Clone();
 
                 DrawTools.BackgroundPropertyArea backgroundArea = new DrawTools.BackgroundPropertyArea(
-                    (Background)cell.GetBackground().Clone(), cell, QUABEZOCreate.LastClickedPF);
+                    (Background)cell.GetBackground().Clone(), cell, KMDCreate.LastClickedPF);
                 DrawTools.DialogUCContainerForm backgroundDlg =
                     new DrawTools.DialogUCContainerForm(backgroundArea, 10, 5, cell);
                 backgroundDlg.Text = string.Empty;
@@ -575,7 +574,7 @@ namespace AltaNex.NET
                     {
                         cell.Background = oldBackground;
                         cell._hasChanged = true;
-                        QUABEZOCreate.LastClickedPF.Refresh();
+                        KMDCreate.LastClickedPF.Refresh();
                         UserAction.RecordParameter("Cancel");
                         return;
                     }
@@ -600,8 +599,8 @@ namespace AltaNex.NET
                 UserAction.RecordParameter("Ok");
                 UserAction.RecordParameter(newBackground.XmlColor);
                 UserAction.RecordParameter(newBackground.Transparency.ToString());
-                QUABEZOCreate.GetActiveCell()._hasChanged = true;
-                QUABEZOCreate.LastClickedPF.Refresh();
+                KMDCreate.GetActiveCell()._hasChanged = true;
+                KMDCreate.LastClickedPF.Refresh();
             }
         }
         #endregion
@@ -616,33 +615,33 @@ namespace AltaNex.NET
 
             string pageFileName = string.Empty;
             // A document is created on demand so a new sheet always has a document to belong to.
-            if (QUABEZOCreate.Doc == null)
+            if (KMDCreate.Doc == null)
                 NewDocument();
 
             // The page limit applies only to device documents; the open page limit below applies
             // to all.
-            if(QUABEZOCreate.Doc.IsDevice)
-                if (QUABEZOCreate.Doc.docRefs.NumberOfPages >= (long)QUABEZOCreate.Doc.MaximumNumberOfPages)
+            if(KMDCreate.Doc.IsDevice)
+                if (KMDCreate.Doc.docRefs.NumberOfPages >= (long)KMDCreate.Doc.MaximumNumberOfPages)
                 {
                     MessageBox.Show("Pagina kan niet toegevoegd worden.", "Maximaal aantal pagina's bereikt.",
                         MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     return null;
                 }
-            if (QUABEZOCreate.Doc.Pages.Count >= QUABEZOCreate.MaxOpenPages)
+            if (KMDCreate.Doc.Pages.Count >= KMDCreate.MaxOpenPages)
             {
                 MessageBox.Show("Sla document op en herstart programma.", "Maximaal aantal open pagina's bereikt.",
                     MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 return null;
             }            
             // Past the warning threshold the page is still added after the message.
-            if (QUABEZOCreate.Doc.Pages.Count >= QUABEZOCreate.MaxOpenPagesWarning)
+            if (KMDCreate.Doc.Pages.Count >= KMDCreate.MaxOpenPagesWarning)
                 MessageBox.Show("Sla document op en herstart programma voor verbeterde prestaties.", "Er is een groot aantal pagina's open.",
                     MessageBoxButtons.OK, MessageBoxIcon.Information);
 
             // The project's default page wins over one in the working directory; with neither, an
             // empty page is used.
-            if (File.Exists(QUABEZOCreate.ProjectDirectory + "\\DefaultPage.xml"))
-                pageFileName = QUABEZOCreate.ProjectDirectory + "\\DefaultPage.xml";
+            if (File.Exists(KMDCreate.ProjectDirectory + "\\DefaultPage.xml"))
+                pageFileName = KMDCreate.ProjectDirectory + "\\DefaultPage.xml";
             else if (File.Exists("DefaultPage.xml"))
                 pageFileName = "DefaultPage.xml";
             if (pageFileName != string.Empty)
@@ -674,12 +673,12 @@ namespace AltaNex.NET
         {
             PageRef documentPage = null;
 
-            PageForm oldActivePageForm = QUABEZOCreate.LastClickedPF;
-            QUABEZOCreate.Doc._hasChanged = true;
+            PageForm oldActivePageForm = KMDCreate.LastClickedPF;
+            KMDCreate.Doc._hasChanged = true;
             // The page is registered in the page references before its thumbnail is built, since
             // the thumbnail uses the returned reference.
-            documentPage = QUABEZOCreate.Doc.docRefs.AddNewPage(pageArg);
-            QUABEZOCreate.Doc.Pages.Add(pageArg);
+            documentPage = KMDCreate.Doc.docRefs.AddNewPage(pageArg);
+            KMDCreate.Doc.Pages.Add(pageArg);
             _pageList.AddPageThumbnail(documentPage);
             documentPage.thumbNail.Selected = true;
             _pageNavigator.ShowPage(documentPage);
@@ -730,7 +729,7 @@ namespace AltaNex.NET
             //
             // Use registry to get the recently opened items
             //
-            string registryPath = @"Software\Example Company\BRASAREL\RecentlyOpened";
+            string registryPath = BRASAREL.C_STR_RECENTLY_OPENED_KEY;
             Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(registryPath, false);
             // The key is created on first use so the lookup below always has a key to read.
             if (key == null)
@@ -752,7 +751,7 @@ namespace AltaNex.NET
                     string testStr = registryItemValue.ToString();
                     // Entries whose value equals the device directory plus their name are listed
                     // first; all others follow after the separator.
-                    if(testStr == QUABEZOCreate.DeviceDirectory + itemStr)
+                    if(testStr == KMDCreate.DeviceDirectory + itemStr)
                        recentGeopendToolStripMenuItem.DropDownItems.Add(testStr);
                 }
                 
@@ -766,7 +765,7 @@ namespace AltaNex.NET
                     string itemStr = valueNames[i - 1];
                     object registryItemValue = key.GetValue(itemStr);
                     String testStr = registryItemValue.ToString();
-                    if (testStr != QUABEZOCreate.DeviceDirectory + itemStr)
+                    if (testStr != KMDCreate.DeviceDirectory + itemStr)
                         recentGeopendToolStripMenuItem.DropDownItems.Add(testStr);
                 }
             }
@@ -782,7 +781,7 @@ namespace AltaNex.NET
         {
             if (HandleCloseProject())
             {
-                String documentPath = QUABEZOCreate.DefaultPrjPath;
+                String documentPath = KMDCreate.DefaultPrjPath;
                 String toSelectFolder = e.ClickedItem.ToString();
                 // The clicked item text is a folder name under the default project path.
                 if (Directory.Exists(documentPath + toSelectFolder))
@@ -802,7 +801,7 @@ namespace AltaNex.NET
                 HandleCloseProject();
             else
             {
-                String selectedDoc = QUABEZOCreate.DefaultPrjPath + docNameStr;
+                String selectedDoc = KMDCreate.DefaultPrjPath + docNameStr;
                 DialogResult resultMsg = MessageBox.Show("Document '" + docNameStr + "' wordt verwijderd. Doorgaan?",
                                                            "", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (resultMsg == DialogResult.Yes)
@@ -930,7 +929,7 @@ namespace AltaNex.NET
 
         private void bibliotheekToolStripMenuItem1_Click(object sender, EventArgs e)
         {
-            HandleExportLib();
+            HandleExportLibrary();
         }  // private void bibliotheekToolStripMenuItem1_Click(object sender, EventArgs e)
 
         private void afsluitenToolStripMenuItem_Click(object sender, EventArgs e)
@@ -997,8 +996,8 @@ namespace AltaNex.NET
 
         private void ShowFirstPage()
         {
-            if (QUABEZOCreate.Doc.docRefs.ValidPageRefs.Count > 0)
-                _pageNavigator.ShowPage(QUABEZOCreate.Doc.docRefs.ValidPageRefs[0]);
+            if (KMDCreate.Doc.docRefs.ValidPageRefs.Count > 0)
+                _pageNavigator.ShowPage(KMDCreate.Doc.docRefs.ValidPageRefs[0]);
         }
 
         /// <summary>
@@ -1006,12 +1005,12 @@ namespace AltaNex.NET
         /// </summary>
         private void HandleRunOnPC()
         {
-            if (QUABEZOCreate.Doc != null && QUABEZOCreate.Doc.docRefs.ValidPageRefs.Count > 0)
+            if (KMDCreate.Doc != null && KMDCreate.Doc.docRefs.ValidPageRefs.Count > 0)
             {
                 // With no active page the first valid page is shown before going full screen.
-                if (QUABEZOCreate.GetActivePage() == null)
+                if (KMDCreate.GetActivePage() == null)
                     ShowFirstPage();
-                if (QUABEZOCreate.GetActivePage().pageForm != null)   // should be there otherwise no pages
+                if (KMDCreate.GetActivePage().pageForm != null)   // should be there otherwise no pages
                 {
                     _recordAudioOn = false;
                     _recordMode = RecordMode.None;
@@ -1022,9 +1021,9 @@ namespace AltaNex.NET
                     // with side panels hidden.
                     this.WindowState = FormWindowState.Maximized;
                     this.FormBorderStyle = FormBorderStyle.None;
-                    PageForm pageForm = QUABEZOCreate.GetActivePage().pageForm;
+                    PageForm pageForm = KMDCreate.GetActivePage().pageForm;
                     pageForm.FormBorderStyle = FormBorderStyle.None;
-                    QUABEZOCreate.GetActivePage().pageForm.WindowState = FormWindowState.Maximized;
+                    KMDCreate.GetActivePage().pageForm.WindowState = FormWindowState.Maximized;
                     toolStripSide.Hide();
                     _pageNavigator.Hide();
                     _pageList.Hide();

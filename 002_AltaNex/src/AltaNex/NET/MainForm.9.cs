@@ -236,7 +236,7 @@ namespace AltaNex.NET
 
         private void defaultLibraryDirectory_Click(object sender, EventArgs e)
         {
-            QUABEZOCreate.HandleDefaultLibraryDirectory();
+            KMDCreate.HandleDefaultLibraryDirectory();
         }
 
         [field: NonSerialized]
@@ -320,8 +320,8 @@ namespace AltaNex.NET
         {
             string licPath = String.Empty;
 
-            if (File.Exists(QUABEZOCreate.LocalAppDirectory + "\\" + "LicenceSettings.LIC"))
-                licPath = QUABEZOCreate.LocalAppDirectory + "\\" + "LicenceSettings.LIC";
+            if (File.Exists(KMDCreate.LocalAppDirectory + "\\" + "LicenceSettings.LIC"))
+                licPath = KMDCreate.LocalAppDirectory + "\\" + "LicenceSettings.LIC";
             else if (File.Exists( ".\\" + "LicenceSettings.LIC"))
                 licPath = ".\\" + "LicenceSettings.LIC";
 
@@ -335,7 +335,7 @@ namespace AltaNex.NET
 
                     // The user name taken from the licence also names the user file that
                     // LoadUserFile reads, so it must be set before that call.
-                    QUABEZOCreate.UserQuabezoName = userLicences.quabezoFtp.path;
+                    KMDCreate.UserKmdName = userLicences.quabezoFtp.path;
 
 
                     switch ((Common.licenceKindEnum)userLicences.LicenceKind)
@@ -343,14 +343,14 @@ namespace AltaNex.NET
                         case Common.licenceKindEnum.Test:
 
                             if (Common.Licences.licenceSymbolStix)
-                                QUABEZOCreate.AllowSymbolStix = 1;
+                                KMDCreate.AllowSymbolStix = 1;
 
                             break;
 
 
                         case Common.licenceKindEnum.Service:
 
-                            QUABEZOCreate.ServiceMode = true;
+                            KMDCreate.ServiceMode = true;
                             break;
 
 
@@ -362,18 +362,18 @@ namespace AltaNex.NET
                             if (Common.Licences.WCMKey == Common.FingerPrint.Value())
                             {
                                 if (Common.Licences.licenceSymbolStix)
-                                    QUABEZOCreate.AllowSymbolStix = 1;
+                                    KMDCreate.AllowSymbolStix = 1;
                             }
                             break;
 
                         case Common.licenceKindEnum.DataWarehouse:
                             // The set-manager role is granted before the fingerprint check, so it
                             // holds even when the key does not match.
-                            QUABEZOCreate.IsSetManager = true;
+                            KMDCreate.IsSetManager = true;
                             if (Common.Licences.WCMKey == Common.FingerPrint.Value())
                             {
                                 if (Common.Licences.licenceSymbolStix)
-                                    QUABEZOCreate.AllowSymbolStix = 1;
+                                    KMDCreate.AllowSymbolStix = 1;
                             }
                             break;
                     }
@@ -407,7 +407,7 @@ namespace AltaNex.NET
 
             if (userLicences != null)
             {
-                string userPath = QUABEZOCreate.LocalAppDirectory + "\\" + QUABEZOCreate.UserQuabezoName + ".kuf";
+                string userPath = KMDCreate.LocalAppDirectory + "\\" + KMDCreate.UserKmdName + ".kuf";
                 if (File.Exists(userPath))
                     XML.Deserialize<UserRefs>(userPath, ref userRefs);
             }
@@ -437,20 +437,20 @@ namespace AltaNex.NET
                 return;
             }
 
-            if (QUABEZOCreate.SymbolStixDb != null)
+            if (KMDCreate.SymbolStixDb != null)
             {
-                QUABEZOCreate.SymbolStixDb.Close();
-                QUABEZOCreate.SymbolStixDb = null;
+                KMDCreate.SymbolStixDb.Close();
+                KMDCreate.SymbolStixDb = null;
             }
 
             // The wave directories are emptied by deleting and recreating them, so they exist,
             // empty, for the next session.
             deleteTempProject();
-            Directory.Delete(QUABEZOCreate.ProjectWaveDirectory, true);
-            Directory.CreateDirectory(QUABEZOCreate.ProjectWaveDirectory);
+            Directory.Delete(KMDCreate.ProjectWaveDirectory, true);
+            Directory.CreateDirectory(KMDCreate.ProjectWaveDirectory);
 
-            Directory.Delete(QUABEZOCreate.ProjectQUABEZOWaveDirectory, true);
-            Directory.CreateDirectory(QUABEZOCreate.ProjectQUABEZOWaveDirectory);
+            Directory.Delete(KMDCreate.ProjectKMDWaveDirectory, true);
+            Directory.CreateDirectory(KMDCreate.ProjectKMDWaveDirectory);
         }
 
         private void MainForm_SizeChanged(object sender, EventArgs e)
@@ -473,7 +473,7 @@ namespace AltaNex.NET
             recentFilesTSB.DropDownItemClicked += recentGeopendToolStripMenuItem_DropDownItemClicked;
 
 
-            string subKey = @"Software\Northwind Devices\BRASAREL\RecentlyOpened";
+            string subKey = BRASAREL.C_STR_RECENTLY_OPENED_KEY;
             RegistryKey k = Registry.CurrentUser.OpenSubKey(subKey, true);
             if (k == null)
                 k = Registry.CurrentUser.CreateSubKey(subKey);
@@ -493,7 +493,7 @@ namespace AltaNex.NET
                             // An entry counts as available only if its stored directory equals the
                             // device directory plus the entry name. Entries whose directory no
                             // longer exists are removed from the registry.
-                            if (dir == QUABEZOCreate.DeviceDirectory + valueName)
+                            if (dir == KMDCreate.DeviceDirectory + valueName)
                                 recentFilesAvailable.Add(valueName);
                             else
                                 recentFilesNotAvailable.Add(valueName);
@@ -596,7 +596,7 @@ namespace AltaNex.NET
 
                 // Set after HandleNewSheet, so the new document's refs carry the chosen device
                 // type.
-                QUABEZOCreate.Doc.docRefs.DeviceType = deviceType;
+                KMDCreate.Doc.docRefs.DeviceType = deviceType;
             }
         }
 
@@ -614,8 +614,8 @@ namespace AltaNex.NET
 
         private void toolInfo_CheckedChanged(object sender, EventArgs e)
         {
-            QUABEZOCreate.ShowInfo = !toolInfo.Checked;
-            QUABEZOCreate.AppFrm.Refresh();
+            KMDCreate.ShowInfo = !toolInfo.Checked;
+            KMDCreate.AppFrm.Refresh();
 
         }
 
@@ -630,7 +630,7 @@ namespace AltaNex.NET
         /// </summary>
         private void autoSaveTimer_Tick(object sender, EventArgs e)
         {
-            if (QUABEZOCreate.Doc != null)
+            if (KMDCreate.Doc != null)
             {
                 if (!StoreTempDocToDisk())
                 {
@@ -648,14 +648,14 @@ namespace AltaNex.NET
 
         private void addImageTSB_Click(object sender, EventArgs e)
         {
-            if ((QUABEZOCreate.GetActivePage() == null) || (QUABEZOCreate.LastClickedPF == null))
+            if ((KMDCreate.GetActivePage() == null) || (KMDCreate.LastClickedPF == null))
                 return;
 
             UserAction.RecordInit();
             UserAction.HandleActivePage();
-            if ((QUABEZOCreate.LastClickedPF != null) && (QUABEZOCreate.GetActiveCell() != null))
+            if ((KMDCreate.LastClickedPF != null) && (KMDCreate.GetActiveCell() != null))
             {
-                QUABEZOCreate.LastClickedPF.AddElement(ElementType.PictureFromFile, QUABEZOCreate.GetActiveCell());
+                KMDCreate.LastClickedPF.AddElement(ElementType.PictureFromFile, KMDCreate.GetActiveCell());
                 this.Refresh();
             }
             UserAction.RecordSave("addImageTSB_Click");
@@ -704,7 +704,7 @@ namespace AltaNex.NET
             FormBorderStyle = FormBorderStyle.None;
             WindowState = FormWindowState.Normal;
 
-            PageForm pageForm = QUABEZOCreate.GetActivePage().pageForm;
+            PageForm pageForm = KMDCreate.GetActivePage().pageForm;
             pageForm.FormBorderStyle = FormBorderStyle.None;
             
             _soundOn = false;
@@ -724,7 +724,7 @@ namespace AltaNex.NET
         public void ExecuteActions(ActiveList<Action> actionsArg)
         {
             // Deselects the active cell first, so that a cell must be active when this is called.
-            QUABEZOCreate.GetActiveCell().Selected = false;
+            KMDCreate.GetActiveCell().Selected = false;
             
             _actionExecutionToDo.Clear();
             foreach (Action action in actionsArg)
@@ -788,7 +788,7 @@ namespace AltaNex.NET
         {
             bool result = true;
 
-            Page page = QUABEZOCreate.GetActivePage();
+            Page page = KMDCreate.GetActivePage();
             Cell cell = actionArg.Parent;
             Cell cell1 = null;
 
@@ -823,7 +823,7 @@ namespace AltaNex.NET
                     (actionArg.Type == ActionType.MoveToPage))
                 {
                     PerformNavigation(actionArg);
-                    page = QUABEZOCreate.GetActivePage();
+                    page = KMDCreate.GetActivePage();
                 }
                 if ((actionArg.IsAudioAction()))
                     actionArg.PlayAudio();
@@ -834,15 +834,15 @@ namespace AltaNex.NET
                 else if (actionArg.Type == ActionType.ExecuteKey)
                 {
 
-                    PageForm pageForm = QUABEZOCreate.GetActivePage().pageForm;
-                    Cell origCell = QUABEZOCreate.GetActiveCell();
+                    PageForm pageForm = KMDCreate.GetActivePage().pageForm;
+                    Cell origCell = KMDCreate.GetActiveCell();
                     if (pageForm != null)
                     {
                         Keys keyData;
                         // "LastPressed" replays the last key seen by the editor. Any other text
                         // must be a name that KeysConverter can parse, such as "Enter".
                         if (actionArg.Parameters == "LastPressed")
-                            keyData = QUABEZOCreate.LastKeyPressed;
+                            keyData = KMDCreate.LastKeyPressed;
                         else
                         {
                             KeysConverter kc = new KeysConverter();
@@ -861,14 +861,14 @@ namespace AltaNex.NET
                         // If the key moved the selection, the rest of the old cell's actions are
                         // dropped and the new cell's actions are queued instead. The key action is
                         // kept at the head because the caller removes index 0 after this returns.
-                        if (QUABEZOCreate.GetActiveCell() != origCell)
+                        if (KMDCreate.GetActiveCell() != origCell)
                         {
                             _actionExecutionToDo.Clear();
                             _actionExecutionToDo.Add(actionArg);
-                            foreach (Action action in QUABEZOCreate.GetActiveCell().Actions)
+                            foreach (Action action in KMDCreate.GetActiveCell().Actions)
                                 _actionExecutionToDo.Add(action);
 
-                            QUABEZOCreate.LastExecKeyPressed = Keys.None;
+                            KMDCreate.LastExecKeyPressed = Keys.None;
                         }
                     }
                 }
@@ -877,12 +877,12 @@ namespace AltaNex.NET
                     KeysConverter kc = new KeysConverter();
                     Keys keyData = (Keys)kc.ConvertFromString( actionArg.Parameters.Split(';')[0] );
  
-                    if (QUABEZOCreate.LastExecKeyPressed == keyData)
+                    if (KMDCreate.LastExecKeyPressed == keyData)
                     {
                         _actionExecutionJumpCount = 0;
                         _actionExecutionJumpTarget = Convert.ToInt32(actionArg.Parameters.Split(';')[1]);
                         _actionExecutionJumping = true;
-                        QUABEZOCreate.LastExecKeyPressed = Keys.None;
+                        KMDCreate.LastExecKeyPressed = Keys.None;
                     }
                 }
                 else if (actionArg.Type == ActionType.JumpIfTrue)
@@ -951,7 +951,7 @@ namespace AltaNex.NET
                         _actionExecutionToDo.Add(actionArg);
                         foreach (Action action in cell1.Actions)
                             _actionExecutionToDo.Add(action);
-                        QUABEZOCreate.LastExecKeyPressed = Keys.None;
+                        KMDCreate.LastExecKeyPressed = Keys.None;
                     }
                     Refresh();
                 }

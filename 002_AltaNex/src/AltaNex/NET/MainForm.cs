@@ -3,13 +3,10 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using n2y_wrap_FW35;
-using DocToolkit;
 using Microsoft.Win32;
 using System.Drawing;
 using AltaNex.NET.DataStructure;
 using Common;
-using Device.Instellingen;
 using Color = System.Drawing.Color;
 using Icon = System.Drawing.Icon;
 

@@ -1,4 +1,3 @@
-using KMDCreate;
 using AltaNex.NET.ThirdParty;
 using Rebex.Net;
 using System;
@@ -9,7 +8,6 @@ using System.Drawing.Printing;
 using System.IO;
 using System.Windows.Forms;
 using AltaNex.NET.DataStructure;
-using FileManager;
 
 namespace AltaNex.NET
 {
@@ -623,7 +621,7 @@ namespace AltaNex.NET
                             KMDCreate.Doc.OwnerAlias = KMDCreate.Doc.OwnerAlias.Substring(0, KMDCreate.Doc.OwnerAlias.Length - "KMDG_Projects".Length - 9);
 
                         
-                        KMDCreate.Doc.OwnerKmdName = KMDCreate.AppFrm.userRefs.GetClientKmdName(KMDCreate.Doc.OwnerAlias);
+                        KMDCreate.Doc.OwnerKmdName = KMDCreate.AppFrm.userRefs.GetClientQuabezoName(KMDCreate.Doc.OwnerAlias);
                         KMDCreate.Doc.IsOwned = true;
                     }
                 }

@@ -60,7 +60,7 @@ namespace AltaNex.NET {
       }
 
       public void SaveConfig() {
-         XML.Serialize<QUABEZOConfig>(QUABEZOCreate.LocalAppDirectory + "\\QUABEZOConfig.xml", this);
+         XML.Serialize<QUABEZOConfig>(KMDCreate.LocalAppDirectory + "\\KMDConfig.xml", this);
       }
    }
 }

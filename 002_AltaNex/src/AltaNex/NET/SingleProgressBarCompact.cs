@@ -268,28 +268,28 @@ namespace AltaNex.NET
                     button3.Visible = false;
                     break;
                 case Progressmode.GetDeviceFromClient:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QuabezoCloud128;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QuabezoCloud128;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.QUABEZO;
                     break;
                 case Progressmode.GetDocumentFromClient:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QuabezoCloud128;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QuabezoCloud128;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.QUABEZO;
                     break;
                 case Progressmode.CopyZipToUsbStickGreen:
                 case Progressmode.CopyZipToUsbStickBlue:
                 case Progressmode.CopyZipToUsbStickBlack:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QUABEZO;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
                     switch (modeArg)
                     {
                         case Progressmode.CopyZipToUsbStickBlue:
-                            pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.USB_BLUE;
+                            pictureBoxTo.Image = KMD_Create.Properties.Resources.USB_BLUE;
                             break;
                         case Progressmode.CopyZipToUsbStickGreen:
                         case Progressmode.CopyZipToUsbStickBlack:
-                            pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.USB_GREEN;
+                            pictureBoxTo.Image = KMD_Create.Properties.Resources.USB_GREEN;
                             break;
 
                     }
@@ -306,9 +306,9 @@ namespace AltaNex.NET
                 case Progressmode.CopyZipToMicro:
                 case Progressmode.CopyZioToT3:
                 case Progressmode.SendToT3ToGo:
-                        pictureBoxInfo.Image=  QUABEZO_Create.Properties.Resources.QUABEZO;
-                        pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
-                        pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.USB_GREEN;
+                        pictureBoxInfo.Image=  KMD_Create.Properties.Resources.QUABEZO;
+                        pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
+                        pictureBoxTo.Image = KMD_Create.Properties.Resources.USB_GREEN;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = true;
                     pictureBoxTo.Visible = true;
@@ -323,14 +323,14 @@ namespace AltaNex.NET
                     currentActivityLbl.Visible = false;
                     break;
                 case Progressmode.Exclamation:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.Exclamation;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.Exclamation;
                     pictureBoxProgress.Image = null;
                     pictureBoxTo.Image = null;
                     button2.Text = "OK";
                     button2.Visible = true;
                     break;
                 case Progressmode.Information:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.Information;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.Information;
                     pictureBoxProgress.Image = null;
                     pictureBoxTo.Image = null;
                     button2.Text = "OK";
@@ -340,7 +340,7 @@ namespace AltaNex.NET
                 case Progressmode.InfoMessage:
                     break;
                 case Progressmode.Message:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.Information;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.Information;
                     pictureBoxProgress.Image = null;
                     pictureBoxTo.Image = null;
                     pictureBoxInfo.Visible = true;
@@ -351,9 +351,9 @@ namespace AltaNex.NET
                     button3.Visible = false;
                     break;
                 case Progressmode.Prepare:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QUABEZO;
                     pictureBoxProgress.Image = null;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.ProgresRound;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.ProgresRound;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = false;
                     pictureBoxTo.Visible = true;
@@ -362,9 +362,9 @@ namespace AltaNex.NET
                     button3.Visible = false;
                     break;
                 case Progressmode.SaveToDisk:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.HardDisk;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QUABEZO;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.HardDisk;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = true;
                     pictureBoxTo.Visible = true;
@@ -373,9 +373,9 @@ namespace AltaNex.NET
                     button3.Visible = false;
                     break;
                 case Progressmode.SaveToFtp:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.QuabezoCloud128;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QUABEZO;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.QuabezoCloud128;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = true;
                     pictureBoxTo.Visible = true;
@@ -384,7 +384,7 @@ namespace AltaNex.NET
                     button3.Visible = false;
                     break;
                 case Progressmode.Error:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.Error2;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.Error2;
                     pictureBoxProgress.Image = null;
                     pictureBoxTo.Image = null;
                     currentActivityLbl.Text = "";
@@ -396,7 +396,7 @@ namespace AltaNex.NET
                 case Progressmode.TranferOk:
                     break;
                 case Progressmode.ToGoBoot:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QUABEZO;
                     pictureBoxTo.Visible = false;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = false;
@@ -407,9 +407,9 @@ namespace AltaNex.NET
                     taskProgressBar.Visible = true;
                     break;
                 case Progressmode.ConvertDeviceType:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.QUABEZO;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.QUABEZO;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = true;
                     pictureBoxTo.Visible = true;
@@ -419,9 +419,9 @@ namespace AltaNex.NET
                     currentActivityLbl.Visible = true;
                     break;
                 case Progressmode.SymbolStixInit:
-                    pictureBoxInfo.Image = new Icon(QUABEZO_Create.Properties.Resources.IconElementType_PictureFromDatabaseN2Y, 128, 128).ToBitmap();
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.ProgresRound;
+                    pictureBoxInfo.Image = new Icon(KMD_Create.Properties.Resources.IconElementType_PictureFromDatabaseN2Y, 128, 128).ToBitmap();
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.ProgresRound;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = true;
                     pictureBoxTo.Visible = true;
@@ -439,9 +439,9 @@ namespace AltaNex.NET
                 case Progressmode.ReadFromManagerProject:
                 case Progressmode.ReadFromHdDevice:
                 case Progressmode.ReadFromHdProject:
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.HardDisk;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressGetFrom;
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.QUABEZO;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.HardDisk;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressGetFrom;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.QUABEZO;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = true;
                     pictureBoxTo.Visible = true;
@@ -462,16 +462,16 @@ namespace AltaNex.NET
                 case Progressmode.CopyUsbStickBlueTo:
                 case Progressmode.CopyUsbStickBlackTo:
 
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.HardDisk;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressGetFrom;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.HardDisk;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressGetFrom;
                     switch (modeArg)
                     {
                         case Progressmode.CopyUsbStickBlueTo:
-                            pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.USB_BLUE;
+                            pictureBoxTo.Image = KMD_Create.Properties.Resources.USB_BLUE;
                             break;
                         case Progressmode.CopyUsbStickGreenTo:
                         case Progressmode.CopyUsbStickBlackTo:
-                            pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.USB_GREEN;
+                            pictureBoxTo.Image = KMD_Create.Properties.Resources.USB_GREEN;
                             break;
 
                     }
@@ -486,10 +486,10 @@ namespace AltaNex.NET
                     break;
                 case Progressmode.ToGoBackupFotoVideo:
 
-                    pictureBoxInfo.Image = QUABEZO_Create.Properties.Resources.HardDisk;
-                    pictureBoxProgress.Image = QUABEZO_Create.Properties.Resources.ProgressSendTo;
+                    pictureBoxInfo.Image = KMD_Create.Properties.Resources.HardDisk;
+                    pictureBoxProgress.Image = KMD_Create.Properties.Resources.ProgressSendTo;
                     
-                    pictureBoxTo.Image = QUABEZO_Create.Properties.Resources.USB_BLUE;
+                    pictureBoxTo.Image = KMD_Create.Properties.Resources.USB_BLUE;
                     pictureBoxInfo.Visible = true;
                     pictureBoxProgress.Visible = true;
                     pictureBoxTo.Visible = true;
@@ -689,7 +689,7 @@ namespace AltaNex.NET
             // pictureBoxInfo
             // 
             this.pictureBoxInfo.BackgroundImageLayout = System.Windows.Forms.ImageLayout.Zoom;
-            this.pictureBoxInfo.Image = global::QUABEZO_Create.Properties.Resources.QUABEZO;
+            this.pictureBoxInfo.Image = global::KMD_Create.Properties.Resources.QUABEZO;
             this.pictureBoxInfo.Location = new System.Drawing.Point(2, 58);
             this.pictureBoxInfo.Margin = new System.Windows.Forms.Padding(4);
             this.pictureBoxInfo.Name = "pictureBoxInfo";

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml.Serialization;
-using QUABEZOCreate;
 using AltaNex.NET.DataStructure;
 using Action = AltaNex.NET.DataStructure.Action;
 
@@ -128,14 +127,14 @@ namespace AltaNex.NET
         /// </summary>
         public static string FindAudioFile(string fileNameArg)
         {
-            if (File.Exists(QUABEZOCreate.QUABEZOCreate.ProjectWaveDirectory + "\\" + fileNameArg))
-                return QUABEZOCreate.QUABEZOCreate.ProjectWaveDirectory + "\\" + fileNameArg;
+            if (File.Exists(KMDCreate.ProjectWaveDirectory + "\\" + fileNameArg))
+                return KMDCreate.ProjectWaveDirectory + "\\" + fileNameArg;
 
-            if (File.Exists(QUABEZOCreate.QUABEZOCreate.ProjectWaveDirectory + "QUABEZO\\" + fileNameArg))
-                return QUABEZOCreate.QUABEZOCreate.ProjectWaveDirectory + "QUABEZO\\" + fileNameArg;
+            if (File.Exists(KMDCreate.ProjectWaveDirectory + "QUABEZO\\" + fileNameArg))
+                return KMDCreate.ProjectWaveDirectory + "QUABEZO\\" + fileNameArg;
 
-            if (File.Exists(QUABEZOCreate.QUABEZOCreate.WaveRepositoryDirectory + fileNameArg))
-                return QUABEZOCreate.QUABEZOCreate.WaveRepositoryDirectory + fileNameArg;
+            if (File.Exists(KMDCreate.WaveRepositoryDirectory + fileNameArg))
+                return KMDCreate.WaveRepositoryDirectory + fileNameArg;
 
             return string.Empty;
         }
@@ -287,7 +286,7 @@ namespace AltaNex.NET
             WavFile t3SoundFile;
 
             // Reads the document's shared refs, not this instance.
-            foreach (SoundIRActionElement soundIRActionElement in QUABEZOCreate.QUABEZOCreate.Doc.soundIRActionRefs.SoundIRActionElements)
+            foreach (SoundIRActionElement soundIRActionElement in KMDCreate.Doc.soundIRActionRefs.SoundIRActionElements)
             {
                 foreach (Action metaAction in soundIRActionElement.Actions)
                 {

@@ -54,7 +54,7 @@ namespace AltaNex.NET
 		}
 
 		public static void CheckRegression() {
-			if( FileActions.CompareDirectories( RegressionSet, QUABEZOCreate.ProjectDirectory ) ) {
+			if( FileActions.CompareDirectories( RegressionSet, KMDCreate.ProjectDirectory ) ) {
 				MessageBox.Show( "Regressie succesvol!" );
 			} else {
 				var form = new RegressionResultForm();
@@ -70,7 +70,7 @@ namespace AltaNex.NET
 		public static Cell HandleActiveCell() {
 			RestoreActiveCell();
 			SaveActiveCell();
-			return QUABEZOCreate.GetActiveCell();
+			return KMDCreate.GetActiveCell();
 		}
 
 		public static void HandleActivePage() {
@@ -211,7 +211,7 @@ namespace AltaNex.NET
 		}
 
 		public static void Run() {
-			Run( QUABEZOCreate.UserActionLogFilePrevious );
+			Run( KMDCreate.UserActionLogFilePrevious );
 		}
 
 		public static void Run( string a_fileName ) {
@@ -269,44 +269,44 @@ namespace AltaNex.NET
 
 		private static void ProcessItem( string commandArg ) {
 			switch( commandArg ) {
-				case "addActions_Click":		QUABEZOCreate.AppFrm.HandlePaste( PasteMode.AddActions ); 		break;
+				case "addActions_Click":		KMDCreate.AppFrm.HandlePaste( PasteMode.AddActions ); 		break;
 				case "addActionTSB_Click":
 				case "addAction_AltEnterDown":
-				case "addAction_PageForm_MouseUp":		QUABEZOCreate.AppFrm.HandleAddAction(); 				break;
-				case "addLibrary_Click":		QUABEZOCreate.AppFrm.HandleLoadLibrary( true, null ); 			break;
-				case "combineCellsTSMI_Click":	QUABEZOCreate.AppFrm.HandleCombineCells(); 						break;
+				case "addAction_PageForm_MouseUp":		KMDCreate.AppFrm.HandleAddAction(); 				break;
+				case "addLibrary_Click":		KMDCreate.AppFrm.HandleLoadLibrary( true, null ); 			break;
+				case "combineCellsTSMI_Click":	KMDCreate.AppFrm.HandleCombineCells(); 						break;
 				case "newPageTSB_Click":
-				case "pressedKeyCtrlN":						QUABEZOCreate.AppFrm.HandleNewSheet(); 			break;
+				case "pressedKeyCtrlN":						KMDCreate.AppFrm.HandleNewSheet(); 			break;
 				case "pagePropertiesTSB_Click":
-				case "pagePropertiesTSMI_Click":	QUABEZOCreate.AppFrm.HandleEditPageProperties();		break;
+				case "pagePropertiesTSMI_Click":	KMDCreate.AppFrm.HandleEditPageProperties();		break;
 				case "addElement_Click":
 				case "addElement_CtrlMouseUp":
 				case "addElement_EnterKeyDown":
 				case "addImageTSB_Click":
 				case "addSymbolTSB_Click":
 				case "addElement_EnterKeyUp":
-				case "CellEditText":				QUABEZOCreate.AppFrm.HandleAddElement();				break;
-				case "toolStripButtonImage_Click":	IsToolStripButtonImage = true;		QUABEZOCreate.AppFrm.HandleAddElement();		break;
-				case "addElements_Click":		QUABEZOCreate.AppFrm.HandlePaste( PasteMode.AddElements ); 		break;
-				case "addElementClip_Click":	QUABEZOCreate.AppFrm.HandlePaste( PasteMode.AddElementPicture ); break;
+				case "CellEditText":				KMDCreate.AppFrm.HandleAddElement();				break;
+				case "toolStripButtonImage_Click":	IsToolStripButtonImage = true;		KMDCreate.AppFrm.HandleAddElement();		break;
+				case "addElements_Click":		KMDCreate.AppFrm.HandlePaste( PasteMode.AddElements ); 		break;
+				case "addElementClip_Click":	KMDCreate.AppFrm.HandlePaste( PasteMode.AddElementPicture ); break;
 				case "addElementClipText_Click":
-												QUABEZOCreate.AppFrm.HandlePaste( PasteMode.AddElementText ); 	break;
+												KMDCreate.AppFrm.HandlePaste( PasteMode.AddElementText ); 	break;
 				case "backgroundColorTSMI_Click":
-												QUABEZOCreate.AppFrm.HandleSetPageBackground();					break;
+												KMDCreate.AppFrm.HandleSetPageBackground();					break;
 				case "clearToolStripMenuItem_Click":
-				case "pressedKeyDelete":						QUABEZOCreate.AppFrm.HandleErase(); 				break;
-				case "copyActions_Click":		QUABEZOCreate.AppFrm.HandlePaste( PasteMode.ReplaceActions ); 	break;
-				case "copyElements_Click":		QUABEZOCreate.AppFrm.HandlePaste( PasteMode.ReplaceElements ); 	break;
-				case "copyPageTSMI_Click":		QUABEZOCreate.AppFrm.CopyPage( null );							break;
-				case "copyProperties_Click":	QUABEZOCreate.AppFrm.HandlePaste( PasteMode.ReplaceProperties );break;
+				case "pressedKeyDelete":						KMDCreate.AppFrm.HandleErase(); 				break;
+				case "copyActions_Click":		KMDCreate.AppFrm.HandlePaste( PasteMode.ReplaceActions ); 	break;
+				case "copyElements_Click":		KMDCreate.AppFrm.HandlePaste( PasteMode.ReplaceElements ); 	break;
+				case "copyPageTSMI_Click":		KMDCreate.AppFrm.CopyPage( null );							break;
+				case "copyProperties_Click":	KMDCreate.AppFrm.HandlePaste( PasteMode.ReplaceProperties );break;
 				case "copyToolStripMenuItem_Click":
 				
-				case "pressedKeyCtrlC":						QUABEZOCreate.AppFrm.HandleCopy(); 					break;
+				case "pressedKeyCtrlC":						KMDCreate.AppFrm.HandleCopy(); 					break;
 				case "cutToolStripMenuItem_Click":
 				
-				case "pressedKeyCtrlX":						QUABEZOCreate.AppFrm.HandleCut(); 					break;
-				case "editBackgroundTSB_Click":				QUABEZOCreate.AppFrm.HandleEditBackground(); 		break;
-				case "editBorderTSB_Click":					QUABEZOCreate.AppFrm.HandleEditBorder(); 			break;
+				case "pressedKeyCtrlX":						KMDCreate.AppFrm.HandleCut(); 					break;
+				case "editBackgroundTSB_Click":				KMDCreate.AppFrm.HandleEditBackground(); 		break;
+				case "editBorderTSB_Click":					KMDCreate.AppFrm.HandleEditBorder(); 			break;
 				case "FinishEditTextInCell_DifferentCellMouseUp":
 				
 				case "FinishEditTextInCell_DoubleClick":
@@ -314,52 +314,52 @@ namespace AltaNex.NET
 				case "FinishEditTextInCell_AddElement":		
 				case "FinishEditTextInCell_CloseOperations":
 					HandleActivePage();
-					if( QUABEZOCreate.LastClickedPF != null ) {
-						QUABEZOCreate.LastClickedPF.FinishEditTextInCell();
+					if( KMDCreate.LastClickedPF != null ) {
+						KMDCreate.LastClickedPF.FinishEditTextInCell();
 					}
 																break;
 				case "handleCellProperties":
 
-				case "pageCellPropsTSMI_Click":		QUABEZOCreate.AppFrm.HandleCellProperties(); 			break;
-				case "handleClearBackground":		QUABEZOCreate.AppFrm.HandleClearBackground();			break;
-				case "handleClearStandardPage":		QUABEZOCreate.AppFrm.HandleClearStandardPage();	 		break;
-				case "handleCopyPage":				QUABEZOCreate.AppFrm.HandleCopyPage();	 				break;
-				case "handleDeletePage":			QUABEZOCreate.AppFrm.HandleDeletePage();	 			break;
+				case "pageCellPropsTSMI_Click":		KMDCreate.AppFrm.HandleCellProperties(); 			break;
+				case "handleClearBackground":		KMDCreate.AppFrm.HandleClearBackground();			break;
+				case "handleClearStandardPage":		KMDCreate.AppFrm.HandleClearStandardPage();	 		break;
+				case "handleCopyPage":				KMDCreate.AppFrm.HandleCopyPage();	 				break;
+				case "handleDeletePage":			KMDCreate.AppFrm.HandleDeletePage();	 			break;
 				case "handleSelectTheme":
 				
-				case "themeItemTSMI_Click":			QUABEZOCreate.AppFrm.HandleSelectTheme( null ); 		break;
+				case "themeItemTSMI_Click":			KMDCreate.AppFrm.HandleSelectTheme( null ); 		break;
 				case "handleSetImageBackground":
 				
-				case "backgroundImageTSMI_Click":	QUABEZOCreate.AppFrm.HandleSetImageBackground(); 		break;
-				case "handleSetPageBackground":		QUABEZOCreate.AppFrm.HandleSetPageBackground();	 		break;
-				case "handleSetStandardPage":		QUABEZOCreate.AppFrm.HandleSetStandardPage();	 		break;
-				case "mouseCellSwap":			QUABEZOCreate.AppFrm.CellSwap( null, null ); 						break;
+				case "backgroundImageTSMI_Click":	KMDCreate.AppFrm.HandleSetImageBackground(); 		break;
+				case "handleSetPageBackground":		KMDCreate.AppFrm.HandleSetPageBackground();	 		break;
+				case "handleSetStandardPage":		KMDCreate.AppFrm.HandleSetStandardPage();	 		break;
+				case "mouseCellSwap":			KMDCreate.AppFrm.CellSwap( null, null ); 						break;
 				// Embedded regression is off only for the duration of this call and switched on
 				// again after it.
 				case "navigateToPageTSB_Click":		EmbeddedRegressionDisabled = true;
-													QUABEZOCreate.AppFrm.HandleAddActionNavigateToPage();
+													KMDCreate.AppFrm.HandleAddActionNavigateToPage();
 													EmbeddedRegressionDisabled = false;
 																		break;
-				case "pageForm_QuickAddAction":		QUABEZOCreate.AppFrm.HandleAddMenuAction( null ); 				break;
+				case "pageForm_QuickAddAction":		KMDCreate.AppFrm.HandleAddMenuAction( null ); 				break;
 				// The active page is restored first so LastClickedPF refers to the recorded page.
 				case "pageForm_QuickAddInputArea":	HandleActivePage();
-													QUABEZOCreate.LastClickedPF.AddInputArea( null );				break;
-				case "pageRemoveTSMI_Click":		QUABEZOCreate.AppFrm.RemovePage( null ); 				break;
+													KMDCreate.LastClickedPF.AddInputArea( null );				break;
+				case "pageRemoveTSMI_Click":		KMDCreate.AppFrm.RemovePage( null ); 				break;
 				case "pasteToolStripMenuItem_Click":
 				
-				case "pressedKeyCtrlV":		QUABEZOCreate.AppFrm.HandlePaste( PasteMode.ReplaceAll ); 		break;
-				case "pressedKeyCtrlA":		QUABEZOCreate.AppFrm.HandleSelectAll(); 						break;
-				case "pressedKeyCtrlE":		QUABEZOCreate.AppFrm.HandleSetStandardCell(); 					break;
-				case "pressedKeyCtrlShiftE":QUABEZOCreate.AppFrm.HandleResetStandardCell(); 				break;
-				case "_quickActionManagement_Click":	QUABEZOCreate.AppFrm.HandleManageActions(); 			break;
-				case "_quickAttributes_Click":QUABEZOCreate.AppFrm.HandleQuickAttributes();		 			break;
+				case "pressedKeyCtrlV":		KMDCreate.AppFrm.HandlePaste( PasteMode.ReplaceAll ); 		break;
+				case "pressedKeyCtrlA":		KMDCreate.AppFrm.HandleSelectAll(); 						break;
+				case "pressedKeyCtrlE":		KMDCreate.AppFrm.HandleSetStandardCell(); 					break;
+				case "pressedKeyCtrlShiftE":KMDCreate.AppFrm.HandleResetStandardCell(); 				break;
+				case "_quickActionManagement_Click":	KMDCreate.AppFrm.HandleManageActions(); 			break;
+				case "_quickAttributes_Click":KMDCreate.AppFrm.HandleQuickAttributes();		 			break;
 				case "_quickEdit_Click":
-				case "editCell":					QUABEZOCreate.AppFrm.HandleQuickEdit(); 					break;
-				case "_quickProperties_Click":		QUABEZOCreate.AppFrm.HandleQuickProperties(); 				break;
-				case "_quickScanIndex_Click":		QUABEZOCreate.AppFrm.HandleQuickScanIndex();				break;
-				case "setAsStandardPageTSMI_Click":	QUABEZOCreate.AppFrm.SetAsStandardPage( null ); 				break;
-				case "splitToCellsTSMI_Click":		QUABEZOCreate.AppFrm.HandleSplitMegaCell(); 				break;
-				case "themeItem_Click":				QUABEZOCreate.AppFrm.HandleApplyThemeToRange( null ); 				break;
+				case "editCell":					KMDCreate.AppFrm.HandleQuickEdit(); 					break;
+				case "_quickProperties_Click":		KMDCreate.AppFrm.HandleQuickProperties(); 				break;
+				case "_quickScanIndex_Click":		KMDCreate.AppFrm.HandleQuickScanIndex();				break;
+				case "setAsStandardPageTSMI_Click":	KMDCreate.AppFrm.SetAsStandardPage( null ); 				break;
+				case "splitToCellsTSMI_Click":		KMDCreate.AppFrm.HandleSplitMegaCell(); 				break;
+				case "themeItem_Click":				KMDCreate.AppFrm.HandleApplyThemeToRange( null ); 				break;
 			}
 		}
 		
@@ -368,24 +368,24 @@ namespace AltaNex.NET
 			// "pressedKeyCtrlA~" for a step with no values.
 			string result 	= startEventArg + "~" + RecordParameters;
 		
-			FileAppender.AppendSingleLine( QUABEZOCreate.UserActionLogFile, result );
+			FileAppender.AppendSingleLine( KMDCreate.UserActionLogFile, result );
 		}
 
 		public static void RestoreActiveCell() {
 			if( Playing ) {
-				Page page = QUABEZOCreate.GetActivePage();
+				Page page = KMDCreate.GetActivePage();
 				// Cell numbers are recorded one-based and GetCellAt takes a zero-based index, so 1
 				// is subtracted.
 				int cellNr= Convert.ToInt32( PlayParameter() ) - 1;
-				QUABEZOCreate.SetActiveCell( page.GetCellAt( cellNr ) );
+				KMDCreate.SetActiveCell( page.GetCellAt( cellNr ) );
 			}
 		}
 
 		public static void RestoreActivePage() {
-			if( Playing && QUABEZOCreate.Doc != null ) {
+			if( Playing && KMDCreate.Doc != null ) {
 				string  pageUniqueName = PlayParameter();
 
-				PageRef pr 	= QUABEZOCreate.Doc.docRefs.GetPageRef( pageUniqueName );
+				PageRef pr 	= KMDCreate.Doc.docRefs.GetPageRef( pageUniqueName );
 				pr.thumbNail.GotoPage();
 			}
 		}
@@ -411,15 +411,15 @@ namespace AltaNex.NET
 
 		public static void RestoreSelection() {
 			if( Playing ) {
-				Page page = QUABEZOCreate.GetActivePage();
+				Page page = KMDCreate.GetActivePage();
 				string selType = PlayParameter();
 				// Anything other than "Cell" is read as four numbers: column, row, column span and
 				// row span, matching the order in SaveSelection.
 				if( selType == "Cell" ) {
 					int cellNr= Convert.ToInt32( PlayParameter() ) - 1;
 					var cell = page.GetCellAt( cellNr );
-					QUABEZOCreate.SetActiveCell( cell );
-					page.Selection = QUABEZOCreate.GetActiveCell();
+					KMDCreate.SetActiveCell( cell );
+					page.Selection = KMDCreate.GetActiveCell();
 					page.DragRange = new RangeSelection();
 					page.DragRange.Dimensions.Column 	= cell.Column;
 					page.DragRange.Dimensions.Row		= cell.Row;
@@ -437,14 +437,14 @@ namespace AltaNex.NET
 		}
 
 		public static void SaveActiveCell() {
-			Cell cell = QUABEZOCreate.GetActiveCell();
+			Cell cell = KMDCreate.GetActiveCell();
 			if( cell != null ) {
 				RecordParameter( cell.CellNumber.ToString() );
 			}
 		}
 
 		public static void SaveActivePage() {
-			Page page = QUABEZOCreate.GetActivePage();
+			Page page = KMDCreate.GetActivePage();
 			if( page != null ) {
 				RecordParameter( page.UniquePageName.ToString() );
 			}
@@ -453,7 +453,7 @@ namespace AltaNex.NET
 		public static void SaveSelection() {
 			// Must be called with an active page that has a selection. A selection of any other
 			// type records nothing, and playback would then read the wrong values.
-			Page page = QUABEZOCreate.GetActivePage();
+			Page page = KMDCreate.GetActivePage();
 			Type type = page.Selection.GetType();
 			if( type == typeof( InputArea ) ) {
 				InputArea art = (InputArea)page.Selection;

@@ -206,7 +206,7 @@ namespace AltaNex.NET {
       /// the local app directory.
       /// </summary>
       public void SaveToKuf() {
-         AltaNex.NET.DataStructure.XML.Serialize<UserRefs>(QUABEZOCreate.LocalAppDirectory + "\\" + QUABEZOCreate.UserQuabezoName + ".kuf", this);
+         AltaNex.NET.DataStructure.XML.Serialize<UserRefs>(KMDCreate.LocalAppDirectory + "\\" + KMDCreate.UserKmdName + ".kuf", this);
       }
    }
 }

@@ -15,10 +15,8 @@ namespace AltaNex.NET
     using Rebex.IO.Compression;
     using AltaNex.NET;
     using AltaNex.NET.DataStructure;
-    using AltaNex.NET.EditorControls;
     using AltaNex.NET.PropertyEditors;
     using System.Xml.Schema;
-    using CID;
     using CustomExtensions;
     using log4net;
     using log4net.Appender;
@@ -28,19 +26,9 @@ namespace AltaNex.NET
     using System.Resources;
     using System.Xml.Serialization;
     using IRDatabaseLib;
-    using NewId;
     using dalrebex;
     using NAudio.Wave;
-    using DocToolkit;
-    using DocToolkit.RTFConvert;
-    using AltaNex.NET.EditorControls.MainMenu;
-    using AltaNex.NET.EditorControls.Page;
-    using DataStructure.Containers;
     using Common;
-    using Common.Language;
-    using Locking;
-    using AltaNex.NET.EditorControls.MainMenu.MenuCommands;
-    using AltaNex.NET.ErrorLogging;
 
     public partial class MainForm : Form
     {
@@ -88,8 +76,8 @@ namespace AltaNex.NET
         {
             // The database is only created when the file exists, so CreateIrDatabase keeps its
             // previous value if the file is absent.
-            if (File.Exists(QUABEZOCreate.LocalAppDirectory + @"\IrCreate.SDF"))
-                QUABEZOCreate.CreateIrDatabase = new DatabaseIO(QUABEZOCreate.LocalAppDirectory + @"\IrCreate.SDF");
+            if (File.Exists(KMDCreate.LocalAppDirectory + @"\IrCreate.SDF"))
+                KMDCreate.CreateIrDatabase = new DatabaseIO(KMDCreate.LocalAppDirectory + @"\IrCreate.SDF");
 
             _singleProgressBar = new SingleProgressBarCompact();
 
@@ -133,36 +121,36 @@ namespace AltaNex.NET
 
             // The map is rebuilt on every Init. Keys are the XML enum values and values are the
             // descriptions, and a repeated XML value keeps only the last description.
-            QUABEZOCreate.KeyBoardParameterMap = new Dictionary<string, string>();
+            KMDCreate.KeyBoardParameterMap = new Dictionary<string, string>();
             List<KeyboardEnum> keybs = Extensions.GetUserChoosableKeyboardKeys();
             foreach (KeyboardEnum keb in keybs)
-                QUABEZOCreate.KeyBoardParameterMap[keb.GetXmlEnumValue()] = keb.GetDescription();
+                KMDCreate.KeyBoardParameterMap[keb.GetXmlEnumValue()] = keb.GetDescription();
 
             // The autosave timer starts before the restore question, so it is already running
             // while the Yes/No dialog is open.
             autoSaveTimer.Start();
             // A project directory that still exists at startup is taken as the sign of an unclean
             // shutdown, which is what the restore prompt asks about.
-            if (Directory.Exists(QUABEZOCreate.ProjectDirectory))
+            if (Directory.Exists(KMDCreate.ProjectDirectory))
             {
                 DialogResult result = MessageBox.Show("Systeem niet correct afgesloten. Document herstellen?", "",
                                                       MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                 if (result == DialogResult.Yes)
                 {
-                    if (LoadSet(QUABEZOCreate.ProjectDirectory))
+                    if (LoadSet(KMDCreate.ProjectDirectory))
                     {
                         // The set counts as a device set only when a license file is found next to
                         // it and LoadDeviceLicenseFile reports success.
-                        if (QUABEZOCreate.Doc.LoadDeviceLicenseFile(QUABEZOCreate.PathOfSet + @"\LicenceSettings.LIC"))
-                            QUABEZOCreate.Doc.IsDevice = true;
+                        if (KMDCreate.Doc.LoadDeviceLicenseFile(KMDCreate.PathOfSet + @"\LicenceSettings.LIC"))
+                            KMDCreate.Doc.IsDevice = true;
                         // A restored set keeps its stored name when there is one, and otherwise
                         // gets a fixed placeholder name.
-                        if (!String.IsNullOrEmpty(QUABEZOCreate.Doc.docRefs.DocName))
-                            QUABEZOCreate.Doc.Name = QUABEZOCreate.Doc.docRefs.DocName;
-                        else QUABEZOCreate.Doc.Name = "Herstelde set";
+                        if (!String.IsNullOrEmpty(KMDCreate.Doc.docRefs.DocName))
+                            KMDCreate.Doc.Name = KMDCreate.Doc.docRefs.DocName;
+                        else KMDCreate.Doc.Name = "Herstelde set";
                         // PathOfSet is cleared after the license check that needed it, so a later
                         // save does not write back to the path of the interrupted session.
-                        QUABEZOCreate.PathOfSet = String.Empty;
+                        KMDCreate.PathOfSet = String.Empty;
                     }
                 }
                 else
@@ -171,20 +159,20 @@ namespace AltaNex.NET
                     // Directory.Delete with recursive true throws DirectoryNotFoundException if
                     // the wave directory does not exist, so these directories must already be
                     // present here.
-                    Directory.Delete(QUABEZOCreate.ProjectWaveDirectory, true);
-                    Directory.CreateDirectory(QUABEZOCreate.ProjectWaveDirectory);
-                    Directory.Delete(QUABEZOCreate.ProjectQUABEZOWaveDirectory, true);
-                    Directory.CreateDirectory(QUABEZOCreate.ProjectQUABEZOWaveDirectory);
+                    Directory.Delete(KMDCreate.ProjectWaveDirectory, true);
+                    Directory.CreateDirectory(KMDCreate.ProjectWaveDirectory);
+                    Directory.Delete(KMDCreate.ProjectKMDWaveDirectory, true);
+                    Directory.CreateDirectory(KMDCreate.ProjectKMDWaveDirectory);
                 }
             }
             else
             {
                 // Without a session to restore, both wave directories are emptied by deleting and
                 // recreating them, which drops audio left by earlier runs.
-                Directory.Delete(QUABEZOCreate.ProjectWaveDirectory, true);
-                Directory.CreateDirectory(QUABEZOCreate.ProjectWaveDirectory);
-                Directory.Delete(QUABEZOCreate.ProjectQUABEZOWaveDirectory, true);
-                Directory.CreateDirectory(QUABEZOCreate.ProjectQUABEZOWaveDirectory);
+                Directory.Delete(KMDCreate.ProjectWaveDirectory, true);
+                Directory.CreateDirectory(KMDCreate.ProjectWaveDirectory);
+                Directory.Delete(KMDCreate.ProjectKMDWaveDirectory, true);
+                Directory.CreateDirectory(KMDCreate.ProjectKMDWaveDirectory);
             }
             #region config from command line
 
@@ -201,16 +189,16 @@ namespace AltaNex.NET
             }
             // At most one command-line open path runs, tested in this order: a direct document
             // first, then a zip, then an XML file.
-            if (QUABEZOCreate.OpenDirect)
+            if (KMDCreate.OpenDirect)
             {
                 //load kdf
-                LoadDocument(QUABEZOCreate.OpenDirectKdfName, QUABEZOCreate.OpenDirectKdfPath + @"\");
+                LoadDocument(KMDCreate.OpenDirectKdfName, KMDCreate.OpenDirectKdfPath + @"\");
             }
-            else if (QUABEZOCreate.OpenDirectZip)
+            else if (KMDCreate.OpenDirectZip)
             {
                 HandelLoadToGoZip();
             }
-            else if (QUABEZOCreate.OpenDirectXml)
+            else if (KMDCreate.OpenDirectXml)
             {
                 HandelLoadToGoXml();
             }
@@ -484,7 +472,7 @@ namespace AltaNex.NET
             string version = String.Format("V{0}.{1} (build {2}.{3})", file.FileMajorPart, file.FileMinorPart, file.FileBuildPart, file.FilePrivatePart);
             Debug.WriteLine(version);
             string text;
-            text = text = $"QUABEZOCreate Versie: {file.FileMajorPart}.{file.FileMinorPart}";
+            text = text = $"KMDCreate Versie: {file.FileMajorPart}.{file.FileMinorPart}";
             if (file.FileBuildPart > 0) text += " BETA " + file.FileBuildPart;
             if (file.FilePrivatePart > 0) text += " Fix " + file.FilePrivatePart;
             // Example: build 7000 and revision 21600 give 2000-01-01 plus 7000 days plus 43200
@@ -508,7 +496,7 @@ namespace AltaNex.NET
             UserAction.HandleActivePage();
             UserAction.HandleSelection();
 
-            Page page = QUABEZOCreate.GetActivePage();
+            Page page = KMDCreate.GetActivePage();
             // Exact type comparison, so a subclass of Cell or InputArea falls through every branch
             // and nothing is erased, though the document is still marked as changed.
             Type selectionType = page.Selection.GetType();
@@ -516,8 +504,8 @@ namespace AltaNex.NET
             {
                 // An input area is removed only through the last clicked page form; when there is
                 // none, the input area stays.
-                if (QUABEZOCreate.LastClickedPF != null)
-                    QUABEZOCreate.LastClickedPF.removeIA((InputArea)page.Selection);
+                if (KMDCreate.LastClickedPF != null)
+                    KMDCreate.LastClickedPF.removeIA((InputArea)page.Selection);
             }
             else if (selectionType == typeof(Cell))
                 CellErase((Cell)page.Selection);
@@ -527,7 +515,7 @@ namespace AltaNex.NET
                 foreach (Cell cell1 in rangeSelection.Cells)
                     CellErase(cell1);
             }
-            QUABEZOCreate.Doc._hasChanged = true;
+            KMDCreate.Doc._hasChanged = true;
             Refresh();
         }
 
@@ -538,9 +526,9 @@ namespace AltaNex.NET
         public void HandleCombineCells()
         {
             UserAction.HandleActivePage();
-            Page page = QUABEZOCreate.GetActivePage();
+            Page page = KMDCreate.GetActivePage();
             UserAction.HandleSelection();
-            RangeSelection rangeSelection = QUABEZOCreate.GetActiveRange();
+            RangeSelection rangeSelection = KMDCreate.GetActiveRange();
             Cell firstCell = rangeSelection.FirstCell;
             int columnSpan = rangeSelection.Dimensions.ColumnSpan;
             int rowSpan = rangeSelection.Dimensions.RowSpan;
@@ -549,7 +537,7 @@ namespace AltaNex.NET
                 // CreateMegaCell returns the resulting cell, and its index is used for the new
                 // subject instead of the original first cell.
                 firstCell = page.CreateMegaCell(firstCell, columnSpan, rowSpan);
-                QUABEZOCreate.AppFrm.setSubject(page, firstCell.CellIndex);
+                KMDCreate.AppFrm.setSubject(page, firstCell.CellIndex);
                 Refresh();
             }
         }
@@ -557,9 +545,9 @@ namespace AltaNex.NET
         public void HandleSplitMegaCell()
         {
             UserAction.HandleActivePage();
-            Page page = QUABEZOCreate.GetActivePage();
+            Page page = KMDCreate.GetActivePage();
             UserAction.HandleActiveCell();
-            page.SplitMegaCell(QUABEZOCreate.GetActiveCell());
+            page.SplitMegaCell(KMDCreate.GetActiveCell());
             page.pageForm.Refresh();
         }
 
@@ -579,7 +567,7 @@ namespace AltaNex.NET
             UserAction.RecordParameter(themeName);
 
             UserAction.HandleSelection();
-            RangeSelection rangeSelection = QUABEZOCreate.GetActiveRange();
+            RangeSelection rangeSelection = KMDCreate.GetActiveRange();
             // Without a range the active cell is used instead, and nothing happens when there is
             // no active cell either.
             if (rangeSelection != null)
@@ -627,11 +615,11 @@ namespace AltaNex.NET
                         cell._hasChanged = true;
                     }
                 }
-                QUABEZOCreate.Doc._hasChanged = true;
+                KMDCreate.Doc._hasChanged = true;
             }
             else
             {
-                Cell actCell = QUABEZOCreate.GetActiveCell();
+                Cell actCell = KMDCreate.GetActiveCell();
                 if (actCell != null)
                 {
                     bool found = false;
@@ -658,7 +646,7 @@ namespace AltaNex.NET
                     }
                     actCell.AddLibTheme(themeName);
                     actCell._hasChanged = true;
-                    QUABEZOCreate.Doc._hasChanged = true;
+                    KMDCreate.Doc._hasChanged = true;
                 }
             }
             Refresh();
@@ -672,7 +660,7 @@ namespace AltaNex.NET
         public void HandleQuickProperties()
         {
             UserAction.HandleActivePage();
-            Page page = QUABEZOCreate.GetActivePage();
+            Page page = KMDCreate.GetActivePage();
             UserAction.HandleSelection();
             Type selectionType = page.Selection.GetType();
             if (selectionType == typeof(InputArea))
@@ -684,9 +672,9 @@ namespace AltaNex.NET
             else
             {
                 RangeSelection rs = page.Selection as RangeSelection;
-                if ((QUABEZOCreate.SelectRange) && (rs != null) && (rs.Count > 0))
+                if ((KMDCreate.SelectRange) && (rs != null) && (rs.Count > 0))
                     page.pageForm.BringUpEditor(rs.FirstCell, EditMode.CellRangePropertyEdit);
-                else page.pageForm.BringUpEditor(QUABEZOCreate.GetActiveCell(), EditMode.CellPropertyEdit);
+                else page.pageForm.BringUpEditor(KMDCreate.GetActiveCell(), EditMode.CellPropertyEdit);
             }
         }
 
@@ -697,9 +685,9 @@ namespace AltaNex.NET
         public void HandleQuickScanIndex()
         {
             UserAction.HandleActivePage();
-            Page page = QUABEZOCreate.GetActivePage();
+            Page page = KMDCreate.GetActivePage();
             UserAction.HandleActiveCell();
-            Cell cell = QUABEZOCreate.GetActiveCell();
+            Cell cell = KMDCreate.GetActiveCell();
             ScanIndexEditorForm scanIndexEditor;
 
             if (!UserAction.Playing)
@@ -727,7 +715,7 @@ namespace AltaNex.NET
         {
             UserAction.HandleActivePage();
             UserAction.HandleActiveCell();
-            Cell cell = QUABEZOCreate.GetActiveCell();
+            Cell cell = KMDCreate.GetActiveCell();
 
             if (!UserAction.Playing)
             {
@@ -745,12 +733,12 @@ namespace AltaNex.NET
         public void HandleQuickEdit()
         {
             UserAction.HandleActivePage();
-            Page page = QUABEZOCreate.GetActivePage();
+            Page page = KMDCreate.GetActivePage();
             UserAction.HandleActiveCell();
-            Cell cell = QUABEZOCreate.GetActiveCell();
-            if (!QUABEZOCreate.RealRangeActive())
+            Cell cell = KMDCreate.GetActiveCell();
+            if (!KMDCreate.RealRangeActive())
             {
-                if ((QUABEZOCreate.AppFrm.ModeEditor == EditorMode.Desktop) || (QUABEZOCreate.AppFrm.ModeEditor == EditorMode.MiniLaptop))
+                if ((KMDCreate.AppFrm.ModeEditor == EditorMode.Desktop) || (KMDCreate.AppFrm.ModeEditor == EditorMode.MiniLaptop))
                     page.pageForm.BringUpEditor(cell, EditMode.CellEdit);
                 else page.pageForm.BringUpEditor(cell, EditMode.CellEditTouch);
                 page.pageForm.Refresh();
@@ -761,7 +749,7 @@ namespace AltaNex.NET
         {
             // Reference counts are decreased from the cell contents, so this must happen before
             // Clear removes them.
-            QUABEZOCreate.Doc.docRefs.UpdateRefCount(cellArg, false);
+            KMDCreate.Doc.docRefs.UpdateRefCount(cellArg, false);
             cellArg.Clear();
             cellArg._hasChanged = true;
         }
@@ -787,9 +775,9 @@ namespace AltaNex.NET
                 else
                 {
                     string srcPath = driveUsb + @"Backup\T3DataSet.zip";
-                    SafeArchive.SafeUnpack(srcPath, QUABEZOCreate.LocalAppDirectory, "Importeren T3 document afgebroken");
-                    Document.LoadT3ActionRefs(QUABEZOCreate.ProjectDirectory);
-                    LoadSet(QUABEZOCreate.ProjectDirectory);
+                    SafeArchive.SafeUnpack(srcPath, KMDCreate.LocalAppDirectory, "Importeren T3 document afgebroken");
+                    Document.LoadT3ActionRefs(KMDCreate.ProjectDirectory);
+                    LoadSet(KMDCreate.ProjectDirectory);
                     Cursor.Current = Cursors.Default;
                 }
             }
@@ -809,9 +797,9 @@ namespace AltaNex.NET
         {
             myDeviceFile = string.Empty;
             driveToUse = string.Empty;
-            if (QUABEZOCreate.Doc != null)
+            if (KMDCreate.Doc != null)
             {
-                switch (QUABEZOCreate.Doc.docRefs.DeviceType)
+                switch (KMDCreate.Doc.docRefs.DeviceType)
                 {
                     case DeviceType.T3:
                     default:
@@ -823,7 +811,7 @@ namespace AltaNex.NET
                         // A T3 is first looked for by an info file carrying the set's serial
                         // number; any QUABEZO USB drive is used as a fallback, and then
                         // myDeviceFile stays empty.
-                        string deviceFile = "T3_" + QUABEZOCreate.Doc.SerialNumber + ".info";
+                        string deviceFile = "T3_" + KMDCreate.Doc.SerialNumber + ".info";
                         driveToUse = DetectDriveWithIdFile(deviceFile);
                         if (driveToUse != string.Empty)
                             myDeviceFile = deviceFile;
@@ -852,7 +840,7 @@ namespace AltaNex.NET
                         driveToUse = DetectDriveWithIdFile("T3ToGo.info");
                         if (driveToUse == string.Empty)
                         {
-                            string deviceInfoFile = "T3ToGo_" + QUABEZOCreate.Doc.SerialNumber + ".info";
+                            string deviceInfoFile = "T3ToGo_" + KMDCreate.Doc.SerialNumber + ".info";
                             driveToUse = DetectDriveWithIdFile(deviceInfoFile);
                             if (driveToUse == string.Empty)
                             {
@@ -893,7 +881,7 @@ namespace AltaNex.NET
                 // device license.
                 if (!String.IsNullOrEmpty(myDeviceFile))
                 {
-                    if (QUABEZOCreate.Doc.IsDevice)
+                    if (KMDCreate.Doc.IsDevice)
                     {
                         return true;
                     }

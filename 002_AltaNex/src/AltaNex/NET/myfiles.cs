@@ -529,7 +529,7 @@ namespace AltaNex.NET
                     // Keeps the window responsive while pages are loaded one by one.
                     Application.DoEvents();
                     curPage = pr.LoadPage();
-                    curPage.Parent = QUABEZOCreate.Doc;
+                    curPage.Parent = KMDCreate.Doc;
                     if (curPage == null)
                         MessageBox.Show("Fout tijdens inlezen pagina " + pr.PageShowName, "Pagina niet ingelezen", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     else
@@ -543,7 +543,7 @@ namespace AltaNex.NET
                             {
                                 switch (element.Type)
                                 {
-                                    case ElementType.Image:
+                                    case ElementType.PictureFromFile:
                                         string imageFileName = element._ImageFileName;
                                         string imageUniqueName = element._ImageUniqueName;
                                         int index = FileActions.FindImageRefIndex(ref tempList, imageUniqueName);
@@ -763,8 +763,8 @@ namespace AltaNex.NET
                     string sheetPath = Path + @"\Sheet\";
 
                     //First create pages for docRefs, because this must be saved first
-                    QUABEZOCreate.Doc.soundDuration = 0;
-                    foreach (PageRef pr in QUABEZOCreate.Doc.docRefs.AllPageRefs)
+                    KMDCreate.Doc.soundDuration = 0;
+                    foreach (PageRef pr in KMDCreate.Doc.docRefs.AllPageRefs)
                     {
                         // Deleted pages lose their sheet XML and cached PNG. Only pages held in
                         // memory are written; the others keep their files as they are.
@@ -802,13 +802,13 @@ namespace AltaNex.NET
                         }
                         // Runs for every page reference, deleted and unloaded ones included, so
                         // the duration reset above is summed over all of them.
-                        QUABEZOCreate.Doc.soundDuration += pr.SoundDuration;
+                        KMDCreate.Doc.soundDuration += pr.SoundDuration;
                     }
 
                     //Also save the document IR/Sound references
                     string refsFileName = Path + @"\SoundIRActionRefs.xml";
                     if (File.Exists(refsFileName)) File.Delete(refsFileName);
-                    QUABEZOCreate.Doc.soundIRActionRefs.SaveToDisk(Path + @"\SoundIRActionRefs.xml");
+                    KMDCreate.Doc.soundIRActionRefs.SaveToDisk(Path + @"\SoundIRActionRefs.xml");
 
                     //Last, save all the contents in the subfolders
                     bool bDocument = Document.SaveContent(Path);

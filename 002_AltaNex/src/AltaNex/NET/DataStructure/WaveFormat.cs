@@ -1,6 +1,4 @@
 using System.ComponentModel;
-using Common.DataStructure;
-using Common.Tools;
 
 namespace AltaNex.NET.DataStructure
 {

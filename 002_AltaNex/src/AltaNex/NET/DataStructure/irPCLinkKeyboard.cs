@@ -2,7 +2,6 @@ namespace AltaNex.NET.DataStructure
 {
     using System.Xml.Serialization;
     using AltaNex.NET;
-    using Common.Tools;
 
     /// <summary>
     /// Each member's XmlEnum text is what gets written to and read from XML, so renaming a member

@@ -2,7 +2,6 @@ namespace AltaNex.NET.DataStructure
 {
     using System.Xml.Serialization;
     using AltaNex.NET;
-    using Common.Tools;
 
     /// <summary>
     /// The values 0 to 36 have no gaps; XmlEnum text is the serialized form, so it must stay fixed

@@ -128,7 +128,7 @@ namespace AltaNex.NET.PropertyEditors
         public static WaveContentFile GetWave(Action Action, string Parameters)
         {
             WaveContentFile ret = null;
-            var doc = QUABEZOCreate.Doc;
+            var doc = KMDCreate.Doc;
             if ((doc != null) && (doc.Waves != null) && (doc.Waves.Count > 0))
             {
                 var s = Parameters;
