@@ -59,6 +59,34 @@ public class symbols
     }
 }
 /// <summary>
+/// One symbol element: id, file name and folder (backslash-separated, its first part the US parent
+/// category) as attributes, then the per-language names, synonyms, developer tags and categories and
+/// the word types. Absent wrappers read as empty, so every symbol can be walked the same way.
+/// </summary>
+[System.Xml.Serialization.XmlTypeAttribute(AnonymousType = true)]
+public class symbolsSymbol
+{
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public uint id { get; set; }
+
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string fileName { get; set; }
+
+    [System.Xml.Serialization.XmlAttributeAttribute()]
+    public string filePath { get; set; } = "";
+
+    public symbolsSymbolNames names { get; set; } = new symbolsSymbolNames();
+
+    public symbolsSymbolSynonyms synonyms { get; set; } = new symbolsSymbolSynonyms();
+
+    public symbolsSymbolDeveloperTags developerTags { get; set; } = new symbolsSymbolDeveloperTags();
+
+    public symbolsSymbolCategories categories { get; set; } = new symbolsSymbolCategories();
+
+    [System.Xml.Serialization.XmlArrayItemAttribute("wordType", IsNullable = false)]
+    public string[] wordTypes { get; set; }
+}
+/// <summary>
 /// Holds one name per language. A property without an XmlElement attribute is read from an element
 /// spelled like the property, such as DE or NL. The others use the hyphenated element names given
 /// in their attributes. A language element absent from the file leaves its property null.

@@ -27,7 +27,7 @@ namespace DrawTools
             picturePropertyArea = new PicturePropertyArea(drawRectArg, drawAreaArg, editModeArg, elementTypeArg);
             // The inner panel keeps the cell given here; SetObject later changes only this panel's
             // own field.
-            picturePropertyArea.QUABEZOCell = this.KMDCell;
+            picturePropertyArea.KMDCell = this.KMDCell;
             // Offset inside the group box, placing the inner panel beneath the box caption.
             picturePropertyArea.Location = new System.Drawing.Point(5,15);
             picturePropertyGroupBox.Controls.Add(picturePropertyArea);

@@ -13,7 +13,6 @@ namespace DrawTools
         private DrawRectangle drawRectangle;
         private ElementType activeElementType;
         private EditMode editMode;
-        public Cell QUABEZOCell = null;
 
         public PicturePropertyArea()
         {
@@ -151,12 +150,12 @@ namespace DrawTools
             // Only in cell editing with a cell attached is the choice copied to the cell, into the
             // picture or symbol field that matches the element type. Other element types update
             // only the element.
-            if (editMode == EditMode.CellPropertyEdit && QUABEZOCell != null)
+            if (editMode == EditMode.CellPropertyEdit && KMDCell != null)
             {
                 if (KMDElement.Type == ElementType.PictureFromFile)
-                    QUABEZOCell.PictureAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
+                    KMDCell.PictureAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
                 else if (KMDElement.Type == ElementType.SymbolFromFile)
-                    QUABEZOCell.SymbolAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
+                    KMDCell.SymbolAlignment = (Alignment?) pictureAlignmentCmb.SelectedIndex;
             }
             // The modified flag is set on the grandparent, which the cast requires to be a
             // PropertyArea; a panel without a parent or grandparent skips this step.
@@ -190,12 +189,12 @@ namespace DrawTools
             // The mode change redraws the canvas without recomputing the picture rectangle, since
             // only the caption placement changes.
             KMDElement.pictureMode = (PictureMode)pictureModeCmb.SelectedIndex;            
-            if (editMode == EditMode.CellPropertyEdit && QUABEZOCell != null)
+            if (editMode == EditMode.CellPropertyEdit && KMDCell != null)
             {
                 if (KMDElement.Type == ElementType.PictureFromFile)
-                    QUABEZOCell.PictureMode = (PictureMode)pictureModeCmb.SelectedIndex;
+                    KMDCell.PictureMode = (PictureMode)pictureModeCmb.SelectedIndex;
                 else if (KMDElement.Type == ElementType.SymbolFromFile)
-                    QUABEZOCell.SymbolMode = (PictureMode)pictureModeCmb.SelectedIndex; 
+                    KMDCell.SymbolMode = (PictureMode)pictureModeCmb.SelectedIndex; 
             }
             // Indexes 1 and 2 are taken as the caption modes, so the text-settings button shows
             // only for them. This depends on the order of the mode combo items.
@@ -219,7 +218,7 @@ namespace DrawTools
             var d = (DrawToolsForm)drawArea.Parent.Parent;
             // The caption text panel is updated only when no cell is attached. It is shown for the
             // above- and below-picture caption modes and hidden for all others.
-            if (QUABEZOCell == null)
+            if (KMDCell == null)
             {
                 if (KMDElement.pictureMode == PictureMode.TextAbovePicture ||
                     KMDElement.pictureMode == PictureMode.TextBelowPicture)
@@ -232,12 +231,12 @@ namespace DrawTools
         private void pictureSizeCmb_SelectedIndexChanged(object sender, EventArgs e)
         {
             KMDElement.pictureSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex;
-            if (editMode == EditMode.CellPropertyEdit && QUABEZOCell != null)
+            if (editMode == EditMode.CellPropertyEdit && KMDCell != null)
             {
                 if (KMDElement.Type == ElementType.PictureFromFile)
-                    QUABEZOCell.PictureSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex;
+                    KMDCell.PictureSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex;
                 else if (KMDElement.Type == ElementType.SymbolFromFile)
-                    QUABEZOCell.SymbolSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex; 
+                    KMDCell.SymbolSizeMode = (PictureSizeMode)pictureSizeCmb.SelectedIndex; 
                 
             }
             if (this.Parent != null)

@@ -1,6 +1,4 @@
-using MahApps.Metro;
 using MahApps.Metro.Controls;
-using MahApps.Metro.Controls.Dialogs;
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,11 +24,11 @@ namespace dalrebex
     /// </summary>
     public partial class DALREBEXControl : System.Windows.Controls.UserControl
     {
-        public DALREBEXCore dalrebexCore;
+        public N2YCore dalrebexCore;
         List<NLDB> NederlandsGroup;
         public NLDB SelectedItem = null;
         public System.EventHandler SelectedNLDBItem;
-        public DALREBEXControl(DALREBEXCore coreArg)
+        public DALREBEXControl(N2YCore coreArg)
         {                       
             InitializeComponent();
             dalrebexCore = coreArg;

@@ -18,7 +18,7 @@ namespace AltaNex.NET {
          int newCellIndex = 0;
          int noGridCells = noPageRows * noPageCols;
          int lastCellOfGrid = 255;
-         int TheoreticalMaximumColumns = Common.TheoreticalMaximumColumns;
+         int TheoreticalMaximumColumns = DataStructure.Common.TheoreticalMaximumColumns;
          int rowsStartIndex;
 
          // When the page has 256 or more cells, the last index stays at 255.

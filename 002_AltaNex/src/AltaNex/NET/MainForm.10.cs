@@ -389,6 +389,34 @@ namespace AltaNex.NET
             HandleEditBackground();
             UserAction.RecordSave("editBackgroundTSB_Click");
         }
+
+        private void addActionTSB_Click(object sender, EventArgs e)
+        {
+            if (KMDCreate.LastClickedPF == null) return;
+            UserAction.RecordInit();
+            HandleAddAction();
+            UserAction.RecordSave("addActionTSB_Click");
+        }
+
+        private void navigateToPageTSB_Click(object sender, EventArgs e)
+        {
+            if (KMDCreate.LastClickedPF == null || KMDCreate.GetActiveCell() == null) return;
+            // The nested quick-add recording is switched off, as the replay of this name does.
+            UserAction.RecordInit();
+            UserAction.EmbeddedRegressionDisabled = true;
+            HandleAddActionNavigateToPage();
+            UserAction.EmbeddedRegressionDisabled = false;
+            UserAction.RecordSave("navigateToPageTSB_Click");
+        }
+
+        /// <summary>
+        /// Starts the Windows on-screen keyboard when the system has one.
+        /// </summary>
+        private void KeyBoardTop_Click(object sender, EventArgs e)
+        {
+            try { Process.Start("osk"); }
+            catch (Exception exc) { log.Info("Geen schermtoetsenbord: " + exc.Message); }
+        }
         #endregion
 
         #endregion

@@ -524,6 +524,24 @@ namespace AltaNex.NET
 		/// Converts the set and saves it immediately. There is no step between the two where the
 		/// change could be undone.
 		/// </summary>
+		private void Info_Click(object sender, EventArgs e)
+		{
+			string info = "KMDCreate versie " + Application.ProductVersion + "\nProgrammamap: " + KMDCreate.ProgramDirectory
+				+ "\nGegevensmap: " + KMDCreate.LocalAppDirectory + "\nDocumentmap: " + KMDCreate.CurrentPrjPath + "\n\nOnderdelen:";
+			foreach (System.Reflection.AssemblyName part in System.Reflection.Assembly.GetExecutingAssembly().GetReferencedAssemblies())
+				info += "\n" + part.Name + " " + part.Version;
+			MessageBox.Show(info, "KMDGCreate info");
+		}
+
+		private void LicInfo_Click(object sender, EventArgs e)
+		{
+			if (userLicences == null)
+				MessageBox.Show("Geen geldige licentie aanwezig: KMDCreate werkt zonder licentie.", "KMD licentie info");
+			else
+				MessageBox.Show("Soort licentie: " + userLicences.LicenceKind + "\nGebruiker: " + userLicences.quabezoFtp.path + "\nSymbolStix: "
+					+ (userLicences.SymbolStix ? "ja" : "nee") + "\nSerienummer: " + userLicences.SerialNumber + "\nBestand: " + Common.Licences.LicLicencePath, "KMD licentie info");
+		}
+
 		private void ConvertToVervoeg_Click(object sender, EventArgs e)
 		{
 			HandleConvertVervoeg(false, true);
@@ -628,6 +646,78 @@ namespace AltaNex.NET
 			HandleCellProperties();
 		    UserAction.RecordSave("handleCellProperties");
 
+		}
+
+		private void handleSelectTheme(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleSelectTheme(((ToolStripMenuItem)sender).Text);
+			UserAction.RecordSave("handleSelectTheme");
+		}
+
+		private void handleSetPageBackground(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleSetPageBackground();
+			UserAction.RecordSave("handleSetPageBackground");
+		}
+
+		private void handleSetImageBackground(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleSetImageBackground();
+			UserAction.RecordSave("handleSetImageBackground");
+		}
+
+		private void handleClearBackground(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleClearBackground();
+			UserAction.RecordSave("handleClearBackground");
+		}
+
+		private void handleSetStandardPage(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleSetStandardPage();
+			UserAction.RecordSave("handleSetStandardPage");
+		}
+
+		private void handleClearStandardPage(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleClearStandardPage();
+			UserAction.RecordSave("handleClearStandardPage");
+		}
+
+		private void handleCopyPage(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleCopyPage();
+			UserAction.RecordSave("handleCopyPage");
+		}
+
+		private void handleDeletePage(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandleDeletePage();
+			UserAction.RecordSave("handleDeletePage");
+		}
+
+		private void handlePrintPage(object sender, EventArgs e)
+		{
+			if (KMDCreate.GetActivePage() == null) return;
+			UserAction.RecordInit();
+			HandlePrintPage();
+			UserAction.RecordSave("handlePrintPage");
 		}
 	}
 }

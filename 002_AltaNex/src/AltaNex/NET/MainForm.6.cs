@@ -449,6 +449,7 @@ namespace AltaNex.NET
                 t3Removes = new List<String>();
                 t3ToCreateCopies = new List<String>();
                 conflicts = new List<String>();
+                _conflictDictionary = new Dictionary<int, List<int>>();
                 resultActionDict = new Dictionary<String, List<ActionItem>>();
                 //merge actions
                 foreach (String actionLabel in createActionDict.Keys)

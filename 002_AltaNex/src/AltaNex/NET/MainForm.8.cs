@@ -777,6 +777,14 @@ namespace AltaNex.NET
         {
         }  // private void HandleSettings()
 
+        /// <summary>
+        /// Afsluiten: closing the main window runs the save prompt and the clean-up of FormClosing.
+        /// </summary>
+        private void HandleShutdown()
+        {
+            Close();
+        }
+
         private void HandleLoadDocument(ToolStripItemClickedEventArgs e)
         {
             if (HandleCloseProject())

@@ -23,12 +23,6 @@ namespace AltaNex.NET
         /// </summary>
         private System.ComponentModel.IContainer components = null;
 
-        private object _subject = null;
-
-        int _subIndex = 0;
-
-        Cell _cutCell = null;
-
         Page savePage = null;
 
         [NonSerialized]
@@ -51,11 +45,41 @@ namespace AltaNex.NET
             InitializeComponent();
 
             backgroundWorkerSave_Init();
+
+            // Hidden-menu items and the device drop-down whose handlers the designer does not attach.
+            knippenToolStripMenuItem.Click += knippenToolStripMenuItem_Click;
+            kopierenToolStripMenuItem.Click += kopierenToolStripMenuItem_Click;
+            plakkenToolStripMenuItem.Click += plakkenToolStripMenuItem_Click;
+            instellingenToolStripMenuItem.Click += instellingenToolStripMenuItem_Click;
+            themasToolStripMenuItem.Click += themasToolStripMenuItem_Click;
+            afsluitenToolStripMenuItem.Click += afsluitenToolStripMenuItem_Click;
+            bibliotheekToolStripMenuItem1.Click += bibliotheekToolStripMenuItem1_Click;
+            doorBladenNavigerenToolStripMenuItem.Click += navigationToggleTSB_Click;
+            deviceCommunicationTSB.DropDownItems.Add("Verzenden naar T3", null, sendDocToT3TSMI_Click);
+            deviceCommunicationTSB.DropDownItems.Add("Laden van T3", null, loadT3DocTSMI_Click);
+            deviceCommunicationTSB.DropDownItems.Add("Uitvoeren op PC", null, runOnPCTSMI_Click);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && components != null)
+                components.Dispose();
+            base.Dispose(disposing);
         }
 
         private void pageList_ThumbnailPageFocussed(object sender, EventArgs e)
         {
             HandlePageListThumbPageFocused(sender);
+        }
+
+        /// <summary>
+        /// A focused thumbnail shows its page in the navigator.
+        /// </summary>
+        public void HandlePageListThumbPageFocused(object thumbNailArg)
+        {
+            PageThumbnail thumbNail = thumbNailArg as PageThumbnail;
+            if (thumbNail != null)
+                thumbNail.GotoPage();
         }
 
         private void addLibrary_Click(object sender, EventArgs e)
@@ -239,33 +263,13 @@ namespace AltaNex.NET
             KMDCreate.HandleDefaultLibraryDirectory();
         }
 
-        [field: NonSerialized]
-        private event PageForm.QuickAddActionHandler QuickAddAction;
-
-        [field: NonSerialized]
-        private event PageForm.QuickAddElementHandler QuickAddElement;
-
-        [field: NonSerialized]
-        private event PageForm.QuickAddInputAreaHandler QuickAddInputArea;
-
-        [field: NonSerialized]
-        public event MainForm.NewDocumentCreatedHandler NewDocumentCreated;
-
         [NonSerialized]
         private List<DataStructure.Document> _loadedDocs = new List<DataStructure.Document>();
 
         private string _currentPropertyName = string.Empty;
 
-        private DataStructure.Document _document = null;
-
-        [NonSerialized]
-        public PageList _pageList = null;
-
         [NonSerialized]
         public List<PageForm> _pageForms = new List<PageForm>();
-
-        [NonSerialized]
-        public PageNavigator _pageNavigator = null;
 
         public bool _soundOn = false;
 
@@ -436,6 +440,8 @@ namespace AltaNex.NET
                 e.Cancel = true;
                 return;
             }
+            // The background save copies the working copy deleted below, so it must finish first.
+            while (backgroundWorkerSave.IsBusy) { Application.DoEvents(); Thread.Sleep(50); }
 
             if (KMDCreate.SymbolStixDb != null)
             {
@@ -456,7 +462,41 @@ namespace AltaNex.NET
         private void MainForm_SizeChanged(object sender, EventArgs e)
         {
             // The page list keeps a fixed width of 137 and fills the client height minus 70.
-            _pageList.Size = new System.Drawing.Size(137, ClientRectangle.Height - 70);
+            if (_pageList != null)
+                _pageList.Size = new System.Drawing.Size(137, ClientRectangle.Height - 70);
+        }
+
+        private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
+        {
+            autoSaveTimer.Stop();
+            actionExecutionTimer.Stop();
+            Properties.Settings.Default.Save();
+            log.Info("KMDCreate afgesloten");
+        }
+
+        private void MainForm_ResizeBegin(object sender, EventArgs e)
+        {
+            SuspendLayout();
+        }
+
+        private void MainForm_ResizeEnd(object sender, EventArgs e)
+        {
+            ResumeLayout(true);
+            Refresh();
+        }
+
+        /// <summary>
+        /// The progress window is a separate form: it stays centred on the main window.
+        /// </summary>
+        private void MainForm_Move(object sender, EventArgs e)
+        {
+            if (_singleProgressBar != null && _singleProgressBar.Visible)
+                _singleProgressBar.Location = new System.Drawing.Point(Left + (Width - _singleProgressBar.Width) / 2, Top + (Height - _singleProgressBar.Height) / 2);
+        }
+
+        private void splitter2_MouseEnter(object sender, EventArgs e)
+        {
+            splitter2.Cursor = Cursors.VSplit;
         }
 
         /// <summary>
@@ -547,6 +587,16 @@ namespace AltaNex.NET
         }
 
         private void sendDocToT3TSMI_Click(object sender, EventArgs e)
+        {
+            SaveDocument(SaveMethode.SendToT3);
+        }
+
+        private void deviceCommunicationTSB_Click(object sender, EventArgs e)
+        {
+            deviceCommunicationTSB.ShowDropDown();
+        }
+
+        private void deviceCommunicationTOP_Click(object sender, EventArgs e)
         {
             SaveDocument(SaveMethode.SendToT3);
         }
@@ -670,6 +720,17 @@ namespace AltaNex.NET
         public Cell _recordCell = null;
 
         public RecordMode _recordMode = RecordMode.None;
+
+        /// <summary>
+        /// Voice recording under the active cell: an audio action whose dialog holds the recorder.
+        /// </summary>
+        private void recordAudioTSB_Click(object sender, EventArgs e)
+        {
+            if (KMDCreate.LastClickedPF == null || KMDCreate.GetActiveCell() == null) return;
+            UserAction.RecordInit();
+            HandleAddMenuAction(ActionType.AudioPlayWAVFile.ToString());
+            UserAction.RecordSave("pageForm_QuickAddAction");
+        }
 
         #endregion
 

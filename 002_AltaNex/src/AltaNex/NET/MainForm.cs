@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using Microsoft.Win32;
 using System.Drawing;
 using AltaNex.NET.DataStructure;
 using Common;
@@ -157,6 +156,8 @@ namespace AltaNex.NET
         #endregion
         #region Cells
         #region Custom Events
+
+        public delegate void NewDocumentCreatedHandler(Document documentArg);
 
         [field: NonSerialized]
         public event NewDocumentCreatedHandler NewDocumentCreated;
@@ -704,8 +705,6 @@ namespace AltaNex.NET
         private Document _document = null;
         [NonSerialized]
         public PageList _pageList = null;
-        [NonSerialized]
-        public List<PageForm> _pageForms = null;
         [NonSerialized]
         public PageNavigator _pageNavigator = null;
 

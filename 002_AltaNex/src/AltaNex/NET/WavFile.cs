@@ -48,5 +48,14 @@ namespace AltaNex.NET {
 
 
         public WavFile() {}
+
+        /// <summary>
+        /// Origin of a sound file in Sound.xml (stored as int in Type).
+        /// </summary>
+        public enum SoundFileType
+        {
+            Create,
+            T3
+        }
     }
 }

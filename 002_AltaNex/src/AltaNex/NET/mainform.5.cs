@@ -11,12 +11,10 @@ namespace AltaNex.NET
     using System.Management;
     using System.Security.Cryptography;
     using System.Security.Cryptography.X509Certificates;
-    using Rebex.Resources;
     using Rebex.IO.Compression;
     using AltaNex.NET;
     using AltaNex.NET.DataStructure;
     using AltaNex.NET.PropertyEditors;
-    using System.Xml.Schema;
     using CustomExtensions;
     using log4net;
     using log4net.Appender;
@@ -32,17 +30,7 @@ namespace AltaNex.NET
 
     public partial class MainForm : Form
     {
-        [NonSerialized]
-        public SingleProgressBarCompact _singleProgressBar;
-        public override string Text { get; set; }
-        private ToolStrip toolStripSide;
-        private ToolStripButton toolInfo;
-        private ToolStripMenuItem menuInfo;
-        private System.Windows.Forms.Timer autoSaveTimer;
-        private ToolStrip toolStripTouch;
-
-        public DataStructure.Document Document { get; set; }
-        public EditorMode ModeEditor;
+        private static readonly ILog log = LogManager.GetLogger(typeof(MainForm));
 
         [field: NonSerialized]
         private event PageForm.QuickAddActionHandler QuickAddAction;
@@ -52,19 +40,6 @@ namespace AltaNex.NET
 
         [field: NonSerialized]
         private event PageForm.QuickAddInputAreaHandler QuickAddInputArea;
-
-        [NonSerialized]
-        private List<DataStructure.Document> _loadedDocs;
-        private string _currentPropertyName;
-
-        [NonSerialized]
-        public PageList _pageList;
-
-        [NonSerialized]
-        public PageNavigator _pageNavigator;
-
-        public bool _navThruPages;
-        public RecordMode _recordMode;
 
         /// <summary>
         /// Builds the page list inside the navigator, loads the license and user file, wires the
@@ -364,11 +339,10 @@ namespace AltaNex.NET
                     }
                     else
                     {
-                        // These come from the WPF SystemParameters class and are in
-                        // device-independent units. They are cast to int pixels, which match only
-                        // at 96 DPI.
-                        double height = System.Windows.SystemParameters.FullPrimaryScreenHeight;
-                        double width = System.Windows.SystemParameters.FullPrimaryScreenWidth;
+                        // The primary screen's working area (WinForms: WPF's SystemParameters
+                        // does not load under Mono).
+                        double height = Screen.PrimaryScreen.WorkingArea.Height;
+                        double width = Screen.PrimaryScreen.WorkingArea.Width;
                         this.ClientSize = new Size((int)width, (int)height);
                         this.Location = new Point(0, 0);
                     }

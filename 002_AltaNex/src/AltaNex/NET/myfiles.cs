@@ -912,7 +912,7 @@ namespace AltaNex.NET
                     string sTest = PageSavedPath(ret, Page);
                     if (string.IsNullOrEmpty(sTest))
                         //Get the next unused path in sequence if the path currently exists...
-                        ret = Common.GetNextAvailableFileName(ret, sExtension);
+                        ret = DataStructure.Common.GetNextAvailableFileName(ret, sExtension);
                 }
             }
 
@@ -951,7 +951,7 @@ namespace AltaNex.NET
 
             if (Page != null)
             {
-                string test = Common.GetPathWithoutCounter(Path, true);
+                string test = DataStructure.Common.GetPathWithoutCounter(Path, true);
 
                 string[] prevFiles = Directory.GetFiles(System.IO.Path.GetDirectoryName(Path), "*.xml", SearchOption.TopDirectoryOnly);
                 int counter = 0;
@@ -959,7 +959,7 @@ namespace AltaNex.NET
                 foreach (string f in prevFiles)
                 {
                     int containedCounter;
-                    if (test == Common.GetPathWithoutCounter(f, false, out containedCounter))
+                    if (test == DataStructure.Common.GetPathWithoutCounter(f, false, out containedCounter))
                     {
                         if (containedCounter > counter)
                             counter = containedCounter;
@@ -968,7 +968,7 @@ namespace AltaNex.NET
                     }
                 }
 
-                ret = Common.GetNextFileName(test, ref counter);
+                ret = DataStructure.Common.GetNextFileName(test, ref counter);
             }
 
             return ret;

@@ -42,7 +42,7 @@ namespace AltaNex.NET.PropertyEditors
             if (action != null)
             {
                 // When no resource image exists for the type, the box stays empty.
-                var bmp = Common.GetResourceImage(action.Type);
+                var bmp = DataStructure.Common.GetResourceImage(action.Type);
                 //Draw bitmap in the middle
                 if (bmp != null) e.Graphics.DrawImage(bmp, bmp.Size.ToRectangle().Center(e.Bounds));
             }

@@ -121,6 +121,7 @@ namespace AltaNex.NET.PropertyEditors
             // A control has a single parent, so adding it to the new form moves it out of the form
             // used in the previous edit.
             _holderForm.Controls.Add(Control);
+            if (value is Background) { Control.Color = ((Background)value).Color; Control.Transparent = ((Background)value).Transparent; }
             // Blocks until the holder form is closed.
             _editorService.ShowDialog(_holderForm);
             

@@ -62,6 +62,8 @@ namespace AltaNex.NET.PropertyEditors
             // The inherited colour controls are used in InitializeComponent; they already exist
             // because the base constructor runs before this one.
             InitializeComponent();
+            colorPicker.ColorPicked += colorPicker_ColorPicked;
+            colorPicker.ColorPickedTransparent += colorPicker_ColorPicked;
         }
 
         /// <summary>
@@ -208,7 +210,7 @@ namespace AltaNex.NET.PropertyEditors
             if ((Rectangle != Rectangle.Empty) && (Graphics != null))
             {
                 //We'll paint a "transparent" background first - later (if desired) we'll paint the color on top of it
-                Graphics.FillRectangle(Common.BackgroundTransparencyBrush, Rectangle);
+                Graphics.FillRectangle(DataStructure.Common.BackgroundTransparencyBrush, Rectangle);
                 // The checker pattern stays visible only when transparent; otherwise the colour is
                 // filled over it.
                 if (!Transparent)

@@ -114,6 +114,7 @@ namespace AltaNex.NET.PropertyEditors
             // A control has a single parent, so this moves it out of the form used in the previous
             // edit.
             _holderForm.Controls.Add(Control);
+            if (value is Border) Control.Border = (Border)value;
 
             // Blocks until the holder form is closed.
             _editorService.ShowDialog(_holderForm);

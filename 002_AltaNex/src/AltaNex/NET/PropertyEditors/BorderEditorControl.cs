@@ -295,7 +295,7 @@ namespace AltaNex.NET.PropertyEditors
         {
             if (Rectangle != Rectangle.Empty && Graphics != null)
             {
-                Graphics.FillRectangle(Common.BackgroundTransparencyBrush, Rectangle);
+                Graphics.FillRectangle(DataStructure.Common.BackgroundTransparencyBrush, Rectangle);
                 if (this._temporaryBorder != null && !this._temporaryBorder.Transparent)
                 {
                     var pos = 4;

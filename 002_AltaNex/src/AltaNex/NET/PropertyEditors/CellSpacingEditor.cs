@@ -28,7 +28,7 @@ namespace AltaNex.NET.PropertyEditors
         {
             // The lower bound is read only when RangeEditor first creates its control; a later
             // change to Common.MinCellSpacing does not reach a control that already exists.
-            get { return Common.MinCellSpacing; }
+            get { return DataStructure.Common.MinCellSpacing; }
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace AltaNex.NET.PropertyEditors
         {
             // The upper bound is likewise copied once into the control on creation. Together with
             // the minimum it limits the values the dropdown offers for cell spacing.
-            get { return Common.MaxCellSpacing; }
+            get { return DataStructure.Common.MaxCellSpacing; }
         }
     }
 }

@@ -124,25 +124,28 @@ namespace AltaNex.NET.PropertyEditors
                 Parent = null,
                 TopLevel = true
             };
+            // A value of another type becomes null here.
+            var imageContentFile = value as ImageContentFile;
+
+            // The current document's images, with the current value preselected.
+            if (_form != null && _form.Document != null && _form.Document.Images != null) Control.Images = _form.Document.Images;
+            Control.SelectImageContentFile(imageContentFile);
+
             // A control has a single parent, so this moves it out of the form used in the previous
             // edit.
             _holderForm.Controls.Add(Control);
             // Blocks until the holder form is closed.
             _editorService.ShowDialog(_holderForm);
 
-            // A value of another type becomes null here.
-            var imageContentFile = value as ImageContentFile;
-
-            Control.SelectImageContentFile(imageContentFile);
-
             if (Control.Result == DialogResult.OK)
             {
                 //Update the Element here
-                var element = value as Element;
+                var element = context != null ? context.Instance as Element : null;
 
-                element.Image = Control.SelectedImage;
+                if (element != null) element.Image = Control.SelectedImage;
+                imageContentFile = Control.SelectedImage;
             }
-            // The incoming value is returned whatever the dialog result.
+            // Without OK the incoming value is returned.
             return imageContentFile;
         }
 

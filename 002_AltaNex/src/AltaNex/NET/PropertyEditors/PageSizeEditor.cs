@@ -28,7 +28,7 @@ namespace AltaNex.NET.PropertyEditors
         {
             // The lower bound is read only when RangeEditor first creates its control; a later
             // change to Common.MinGridSize does not reach a control that already exists.
-            get { return Common.MinGridSize; }
+            get { return DataStructure.Common.MinGridSize; }
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace AltaNex.NET.PropertyEditors
         {
             // The upper bound is likewise copied once into the control on creation. Together with
             // the minimum it limits the grid sizes the dropdown offers.
-            get { return Common.MaxGridSize; }
+            get { return DataStructure.Common.MaxGridSize; }
         }
     }
 }

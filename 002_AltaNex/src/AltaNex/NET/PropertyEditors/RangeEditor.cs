@@ -111,7 +111,7 @@ namespace AltaNex.NET.PropertyEditors
 
             // Any non-int value gives Common.MinGridSize, in every subclass, not the subclass's
             // own Minimum.
-            return Common.MinGridSize;
+            return DataStructure.Common.MinGridSize;
         }
 
         /// <summary>
