@@ -12,6 +12,8 @@ if [ -z "$DISPLAY" ]; then
     sleep 1
 fi
 RUNNER=$(ls ~/.nuget/packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe)
+# The editor keeps its folders under HOME: the tests get a fresh one.
+export HOME=$(mktemp -d)
 mono "$RUNNER" tests/AltaNex.Tests/bin/Debug/net48/AltaNex.Tests.dll -parallel none -noshadow 2>&1 | tee /tmp/altanex-tests.log
 RC=$?
 [ -n "$XVFB_PID" ] && kill $XVFB_PID 2>/dev/null
