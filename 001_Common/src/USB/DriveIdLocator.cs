@@ -13,7 +13,7 @@ namespace USB {
 			foreach (string DriveLetter in allDrives) {
 				string testQuabezoId = string.Format("{0}\\{1}", DriveLetter, idFileArg);
 				if (File.Exists(testQuabezoId)) {
-					detectedDriveLetter = DriveLetter;
+					detectedDriveLetter = DriveLetter.TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
 					// The first drive in GetLogicalDrives order that holds the file wins.
 					break;
 				}

@@ -645,7 +645,7 @@ namespace AltaNex.NET
 
                 // Reads origNameArg rather than fileInfo, so during playback this needs the
                 // original path to exist.
-                System.Drawing.Image sourceImage = System.Drawing.Image.FromFile(origNameArg);
+                System.Drawing.Image sourceImage = System.Drawing.Image.FromFile(FileActions.RealPath(origNameArg));
                 float inRatio = (float)sourceImage.Width / (float)sourceImage.Height;
                 desiredWidth = sourceImage.Width;
                 desiredHeight = sourceImage.Height;
@@ -676,13 +676,13 @@ namespace AltaNex.NET
                   if (extension == "png" || extension == "gif" || extension == "bmp")
                   {
                      if (!UserAction.Playing) uniqueName += ".png"; //final name version {filename}_{guid}.png
-                     targetImage.Save(KMDCreate.ProjectDirectory + "\\Picture\\" + uniqueName,
+                     targetImage.Save(FileActions.RealPath(KMDCreate.ProjectDirectory + "\\Picture\\" + uniqueName),
                         System.Drawing.Imaging.ImageFormat.Png);
                   }
                   else
                   {
                      if (!UserAction.Playing) uniqueName += ".jpg";   //second name version - unique now due to guid in the name
-                     targetImage.Save(KMDCreate.ProjectDirectory + "\\Picture\\" + uniqueName,
+                     targetImage.Save(FileActions.RealPath(KMDCreate.ProjectDirectory + "\\Picture\\" + uniqueName),
                         System.Drawing.Imaging.ImageFormat.Jpeg);
                   }
                   graphicHandler.Dispose();

@@ -700,7 +700,7 @@ namespace AltaNex.NET
                 string idFile = string.Format(@"{0}\{1}", drive, idFileArg);
                 if (File.Exists(idFile))
                 {
-                    curDrive = drive;
+                    curDrive = drive.TrimEnd('\\', '/') + Path.DirectorySeparatorChar;
                     break;
                 }
             }
@@ -1032,6 +1032,8 @@ namespace AltaNex.NET
                     PageForm pageForm = KMDCreate.GetActivePage().pageForm;
                     pageForm.FormBorderStyle = FormBorderStyle.None;
                     KMDCreate.GetActivePage().pageForm.WindowState = FormWindowState.Maximized;
+                    pageForm.Activate();
+                    pageForm.Focus();
                     toolStripSide.Hide();
                     _pageNavigator.Hide();
                     _pageList.Hide();

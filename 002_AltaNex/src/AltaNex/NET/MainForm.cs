@@ -503,8 +503,8 @@ namespace AltaNex.NET
             {
                 // The file name includes a new GUID, so repeated pastes never overwrite an earlier
                 // temporary picture in TEMP.
-                string tempDir = Environment.GetEnvironmentVariable("TEMP");
-                string clipboardImagePath = tempDir + @"\ClipBoard_" + System.Guid.NewGuid() + @".png";
+                string tempDir = Path.GetTempPath();
+                string clipboardImagePath = Path.Combine(tempDir, "ClipBoard_" + System.Guid.NewGuid() + @".png");
                 image.Save(clipboardImagePath, System.Drawing.Imaging.ImageFormat.Png);
 
                 System.IO.FileInfo fileInfo = new FileInfo(clipboardImagePath);

@@ -817,7 +817,7 @@ namespace AltaNex.NET
 
         void PrintPage(object o, PrintPageEventArgs e)
         {
-            Image i = Image.FromFile(((PrintDocument)o).DocumentName);
+            Image i = Image.FromFile(FileActions.RealPath(((PrintDocument)o).DocumentName));
             Point p = new Point(100, 100);
 
             e.Graphics.DrawImage(i, p);
@@ -831,7 +831,7 @@ namespace AltaNex.NET
         {
             // The printing code assumes at least one valid page ref. With none, this index is out
             // of range.
-            Image i = Image.FromFile(pageRefs[pageRefsIndex].CacheFileName);
+            Image i = Image.FromFile(FileActions.RealPath(pageRefs[pageRefsIndex].CacheFileName));
             Point p = new Point(100, 100);
 
             e.Graphics.DrawImage(i, p);

@@ -1207,13 +1207,22 @@ namespace AltaNex.NET
         }
         
         /// <summary>
+        /// The path as the file system takes it: GDI+ under Mono ignores MONO_IOMAP, so the code's
+        /// backslashes become separators there.
+        /// </summary>
+        public static string RealPath(string pathArg)
+        {
+            return Path.DirectorySeparatorChar == '/' ? pathArg.Replace('\\', '/') : pathArg;
+        }
+
+        /// <summary>
         /// Expects a path starting with a drive letter and colon. Example: "D:\Sets" gives the WMI
         /// key Win32_LogicalDisk.DeviceID="D:". Returns the free bytes as a double.
         /// </summary>
         public static double FreeSpaceOfDrive(string driveArg)
         {
             ManagementObject disk = new ManagementObject();
-            string driveLetter = driveArg.Substring(0, 2);
+            string driveLetter = driveArg.Length > 1 && driveArg[1] == ':' ? driveArg.Substring(0, 2) : driveArg;
             string diskPath = string.Format("Win32_LogicalDisk.DeviceID=\"{0}\"",driveLetter);
             disk.Path = new ManagementPath(diskPath);
             disk.Get();
