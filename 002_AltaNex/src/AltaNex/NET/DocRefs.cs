@@ -564,11 +564,16 @@ namespace AltaNex.NET
             {
                 if (incrRefArg)
                 {
+                    string uniqueName;
                     // Bliss images are copied unchanged; other images may be shrunk.
                     if (elementArg.Type == ElementType.BlissFromFile)
-                        IncrImageRefCount(elementArg.ImageFileName, false);
+                        uniqueName = IncrImageRefCount(elementArg.ImageFileName, false);
                     else
-                        IncrImageRefCount(elementArg.ImageFileName, true); // incr refcount if user selects an image 
+                        uniqueName = IncrImageRefCount(elementArg.ImageFileName, true); // incr refcount if user selects an image 
+                    // A picture whose last reference was released (cut, replaced) is copied in
+                    // again under a new name, which the element must take over.
+                    if (!String.IsNullOrEmpty(uniqueName))
+                        elementArg._ImageUniqueName = uniqueName;
                 }
                 else
                     DecrImageRefCount(elementArg.ImageFileName);

@@ -571,7 +571,9 @@ namespace AltaNex.NET
             var archive = new SafeArchive();
             archive.Add(KMDCreate.LocalAppDirectory + "\\Library");
             archive.Add(KMDCreate.LocalAppDirectory + "\\Themes.xml");
-            archive.Add(KMDCreate.LocalAppDirectory + "\\KMDConfig.xml");
+            // KMDConfig.xml is written only once a folder setting is changed; Add throws on a missing file.
+            if (File.Exists(KMDCreate.LocalAppDirectory + "\\KMDConfig.xml"))
+                archive.Add(KMDCreate.LocalAppDirectory + "\\KMDConfig.xml");
             if (isBackupArg)
                 archive.AbortMessage = "Maken backup afgebroken!";
             else

@@ -294,9 +294,19 @@ namespace AltaNex.NET
                         oneCell.SetTheme(localTheme.FullName());
                     activePage._hasChanged = true;
                     KMDCreate.AppFrm.Refresh();
+                    RefreshPageAndThumbnail(activePage);
                 }
             }
         }  // void HandleSelectTheme(string themeNameArg)
+
+        /// <summary>
+        /// Repaints the page window and draws its thumbnail anew after a change of the page's look.
+        /// </summary>
+        private static void RefreshPageAndThumbnail(Page pageArg)
+        {
+            if (pageArg.pageForm != null) pageArg.pageForm.Refresh();
+            if (pageArg.pageRef != null && pageArg.pageRef.thumbNail != null) pageArg.pageRef.thumbNail.UpdateImage(true);
+        }
 
         /// <summary>
         /// Set the background color of the page
@@ -328,6 +338,7 @@ namespace AltaNex.NET
                 activePage.ClearBackgroundImage();
                 activePage._hasChanged = true;
                 KMDCreate.AppFrm.Refresh();
+                RefreshPageAndThumbnail(activePage);
             }
         }  //   public void HandleSetPageBackground()
 
@@ -383,6 +394,7 @@ namespace AltaNex.NET
                 UserAction.RecordParameter(activePage.BackgroundImageUniqueName);
                 activePage._hasChanged = true;
                 KMDCreate.AppFrm.Refresh();
+                RefreshPageAndThumbnail(activePage);
             }
         }  // void HandleSetImageBackground()
 
@@ -399,6 +411,7 @@ namespace AltaNex.NET
                 activePage.Color = System.Drawing.Color.FromArgb(255, Color.White);
                 activePage._hasChanged = true;
                 KMDCreate.AppFrm.Refresh();
+                RefreshPageAndThumbnail(activePage);
             }
         }  // void HandleClearBackground()
 

@@ -688,9 +688,13 @@ namespace AltaNex.NET.DataStructure
         /// </summary>
         public void SetGrid(int columnsArg, int rowsArg, int cellSpacingArg)
         {
+            SizeF oldCell = GetCellSizeF();
             Columns = columnsArg;
             Rows = rowsArg;
             CellSpacing = cellSpacingArg;
+            SizeF newCell = GetCellSizeF();
+            if (newCell != oldCell && oldCell.Width > 0 && oldCell.Height > 0)
+                ScalePage(newCell.Width / oldCell.Width, newCell.Height / oldCell.Height);
             foreach (Cell cell in _cells)
                 if (cell.IsMegaCell() && (cell.Column + cell.NumberOfColumns > _columns || cell.Row + cell.NumberOfRows > _rows))
                     SplitMegaCell(cell);
