@@ -60,6 +60,26 @@ namespace AltaNex.Tests
             ready.WaitOne(TimeSpan.FromSeconds(60));
             if (failure != null)
                 throw failure;
+            // At unload the editor is closed as "Afsluiten" does, with the open set's changes
+            // dropped: otherwise the close asks to save (nobody answers) or open windows are
+            // finalized after the X connection is gone, and the runner never prints its totals.
+            AppDomain.CurrentDomain.DomainUnload += (s, e) =>
+            {
+                try
+                {
+                    Ui(() =>
+                    {
+                        if (KMDCreate.Doc != null)
+                            KMDCreate.Doc._hasChanged = false;
+                        foreach (Form form in Application.OpenForms.Cast<Form>().Where(f => f != _form).ToArray())
+                            form.Dispose();
+                        _form.Close();
+                    });
+                }
+                catch (Exception)
+                {
+                }
+            };
         }
 
         /// <summary>Runs the action on the editor's UI thread.</summary>

@@ -48,8 +48,35 @@ namespace Common.Media
             catch (Exception ex)
             {
                 Close();
-                PlaybackStopped?.Invoke(this, new StoppedEventArgs(ex));
+                // Without winmm (Mono on Linux) the file is handed to the system's sound player.
+                if (ex is DllNotFoundException || ex.InnerException is DllNotFoundException)
+                    PlayWithSoundPlayer(fileArg);
+                else
+                    PlaybackStopped?.Invoke(this, new StoppedEventArgs(ex));
             }
+        }
+
+        private void PlayWithSoundPlayer(string fileArg)
+        {
+            // The end is reported on the caller's thread, like WaveOutEvent does.
+            System.Threading.SynchronizationContext caller = System.Threading.SynchronizationContext.Current;
+            System.Threading.ThreadPool.QueueUserWorkItem(state =>
+            {
+                Exception failure = null;
+                try
+                {
+                    using (System.Media.SoundPlayer player = new System.Media.SoundPlayer(fileArg))
+                        player.PlaySync();
+                }
+                catch (Exception ex)
+                {
+                    failure = ex;
+                }
+                if (caller != null)
+                    caller.Post(s => PlaybackStopped?.Invoke(this, new StoppedEventArgs(failure)), null);
+                else
+                    PlaybackStopped?.Invoke(this, new StoppedEventArgs(failure));
+            });
         }
 
         public void Stop()

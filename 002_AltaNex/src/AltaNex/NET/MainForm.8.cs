@@ -188,6 +188,8 @@ namespace AltaNex.NET
                 if (!UserAction.Playing)
                 {
                     dialog.ShowDialog();
+                    // A modal dialog is not disposed by closing it.
+                    dialog.Dispose();
 
                     // Remove the action if the user has cancelled the dialog.
                     if (dialog.dialogResult == DialogResult.Cancel ||
@@ -522,6 +524,7 @@ namespace AltaNex.NET
                 if (!UserAction.Playing)
                 {
                     borderDlg.ShowDialog();
+                    borderDlg.Dispose();
                     if (borderDlg.dialogResult != DialogResult.OK || !borderArea.madeModification)
                     {
                         cell.Border = oldBorder;
@@ -583,6 +586,7 @@ namespace AltaNex.NET
                 if (!UserAction.Playing)
                 {
                     backgroundDlg.ShowDialog();
+                    backgroundDlg.Dispose();
                     if (backgroundDlg.dialogResult != DialogResult.OK || !backgroundArea.madeModification)
                     {
                         cell.Background = oldBackground;

@@ -579,6 +579,7 @@ namespace AltaNex.NET
         {
             DrawTools.DrawToolsForm f = new DrawTools.DrawToolsForm(null, null, EditMode.ThemeEdit);
             f.ShowDialog();
+            f.Dispose();
         }
 
         private void loadT3DocTSMI_Click(object sender, EventArgs e)
