@@ -690,74 +690,64 @@ namespace AltaNex.NET.DataStructure
             return font ?? GetFont();
         }
 
+        /// <summary>
+        /// The style cascade for a value: the cell's own value, else its theme's, else the default.
+        /// </summary>
+        private T Cascade<T>(T? ownArg, Func<Theme, T> themeValueArg, T defaultArg) where T : struct
+        {
+            if (ownArg.HasValue) return ownArg.Value;
+            Theme theme = GetTheme();
+            return theme != null ? themeValueArg(theme) : defaultArg;
+        }
+
         public Alignment GetTextAlignment()
         {
-            if (_textAlignment.HasValue) return _textAlignment.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.TextAlignment : Alignment.Center;
+            return Cascade(_textAlignment, theme => theme.TextAlignment, Alignment.Center);
         }
 
         public Alignment GetPictureAlignment()
         {
-            if (_pictureAlignment.HasValue) return _pictureAlignment.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.PictureAlignment : Alignment.Center;
+            return Cascade(_pictureAlignment, theme => theme.PictureAlignment, Alignment.Center);
         }
 
         public Alignment GetSymbolAlignment()
         {
-            if (_symbolAlignment.HasValue) return _symbolAlignment.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.SymbolAlignment : Alignment.Center;
+            return Cascade(_symbolAlignment, theme => theme.SymbolAlignment, Alignment.Center);
         }
 
         public Alignment GetPictureTextAlignment()
         {
-            if (_pictureTextAlignment.HasValue) return _pictureTextAlignment.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.PictureTextAlignment : Alignment.Center;
+            return Cascade(_pictureTextAlignment, theme => theme.PictureTextAlignment, Alignment.Center);
         }
 
         public Alignment GetSymbolTextAlignment()
         {
-            if (_symbolTextAlignment.HasValue) return _symbolTextAlignment.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.SymbolTextAlignment : Alignment.Center;
+            return Cascade(_symbolTextAlignment, theme => theme.SymbolTextAlignment, Alignment.Center);
         }
 
         public PictureSizeMode GetPictureSizeMode()
         {
-            if (_pictureSizeMode.HasValue) return _pictureSizeMode.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.PictureSizeMode : DataStructure.PictureSizeMode.Maximal;
+            return Cascade(_pictureSizeMode, theme => theme.PictureSizeMode, DataStructure.PictureSizeMode.Maximal);
         }
 
         public PictureSizeMode GetSymbolSizeMode()
         {
-            if (_symbolSizeMode.HasValue) return _symbolSizeMode.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.SymbolSizeMode : DataStructure.PictureSizeMode.Maximal;
+            return Cascade(_symbolSizeMode, theme => theme.SymbolSizeMode, DataStructure.PictureSizeMode.Maximal);
         }
 
         public PictureMode GetPictureMode()
         {
-            if (_pictureMode.HasValue) return _pictureMode.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.PictureMode : DataStructure.PictureMode.NoMode;
+            return Cascade(_pictureMode, theme => theme.PictureMode, DataStructure.PictureMode.NoMode);
         }
 
         public PictureMode GetSymbolMode()
         {
-            if (_symbolMode.HasValue) return _symbolMode.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.SymbolMode : DataStructure.PictureMode.NoMode;
+            return Cascade(_symbolMode, theme => theme.SymbolMode, DataStructure.PictureMode.NoMode);
         }
 
         public bool GetShowDogear()
         {
-            if (_showDogear.HasValue) return _showDogear.Value;
-            Theme theme = GetTheme();
-            return theme != null ? theme.ShowDogear : Common.DefaultShowDogear;
+            return Cascade(_showDogear, theme => theme.ShowDogear, Common.DefaultShowDogear);
         }
 
         #endregion
