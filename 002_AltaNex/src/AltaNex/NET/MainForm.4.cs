@@ -955,7 +955,9 @@ namespace AltaNex.NET
                         ITypeDescriptorContext context = (ITypeDescriptorContext)gridItem;
                         // This returns the edited value, or null when no editor or grid item was
                         // found.
-                        propValue = uiTypeEditor.EditValue(context, serviceProvider, oldPropValueArg);
+                        // The editors edit the property's own value (a Color, an ImageContentFile), not the element.
+                        propValue = uiTypeEditor.EditValue(context, serviceProvider, oldPropValueArg is Element ? gridItem.Value : oldPropValueArg);
+                        if (propValue != null && oldPropValueArg is Element) gridItem.PropertyDescriptor.SetValue(propertyGrid.SelectedObject, propValue);
                         this.Refresh();
                     }
                 }

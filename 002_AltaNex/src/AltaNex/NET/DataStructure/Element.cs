@@ -112,7 +112,7 @@ namespace AltaNex.NET.DataStructure
         /// <summary>
         /// Own font of a text element; null uses the font of the cell.
         /// </summary>
-        [XmlElement("Font"), Category("Tekst"), DisplayName("Lettertype")]
+        [XmlElement("Font"), Category("Tekstopmaak"), DisplayName("Lettertype")]
         [Editor(typeof(FontEditor), typeof(UITypeEditor))]
         public Font Font { get; set; }
 
@@ -224,7 +224,7 @@ namespace AltaNex.NET.DataStructure
             }
         }
 
-        [XmlIgnore, Category("Tekst"), DisplayName("Uitlijning tekst")]
+        [XmlIgnore, Category("Tekstopmaak"), DisplayName("Uitlijning tekst")]
         public Alignment? TextAlignment
         {
             get { return _textAlignment; }
