@@ -30,6 +30,7 @@ namespace DrawTools
         private Panel drawPanel;
         private DrawArea drawArea;
         private GroupBox actionsGroupBox;
+        private PropertyGrid cellPropertyGrid;
         private ListBox actionsLB;
         private ComboBox actionTypeCmb;
         private Label actionPromptLbl;
@@ -76,7 +77,24 @@ namespace DrawTools
                 borderInherited = editCell.Border == null;
                 ShowCell();
                 FillActionList();
+                // In the property modes the cell's properties are also shown in a grid, which
+                // opens the property editors (background, border, font, sound) on their values.
+                if (!IsLayoutEdit)
+                {
+                    cellPropertyGrid = new PropertyGrid { Location = actionsGroupBox.Location, Size = new Size(300, 610), ToolbarVisible = false, SelectedObject = editCell };
+                    cellPropertyGrid.PropertyValueChanged += cellPropertyGrid_PropertyValueChanged;
+                    Controls.Add(cellPropertyGrid);
+                }
             }
+        }
+
+        private void cellPropertyGrid_PropertyValueChanged(object sender, PropertyValueChangedEventArgs e)
+        {
+            string name = e.ChangedItem.PropertyDescriptor != null ? e.ChangedItem.PropertyDescriptor.Name : null;
+            backgroundModified |= name == "Background";
+            borderModified |= name == "Border";
+            ShowPropertyAreas();
+            drawArea.Refresh();
         }
 
         #endregion
