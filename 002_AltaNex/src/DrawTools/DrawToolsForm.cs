@@ -77,8 +77,8 @@ namespace DrawTools
                 borderInherited = editCell.Border == null;
                 ShowCell();
                 FillActionList();
-                // In the property modes the cell's properties are also shown in a grid, which
-                // opens the property editors (background, border, font, sound) on their values.
+                // In the property modes the cell's (or the selected element's) properties are also
+                // shown in a grid, which opens the property editors on their values.
                 if (!IsLayoutEdit)
                 {
                     cellPropertyGrid = new PropertyGrid { Location = actionsGroupBox.Location, Size = new Size(300, 610), ToolbarVisible = false, SelectedObject = editCell };
@@ -300,6 +300,8 @@ namespace DrawTools
                 return;
             DrawObject selected = drawArea.Selected;
             EditMode areaMode = IsLayoutEdit ? editMode : EditMode.CellPropertyEdit;
+            if (cellPropertyGrid != null)
+                cellPropertyGrid.SelectedObject = selected != null ? (object)selected.KMDElement : editCell;
             if (selected == null)
             {
                 if (editCell.Background == null)

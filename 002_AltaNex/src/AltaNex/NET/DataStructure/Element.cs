@@ -166,7 +166,7 @@ namespace AltaNex.NET.DataStructure
         /// A picture chosen in the property grid. Setting a file takes it into the set's Picture
         /// folder (reference counted) and makes it the element's picture.
         /// </summary>
-        [XmlIgnore, Category("Afbeelding"), DisplayName("Afbeelding")]
+        [XmlIgnore, Category("Afbeeldingsopmaak"), DisplayName("Afbeelding")]
         [Editor(typeof(ImageContentEditor), typeof(UITypeEditor)), TypeConverter(typeof(ImageContentFileTypeConverter))]
         public ImageContentFile Image
         {
@@ -195,14 +195,14 @@ namespace AltaNex.NET.DataStructure
             }
         }
 
-        [XmlIgnore, Category("Afbeelding"), DisplayName("Tekst plaatsing")]
+        [XmlIgnore, Category("Afbeeldingsopmaak"), DisplayName("Tekst plaatsing")]
         public PictureMode? pictureMode
         {
             get { return _pictureMode; }
             set { _pictureMode = value; }
         }
 
-        [XmlIgnore, Category("Afbeelding"), DisplayName("Afmeting")]
+        [XmlIgnore, Category("Afbeeldingsopmaak"), DisplayName("Afmeting")]
         public PictureSizeMode? pictureSizeMode
         {
             get { return _pictureSizeMode; }
@@ -213,7 +213,7 @@ namespace AltaNex.NET.DataStructure
             }
         }
 
-        [XmlIgnore, Category("Afbeelding"), DisplayName("Uitlijning afbeelding")]
+        [XmlIgnore, Category("Afbeeldingsopmaak"), DisplayName("Uitlijning afbeelding")]
         public Alignment? PictureAlignment
         {
             get { return _pictureAlignment; }
