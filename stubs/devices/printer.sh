@@ -4,7 +4,7 @@
 # Run as root; starts cupsd when it is not running (no service manager here).
 set -e
 if ! command -v cupsd >/dev/null || [ ! -x /usr/lib/cups/backend/cups-pdf ]; then
-    apt-get install -y -qq cups cups-client printer-driver-cups-pdf >/dev/null
+    apt-get update -qq && apt-get install -y -qq cups cups-client printer-driver-cups-pdf >/dev/null
 fi
 if ! lpstat -r 2>/dev/null | grep -qx "scheduler is running"; then
     mkdir -p /run/cups

@@ -100,7 +100,7 @@ namespace AltaNex.Tests
             TestApp.AnswerNext(f =>
             {
                 PrintDialog dialog = (PrintDialog)f.GetType().GetField("owner", Any).GetValue(f);
-                // The print preview controller renders in memory, so no printer is needed.
+                // The print preview controller renders in memory; Mono still asks for an installed printer (printer.sh).
                 dialog.Document.PrintController = new PreviewPrintController();
                 dialog.Document.PrintPage += (s, e) => printed[0]++;
                 f.DialogResult = DialogResult.OK;
