@@ -3,7 +3,7 @@
 # SoundPlayer, aplay) runs to its end without hardware; the sound itself goes nowhere. Run as root.
 set -e
 if [ ! -e /usr/lib/x86_64-linux-gnu/libasound.so.2 ] && ! ldconfig -p | grep -q libasound.so.2; then
-    apt-get install -y -qq libasound2 alsa-utils >/dev/null
+    apt-get update -qq && apt-get install -y -qq libasound2 alsa-utils >/dev/null
 fi
 cat > /etc/asound.conf <<'CONF'
 pcm.!default {
