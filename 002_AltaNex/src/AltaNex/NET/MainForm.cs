@@ -718,6 +718,17 @@ namespace AltaNex.NET
         }
         #endregion
 
+        /// <summary>
+        /// Repaints the page windows with the main window, as Windows does; Mono's Invalidate(true)
+        /// stops at the MDI client.
+        /// </summary>
+        public override void Refresh()
+        {
+            foreach (Form child in MdiChildren)
+                child.Invalidate(true);
+            base.Refresh();
+        }
+
         public void setSubject(object what, int index)
         {
             _subject = what;
