@@ -296,17 +296,17 @@ namespace AltaNex.NET
                         oneCell.SetTheme(localTheme.FullName());
                     activePage._hasChanged = true;
                     KMDCreate.AppFrm.Refresh();
-                    RefreshPageAndThumbnail(activePage);
+                    UpdateThumbnail(activePage);
                 }
             }
         }  // void HandleSelectTheme(string themeNameArg)
 
         /// <summary>
-        /// Repaints the page window and draws its thumbnail anew after a change of the page's look.
+        /// Draws the page's thumbnail anew after a change of the page's look (the page window
+        /// repaints with the main window).
         /// </summary>
-        private static void RefreshPageAndThumbnail(Page pageArg)
+        private static void UpdateThumbnail(Page pageArg)
         {
-            if (pageArg.pageForm != null) pageArg.pageForm.Refresh();
             if (pageArg.pageRef != null && pageArg.pageRef.thumbNail != null) pageArg.pageRef.thumbNail.UpdateImage(true);
         }
 
@@ -340,7 +340,7 @@ namespace AltaNex.NET
                 activePage.ClearBackgroundImage();
                 activePage._hasChanged = true;
                 KMDCreate.AppFrm.Refresh();
-                RefreshPageAndThumbnail(activePage);
+                UpdateThumbnail(activePage);
             }
         }  //   public void HandleSetPageBackground()
 
@@ -396,7 +396,7 @@ namespace AltaNex.NET
                 UserAction.RecordParameter(activePage.BackgroundImageUniqueName);
                 activePage._hasChanged = true;
                 KMDCreate.AppFrm.Refresh();
-                RefreshPageAndThumbnail(activePage);
+                UpdateThumbnail(activePage);
             }
         }  // void HandleSetImageBackground()
 
@@ -413,7 +413,7 @@ namespace AltaNex.NET
                 activePage.Color = System.Drawing.Color.FromArgb(255, Color.White);
                 activePage._hasChanged = true;
                 KMDCreate.AppFrm.Refresh();
-                RefreshPageAndThumbnail(activePage);
+                UpdateThumbnail(activePage);
             }
         }  // void HandleClearBackground()
 
