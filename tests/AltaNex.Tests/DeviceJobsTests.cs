@@ -266,8 +266,30 @@ namespace AltaNex.Tests
             Assert.Equal(-1, words.GetVervoeg("qwerty", out vervoeg));
             words.close();
 
-            // The service conversion "…Vervoeg" adds a conjugation action to each cell whose text is a known word.
+            // On a first start "Actie toevoegen" ▸ Algemeen ▸ Woordvervoeging lists the words of the shipped database.
             string local = KMDCreate.LocalAppDirectory + "\\TekstDb.sdf";
+            File.Delete(local);
+            Action chosen = TestApp.Ui(() =>
+            {
+                NewSet();
+                Cell first = Edit.Select(0);
+                Edit.Click("addActionTSB");
+                ContextMenuStrip menu = ((List<WeakReference>)typeof(ToolStripManager).GetField("toolstrips", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))
+                    .Select(w => w.Target as ContextMenuStrip).Last(m => m != null && m.Visible);
+                TestApp.AnswerNext(f =>
+                {
+                    ComboBox word = Edit.All(f).OfType<DrawTools.ActionParametersPropertyArea>().Single().Controls.OfType<ComboBox>().Single();
+                    Assert.Contains("lopen", word.Items.Cast<string>());
+                    word.Text = "lopen";
+                    Edit.Button(f, "OK").PerformClick();
+                });
+                menu.Close();
+                menu.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Algemeen").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "Woordvervoeging").PerformClick();
+                return first.Actions.Single(a => a.Type == ActionType.CommonConjugation);
+            });
+            Assert.StartsWith("$$$lopen|W|loop|loopt|lopen|liep|", chosen.Parameters);
+
+            // The service conversion "…Vervoeg" adds a conjugation action to each cell whose text is a known word.
             File.Copy(db, local, true);
             Cell cell = TestApp.Ui(() =>
             {

@@ -291,10 +291,35 @@ namespace AltaNex.Tests
         public void PictureFromFileIsCopiedIntoTheSetAndCountedInTheKdf()
         {
             string file = Edit.WritePicture("Appel");
-            Edit.NewSet();
+            // A file that is not a picture is refused with the message, on the page and in the cell editor.
+            string broken = Path.Combine(TestApp.TempDir("pic"), "kapot.png");
+            File.WriteAllText(broken, "geen afbeelding");
+            string shown = null;
+            Action<Form> chooseBroken = f =>
+            {
+                TestApp.AnswerNext(m => { shown = DeviceJobsTests.Message(m); m.DialogResult = DialogResult.OK; });
+                Edit.All(f).OfType<ComboBox>().First(c => c.Text == string.Empty).Text = broken;
+                Edit.Button(f, "Open").PerformClick();
+            };
+            Page page = Edit.NewSet();
             Cell cell = TestApp.Ui(() =>
             {
                 Cell selected = Edit.Select(0);
+                TestApp.AnswerNext(chooseBroken);
+                Edit.Click("addImageTSB");
+                Assert.Contains("De afbeelding kon niet worden ingelezen.", shown);
+                shown = null;
+                TestApp.AnswerNext(f =>
+                {
+                    TestApp.AnswerNext(chooseBroken);
+                    Edit.Tool(f, "Afbeelding").PerformClick();
+                    Assert.Empty(Edit.All(f).OfType<DrawTools.DrawArea>().Single().DrawObjects);
+                    Edit.Button(f, "Annuleren").PerformClick();
+                });
+                Edit.Mouse(page.pageForm, "MouseDoubleClick", Edit.CellPoint(selected));
+                Assert.Contains("De afbeelding kon niet worden ingelezen.", shown);
+                Assert.Empty(selected.Elements);
+                Assert.Empty(Directory.GetFiles(KMDCreate.ProjectDirectory + "\\Picture"));
                 Edit.AnswerFile(file);
                 Edit.Click("addImageTSB");
                 return selected;

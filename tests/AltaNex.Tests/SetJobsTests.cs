@@ -180,6 +180,12 @@ namespace AltaNex.Tests
                 Assert.Equal(setPath, KMDCreate.PathOfSet);
                 Assert.Equal(2, KMDCreate.Doc.docRefs.ValidPageRefs.Count);
                 Assert.Equal(2, Directory.GetFiles(KMDCreate.ProjectDirectory + "\\Sheet", "*.xml").Length);
+                // Each thumbnail is drawn from the page's cache picture with the grid still visible.
+                foreach (PageThumbnail thumbnail in TestApp.Form._pageList._pageThumbnails)
+                {
+                    System.Drawing.Bitmap image = (System.Drawing.Bitmap)typeof(PageThumbnail).GetField("_image", Any).GetValue(thumbnail);
+                    Assert.Contains(Enumerable.Range(0, image.Width * image.Height), i => image.GetPixel(i % image.Width, i / image.Width).GetBrightness() < 0.8f);
+                }
 
                 NewSet();
                 ToolStripDropDownItem recent = (ToolStripDropDownItem)typeof(MainForm).GetField("recentFilesTSB", Any).GetValue(TestApp.Form);

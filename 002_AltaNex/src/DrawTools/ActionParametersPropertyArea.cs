@@ -819,6 +819,9 @@ namespace DrawTools
         private void CreateControlsConjugationWord()
         {
             string documentsWordsDbFileName = KMDCreate.LocalAppDirectory + "\\TekstDb.sdf";
+            string wordsDbTemplate = KMDCreate.ProgramDirectory + @"\DB\TekstDb.sdf";
+            if (!File.Exists(documentsWordsDbFileName) && File.Exists(wordsDbTemplate))
+                File.Copy(wordsDbTemplate, documentsWordsDbFileName);
 
             if (File.Exists(documentsWordsDbFileName))
             {

@@ -400,7 +400,14 @@ namespace DrawTools
             KMDCreate.CurrentImageDirectory = Path.GetDirectoryName(fileArg);
             // The picture is copied into the set now so it can be shown; the count raised here is
             // given back on OK or Annuleren.
-            string uniqueName = KMDCreate.Doc.docRefs.IncrImageRefCount(fileArg, true);
+            string uniqueName = string.Empty;
+            try
+            {
+                uniqueName = KMDCreate.Doc.docRefs.IncrImageRefCount(fileArg, true);
+            }
+            catch (Exception)
+            {
+            }
             if (string.IsNullOrEmpty(uniqueName))
             {
                 MessageBox.Show(this, "De afbeelding kon niet worden ingelezen.", Text, MessageBoxButtons.OK, MessageBoxIcon.Warning);

@@ -1091,7 +1091,14 @@ namespace AltaNex.NET
                 FileInfo fileInfo = new FileInfo(fileNameArg);
                 if (typeArg == ElementType.PictureFromFile && string.IsNullOrEmpty(textArg))
                     KMDCreate.CurrentImageDirectory = fileInfo.DirectoryName;
-                unique = KMDCreate.Doc.docRefs.IncrImageRefCount(fileInfo.FullName, true);
+                try
+                {
+                    unique = KMDCreate.Doc.docRefs.IncrImageRefCount(fileInfo.FullName, true);
+                }
+                catch (Exception ex)
+                {
+                    log.Error("Inlezen van afbeelding mislukt", ex);
+                }
                 if (string.IsNullOrEmpty(unique))
                     MessageBox.Show("De afbeelding kon niet worden ingelezen.", "Afbeelding invoegen", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                 else

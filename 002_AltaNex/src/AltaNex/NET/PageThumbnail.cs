@@ -97,7 +97,14 @@ namespace AltaNex.NET
                 {
                     using (FileStream stream = new FileStream(cacheFile, FileMode.Open, FileAccess.Read))
                     using (Image cache = Image.FromStream(stream))
-                        image = new Bitmap(cache, ImageBounds.Size);
+                    {
+                        image = new Bitmap(ImageBounds.Width, ImageBounds.Height);
+                        using (Graphics g = Graphics.FromImage(image))
+                        {
+                            g.InterpolationMode = System.Drawing.Drawing2D.InterpolationMode.HighQualityBicubic;
+                            g.DrawImage(cache, 0, 0, ImageBounds.Width, ImageBounds.Height);
+                        }
+                    }
                 }
                 else if (Page != null)
                 {
