@@ -183,14 +183,27 @@ namespace AltaNex.Tests
         [Fact]
         public void UserActionsAreLoggedAndReplayed()
         {
-            string log = TestApp.Ui(() =>
+            string[] begun = TestApp.Ui(() =>
             {
-                NewSet();
+                if (KMDCreate.Doc != null) KMDCreate.Doc._hasChanged = false;
+                Call("newDocumentTSB_Click", new ToolStripMenuItem("T3 ToGo 8\" Bladenset"), EventArgs.Empty);
                 Call("newPageTSB_Click", (object)null, EventArgs.Empty);
                 Assert.Equal(2, KMDCreate.Doc.Pages.Count);
-                return File.ReadAllLines(KMDCreate.UserActionLogFile).Last(l => l.StartsWith("newPageTSB_Click~"));
+                return File.ReadAllLines(KMDCreate.UserActionLogFile);
             });
+            string[] guids = TestApp.Ui(() => KMDCreate.Doc.docRefs.ValidPageRefs.Select(r => r.PageGUID).ToArray());
+            string log = begun.Last(l => l.StartsWith("newPageTSB_Click~"));
             string replay = Path.Combine(TestApp.TempDir("replay"), "UserActions.log");
+            // A set begun with "Nieuwe bladenset" replays from its first step: device type and page GUIDs.
+            File.WriteAllLines(replay, begun);
+            TestApp.Ui(() =>
+            {
+                KMDCreate.Doc._hasChanged = false;
+                TestApp.Form.HandleCloseProject();
+                UserAction.Run(replay);
+                Assert.Equal(DeviceType.T3ToGo, KMDCreate.Doc.docRefs.DeviceType);
+                Assert.Equal(guids, KMDCreate.Doc.docRefs.ValidPageRefs.Select(r => r.PageGUID));
+            });
             File.WriteAllText(replay, log + "\n" + log + "\n");
             TestApp.Ui(() =>
             {
@@ -483,6 +496,7 @@ namespace AltaNex.Tests
                     Cell cell = first.Cells[0];
                     cell.Actions.Add(new Action(cell) { Type = ActionType.Kmdg1Keyboard, Parameters = "Plus" });
                     cell.Actions.Add(new Action(cell) { Type = ActionType.CommonNavigateToPage, Parameters = "Sheet_2_" + second.pageRef.PageGUID });
+                    cell.Actions.Add(new Action(cell) { Type = ActionType.DomoticaLib, Parameters = "14" });
                     FileActions.SavePage(first, set + "Sheet/Sheet_1_" + first.pageRef.PageGUID + ".xml");
                     FileActions.SavePage(second, set + "Sheet/Sheet_2_" + second.pageRef.PageGUID + ".xml");
 
@@ -504,6 +518,8 @@ namespace AltaNex.Tests
                     Cell imported = KMDCreate.Doc.docRefs.ValidPageRefs.First(r => r.PageNr == 1).LoadPage().Cells[0];
                     Assert.Contains(imported.Actions, a => a.Type == ActionType.Keyboard && a.Parameters == "+");
                     Assert.Contains(imported.Actions, a => a.Type == ActionType.CommonNavigateToPage && a.Parameters == "Blad 2_" + second.pageRef.PageGUID);
+                    // The converted infrared action is kept beside the sheet, in SoundIRActionRefs.xml.
+                    Assert.Contains(imported.Actions, a => a.Type == ActionType.DomoticaInfraredSend && a.Parameters == "Gewa 31");
                 });
                 Pump(500);
                 Shot("24_kmdg1_import");

@@ -642,12 +642,15 @@ namespace AltaNex.NET
                     break;
                 }
                 
+                UserAction.RecordInit();
+                UserAction.RecordParameter(deviceType.ToString());
                 setDeviceType(deviceType);
                 HandleNewSheet();
 
                 // Set after HandleNewSheet, so the new document's refs carry the chosen device
                 // type.
                 KMDCreate.Doc.docRefs.DeviceType = deviceType;
+                UserAction.RecordSave("newDocumentTSB_Click");
             }
         }
 

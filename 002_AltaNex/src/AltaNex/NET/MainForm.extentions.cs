@@ -486,6 +486,9 @@ namespace AltaNex.NET
                         }
                         //save page
                         page.PageNumber = pageRef.PageNr;
+                        // The sheet leaves sound and infrared actions out: they are kept in the refs.
+                        foreach (Cell cell in page.Cells)
+                            KMDCreate.Doc.soundIRActionRefs.AddActionRef(cell, cell.SoundIRActions);
                         // The converted page overwrites the renamed sheet file under its unique
                         // name.
                         FileActions.SavePage(page, localSheetDir + @"\" + pageRef.UniquePageName + ".xml");
@@ -498,6 +501,7 @@ namespace AltaNex.NET
 
                     // The page refs are written only after every page has been converted.
                     refs.SaveKdfInfo();
+                    KMDCreate.Doc.soundIRActionRefs.SaveToDisk(KMDCreate.ProjectDirectory + @"\SoundIRActionRefs.xml");
 
                     // The set is reloaded from disk, so the editor shows the converted files
                     // rather than the in-memory Document created above.
