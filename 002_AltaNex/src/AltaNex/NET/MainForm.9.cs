@@ -643,15 +643,24 @@ namespace AltaNex.NET
                 }
                 
                 UserAction.RecordInit();
-                UserAction.RecordParameter(deviceType.ToString());
-                setDeviceType(deviceType);
-                HandleNewSheet();
-
-                // Set after HandleNewSheet, so the new document's refs carry the chosen device
-                // type.
-                KMDCreate.Doc.docRefs.DeviceType = deviceType;
+                HandleNewDocument(deviceType);
                 UserAction.RecordSave("newDocumentTSB_Click");
             }
+        }
+
+        /// <summary>
+        /// A new set of the device type with its first page; records the device type (replay
+        /// passes the recorded one).
+        /// </summary>
+        public void HandleNewDocument(DeviceType deviceTypeArg)
+        {
+            UserAction.RecordParameter(deviceTypeArg.ToString());
+            setDeviceType(deviceTypeArg);
+            HandleNewSheet();
+
+            // Set after HandleNewSheet, so the new document's refs carry the chosen device
+            // type.
+            KMDCreate.Doc.docRefs.DeviceType = deviceTypeArg;
         }
 
         private void newPageTSB_Click(object sender, EventArgs e)

@@ -487,8 +487,7 @@ namespace AltaNex.NET
                         //save page
                         page.PageNumber = pageRef.PageNr;
                         // The sheet leaves sound and infrared actions out: they are kept in the refs.
-                        foreach (Cell cell in page.Cells)
-                            KMDCreate.Doc.soundIRActionRefs.AddActionRef(cell, cell.SoundIRActions);
+                        pageRef.UpdateSoundIRInfo();
                         // The converted page overwrites the renamed sheet file under its unique
                         // name.
                         FileActions.SavePage(page, localSheetDir + @"\" + pageRef.UniquePageName + ".xml");

@@ -275,11 +275,7 @@ namespace AltaNex.NET
 				case "addAction_PageForm_MouseUp":		KMDCreate.AppFrm.HandleAddAction(); 				break;
 				case "addLibrary_Click":		KMDCreate.AppFrm.HandleLoadLibrary( true, null ); 			break;
 				case "combineCellsTSMI_Click":	KMDCreate.AppFrm.HandleCombineCells(); 						break;
-				case "newDocumentTSB_Click":	DeviceType deviceType = ( DeviceType )Enum.Parse( typeof( DeviceType ), HandleParameter( null ) );
-												KMDCreate.AppFrm.setDeviceType( deviceType );
-												KMDCreate.AppFrm.HandleNewSheet();
-												KMDCreate.Doc.docRefs.DeviceType = deviceType;
-																		break;
+				case "newDocumentTSB_Click":	KMDCreate.AppFrm.HandleNewDocument( ( DeviceType )Enum.Parse( typeof( DeviceType ), PlayParameter() ) ); break;
 				case "newPageTSB_Click":
 				case "pressedKeyCtrlN":						KMDCreate.AppFrm.HandleNewSheet(); 			break;
 				case "pagePropertiesTSB_Click":
