@@ -101,8 +101,8 @@ namespace Common
 
         public string OutputFilePath
         {
-             // Joins folder and name with a backslash.
-             get { return outputFolder + "\\" + outputFilename; }
+             // Joins folder and name with a backslash, unless the name is already a rooted path.
+             get { return outputFilename != null && Path.IsPathRooted(outputFilename) ? outputFilename : outputFolder + "\\" + outputFilename; }
        }
 
         /// <summary>
@@ -187,6 +187,7 @@ namespace Common
             {
                 LoadWasapiDevicesCombo();
                 this.trackBarMicrophoneLevel.Value = MicrophoneGainArg;
+                this.MicrophoneLevel = MicrophoneGainArg;
                 _sampleAggregator = new VoiceRecorder.Audio.SampleAggregator();
                 RecordingFormat = new WaveFormat(32000, 16, 1);
 
@@ -251,6 +252,9 @@ namespace Common
             }
             else
             {
+
+                outputFilename = fileArg;
+                outputFolder = Path.GetDirectoryName(fileArg);
 
                 try
                 {
@@ -340,14 +344,15 @@ namespace Common
 
         /// <summary>
         /// Tries Settings.DefaultAudioIn first, then Settings.SecondAudioIn. The first match sets
-        /// Microphone, MicrophoneName and MicrophoneGain and returns its index. Name and gain are
-        /// cleared first, so with no match the name is null and the gain is 0.
+        /// Microphone, MicrophoneName and MicrophoneGain and returns its index. The name is
+        /// cleared first, so with no match the name is null and the previous gain is kept.
         /// </summary>
         private int SetDefaultDevice()
         {
             int found = -1;
             int n = 0;
 
+            double storedGain = MicrophoneGain;
             MicrophoneName = null;
             MicrophoneGain = 0;
 
@@ -389,6 +394,7 @@ namespace Common
                     n++;
                 }
             }
+            MicrophoneGain = storedGain;
             return found;
         }
 
@@ -412,6 +418,7 @@ namespace Common
                     // WaveIn is created only after the system default endpoint has been changed
                     // above.
                     waveIn.DeviceNumber= 0;
+                    SampleAggregator.MaximumCalculated -= OnRecorderMaximumCalculated;
                     SampleAggregator.MaximumCalculated += OnRecorderMaximumCalculated;
                     waveIn.StartRecording();
                     // Runs after StartRecording. Each mixer control found applies the stored gain
@@ -466,6 +473,7 @@ namespace Common
                     waveIn.DataAvailable += OnDataAvailable;
                     waveIn.RecordingStopped += new EventHandler<StoppedEventArgs>(OnRecordingStopped);
                     waveIn.DeviceNumber = 0;
+                    SampleAggregator.MaximumCalculated -= OnRecorderMaximumCalculated;
                     SampleAggregator.MaximumCalculated += OnRecorderMaximumCalculated;
                     waveIn.StartRecording();
                     TryGetVolumeControl();
@@ -509,6 +517,7 @@ namespace Common
                     waveIn.WaveFormat = new NAudio.Wave.WaveFormat(32000, 16, 1);
                     waveIn.DataAvailable += OnDataAvailable;
                     waveIn.RecordingStopped += new EventHandler<StoppedEventArgs>(OnRecordingStopped);
+                    SampleAggregator.MaximumCalculated -= OnRecorderMaximumCalculated;
                     SampleAggregator.MaximumCalculated += OnRecorderMaximumCalculated;
                     waveIn.StartRecording();
                     TryGetVolumeControl();
