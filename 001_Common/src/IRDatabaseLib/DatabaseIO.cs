@@ -641,6 +641,7 @@ namespace IRDatabaseLib
                         String sql = String.Format("DELETE FROM M_Codes WHERE CodeID = {0}", CodeID);
                         cmd.CommandText = sql;
                         int results = cmd.ExecuteNonQuery();
+                        retcode = results;
 
 
 
@@ -699,6 +700,7 @@ namespace IRDatabaseLib
                         int results = cmd.ExecuteNonQuery();
                         returncode = 4;
                         DB.Close();
+                        DB.Open();
 
                         // BinCODE is the column that sendIrOutDbNew selects as BinCode.
                         cmd.CommandText = string.Format(
@@ -708,6 +710,7 @@ namespace IRDatabaseLib
                         results = cmd.ExecuteNonQuery();
                         returncode = 5;
                         DB.Close();
+                        DB.Open();
 
                         // IrLearnd is widened to nvarchar(4000) so longer learned code strings
                         // fit.
@@ -1360,6 +1363,8 @@ namespace IRDatabaseLib
         public int LearndToDb(String BrandName, String IRPFile, String TypeName, String Button, Int32 DevAddr, Int32 ButtonCode, Int32 Extra, Int32 IrFreq, String IrInf, String IrLearnd, ref int ID)
         {
             int r = -1;
+            SqlCeConnection prevConn = connDBIr;
+            SqlCeCommand prevCmnd = cmndDBIr;
 
             try
             {
@@ -1387,23 +1392,27 @@ namespace IRDatabaseLib
 
                     // ID is only set when a new row was inserted. After an update it keeps the
                     // caller's value. r is 0 in both cases.
-                    if (SetCodeID(ButtonID, ProtocolID, typeID, DevAddr, ButtonCode, Extra, IrFreq, IrInf, IrLearnd, ref CodeID) == 0)
+                    int rs = SetCodeID(ButtonID, ProtocolID, typeID, DevAddr, ButtonCode, Extra, IrFreq, IrInf, IrLearnd, ref CodeID);
+                    if (rs == 0)
                     {
                         ID = CodeID; // return result
                     }
 
-                    r = 0;
+                    if (rs >= 0)
+                        r = 0;
                 }
             }
             catch (Exception ex)
             {
                 Debug.WriteLine(ex.Message);
-                // Any exception gives -2. Results from SetCodeID other than 0 do not change r.
+                // Any exception gives -2. A negative result from SetCodeID leaves r at -1.
                 r = -2;
             }
             finally
             {
                 closeIrDb();
+                connDBIr = prevConn;
+                cmndDBIr = prevCmnd;
             }
             return r;
         }
