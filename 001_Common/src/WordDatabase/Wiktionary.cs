@@ -85,8 +85,8 @@ namespace WordDatabase
 							// voorbeelden[3] = 3ev
 							// OTT3 dan nog niet beschikbaar
 						}
-						else
-							vervoeg.OTT3 = voorbeelden[3];
+						else if (voorbeelden.Length >= 5)
+							vervoeg.OTT3 = voorbeelden[4];
 					}
 					if (voorbeelden.Length >= 6)
 						vervoeg.OVT = voorbeelden[5];
@@ -165,12 +165,13 @@ namespace WordDatabase
 				if (parts.Length == 7)
 				{
 					vervoeg.Type         = edVervoegenType.vervoegenBvnw;
-					vervoeg.Woord        = parts[0];
+					vervoeg.Woord        = pn;
 					vervoeg.OTT1         = parts[1];
 					vervoeg.OTT2         = parts[2];
 					vervoeg.OTT3         = parts[3];
 					vervoeg.OVT          = parts[4];
 					vervoeg.OTTT         = parts[5];
+					vervoeg.VTT          = parts[6];
 					return true;
 				}
 
@@ -215,8 +216,10 @@ namespace WordDatabase
 
 					if (regel.StartsWith("{{adjcomp"))
 					{
-						Get_adjcomp(original, regel, ref vervoeg);
-						return true;
+						int start = html.IndexOf(regel);
+						int end = html.IndexOf("}}", start);
+						string blok = end < 0 ? html.Substring(start) : html.Substring(start, end + 2 - start);
+						return Get_adjcomp(original, blok, ref vervoeg);
 					}
 				}
 			}
