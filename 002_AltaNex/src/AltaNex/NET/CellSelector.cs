@@ -68,7 +68,7 @@ namespace AltaNex.NET {
                }
                break;
             case Keys.Up: {
-                  if (oldCellIndex <= noPageCols) {//the old cell index is in the first row
+                  if (oldCellIndex < noPageCols) {//the old cell index is in the first row
                      int valueToSubstract = noPageCols - oldCellIndex;
 
                      newCellIndex = lastCellOfGrid - valueToSubstract + 1;
@@ -79,7 +79,7 @@ namespace AltaNex.NET {
                }
                break;
             case Keys.Down: {
-                  if (oldCellIndex >= rowsStartIndex && oldCellIndex <= lastCellOfGrid) //the old index is in the last row so we select the first one
+                  if (oldCellIndex > rowsStartIndex && oldCellIndex <= lastCellOfGrid) //the old index is in the last row so we select the first one
                   {
                      // Down from the last row wraps to the same column in the first row. In the
                      // example, 33 becomes 33-31-1 = 1.
