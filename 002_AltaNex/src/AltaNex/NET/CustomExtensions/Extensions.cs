@@ -152,6 +152,8 @@ namespace AltaNex.NET.CustomExtensions
             System.Drawing.Image img = Image.Clone() as System.Drawing.Image;
             // The default background and border from the common settings are always used.
             bmp = thumbnail(Image, ThumbnailSize, shbrush, shpen, PictureFormat);            
+            if (img != null)
+                img.Dispose();
             System.Threading.Thread.EndCriticalRegion();
             return bmp;
         }
