@@ -150,12 +150,12 @@ namespace AltaNex.NET
             {
                 object pageObj = new object();
                 int cIdx = 0;
-                int pIdx = 0;
+                int pIdx = -1;
                 int cellIdx = 0;
                 try
                 {
-                    // A failure here is only logged, and the indexes keep their start value 0, so
-                    // the first cell of the first page can be returned instead of null.
+                    // A failure here is only logged, and the page index keeps its start value -1, so
+                    // null is returned.
                     AppFrm.getSubject(out pageObj, out cIdx); 
                     DataStructure.Page foundPage = (DataStructure.Page)pageObj;
                     // IndexOf gives -1 when the page does not belong to Doc, which the check below
