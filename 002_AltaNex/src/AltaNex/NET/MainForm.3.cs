@@ -190,6 +190,7 @@ namespace AltaNex.NET
         {
             // create a new instance of the background worker
             this.backgroundWorkerSave = new BackgroundWorker();
+            this.backgroundWorkerSave.WorkerSupportsCancellation = true;
 
             // hook up the event handler for the work itself
             this.backgroundWorkerSave.DoWork +=
@@ -370,7 +371,7 @@ namespace AltaNex.NET
                 default:
                     break;
             }
-            if (e.Result != null)
+            if (e.Cancelled || e.Error != null || e.Result != null)
             {
 
             }
