@@ -285,12 +285,12 @@ namespace AltaNex.NET
                                         {                                          
                                             switch (element.Type)
                                             {
-                                                // BlissFromFile is not among these types, so Bliss
-                                                // elements on pages loaded here get no conjugation
-                                                // action.
+                                                // The same element types as in the first pass are
+                                                // handled here.
                                                 case ElementType.PictureFromFile:
                                                 case ElementType.PictureFromDatabase:
                                                 case ElementType.Text:
+                                                case ElementType.BlissFromFile:
                                                 case ElementType.PictureFromDatabaseN2Y:                                                    
 
                                                     bool match_speaker = false;
@@ -342,6 +342,10 @@ namespace AltaNex.NET
                                                             break;
 
                                                         case ElementType.Text:
+                                                            cellText = element.Text;
+                                                            break;
+
+                                                        case ElementType.BlissFromFile:
                                                             cellText = element.Text;
                                                             break;
 
@@ -940,10 +944,9 @@ namespace AltaNex.NET
                 propertyGrid.SelectedGridItem = gridItem;
                 
                 UITypeEditor uiTypeEditor = (UITypeEditor)propertyGrid.SelectedGridItem.PropertyDescriptor.GetEditor(typeof(UITypeEditor));
-                // The cast happens before the null check, so the editor must already be a
-                // UITypeMultiEditor whenever ml is true.
-                if (isMultiEditorArg) ((PropertyEditors.UITypeMultiEditor)uiTypeEditor).mainForm = this;
-                UITypeEditorEditStyle editStyle = uiTypeEditor.GetEditStyle();
+                // The editor must be a UITypeMultiEditor whenever ml is true.
+                if (isMultiEditorArg && uiTypeEditor != null) ((PropertyEditors.UITypeMultiEditor)uiTypeEditor).mainForm = this;
+                UITypeEditorEditStyle editStyle = uiTypeEditor != null ? uiTypeEditor.GetEditStyle() : UITypeEditorEditStyle.None;
                 // Editors that report no edit style are not opened, and the method then returns
                 // null.
                 if (uiTypeEditor != null && UITypeEditorEditStyle.None != editStyle)
