@@ -95,6 +95,10 @@ namespace AltaNex.NET
                                 return;
                             }
                         }
+                        else
+                        {
+                            archive.Close();
+                        }
                     }
                     else
                     {
