@@ -604,9 +604,10 @@ namespace AltaNex.NET
             double freeSpaceUsb = FileActions.FreeSpaceOfDrive(usbDriveArg);
             if (Directory.Exists(backupDir))
             {
-                freeSpaceUsb += GetEnvironmentSize(backupDir + "\\Environment");
-                // There is no separator before "Projects", so this reads "...BackupProjects".
-                freeSpaceUsb += FileActions.GetFullDirectorySize(backupDir + "Projects");
+                if (File.Exists(backupDir + "\\Environment.zip"))
+                    freeSpaceUsb += new FileInfo(backupDir + "\\Environment.zip").Length;
+                if (File.Exists(backupDir + "\\Sets.zip"))
+                    freeSpaceUsb += new FileInfo(backupDir + "\\Sets.zip").Length;
             }
             freeSpaceUsb -= GetEnvironmentSize(environmentLocal);
             freeSpaceUsb -= FileActions.GetFullDirectorySize(KMDCreate.DefaultPrjPath);
