@@ -85,7 +85,7 @@ namespace AltaNex.NET
                         }
                         break;
                     default:
-                        break;
+                        return SaveNoDoc;
                 }
             }
 
@@ -387,11 +387,8 @@ namespace AltaNex.NET
             }
 
             _singleProgressBar.StartSubTask("Opslaan set naar disk");
-            // The result of saveDocumentToDisk is ignored, so true only means the save was
-            // attempted.
-            saveDocumentToDisk(saveProjectName, pageArg);
-
-            return true;
+            // The result of saveDocumentToDisk tells whether the save succeeded.
+            return saveDocumentToDisk(saveProjectName, pageArg);
         }
 
         private bool saveDocumentToDisk(string projectNameArg, Page pageArg)
@@ -540,8 +537,8 @@ namespace AltaNex.NET
                     foreach (SoundIRActionElement cs in KMDCreate.Doc.soundIRActionRefs.SoundIRActionElements)
                     {
                         // Matching elements are renumbered to the page's new number. They are the
-                        // same objects held in the open document, so the open document sees the
-                        // new number as well.
+                        // same objects held in the open document, so the original number is set
+                        // back once they have been written.
                         if (cs.PageNumber == originalPageNumber)
                         {
                             cs.PageNumber = myPageRef.PageNr;
@@ -562,6 +559,8 @@ namespace AltaNex.NET
                         }
                     }
                     soundIRActionRefs.SaveToDisk(setPath + "\\SoundIRActionRefs.xml");
+                    foreach (SoundIRActionElement cs in soundIRActionRefs.SoundIRActionElements)
+                        cs.PageNumber = originalPageNumber;
 
                     AltaNex.NET.DataStructure.XML.Serialize<DocRefs>(setPath + ".kdf", newDocRefs);
 
