@@ -194,9 +194,9 @@ namespace AltaNex.NET.PropertyEditors
         /// </summary>
         public override void BeforeRefresh()
         {
-            // Shows the committed value; assigning Checked raises CheckedChanged only when it
+            // Shows the pending value; assigning Checked raises CheckedChanged only when it
             // differs from the current state.
-            chkTransparent.Checked = Transparent;
+            chkTransparent.Checked = _temporaryTransparent;
         }
 
         /// <summary>
