@@ -339,11 +339,14 @@ namespace AltaNex.NET.PropertyEditors
 
         private void btnCancel2_Click(object sender, EventArgs e)
         {
-            // Assumes the old value is a Border; a null or other type fails here before the form
+            // Assumes the old value is a Border or null; another type fails here before the form
             // closes.
             this._border = (Border) this._oldValue;
-            this.Color = this._border.Color;
-            this.Transparent = this._border.Transparent;
+            if (this._border != null)
+            {
+                this.Color = this._border.Color;
+                this.Transparent = this._border.Transparent;
+            }
 
             this.parentForm.Close();
         }
