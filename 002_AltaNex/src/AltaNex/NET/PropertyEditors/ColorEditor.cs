@@ -90,8 +90,7 @@ namespace AltaNex.NET.PropertyEditors
             {
 
                 //Get the service
-                if (_editorService == null)
-                    _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+                _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
                 // Reached only for Color values; anything else, including null, gets Color.Empty
                 // without a dialog. Reading Control.Width creates the shared control on first use.
