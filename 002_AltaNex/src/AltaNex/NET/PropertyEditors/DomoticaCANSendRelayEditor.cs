@@ -84,8 +84,7 @@ namespace AltaNex.NET.PropertyEditors
         public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             //Get the service
-            if (_editorService == null)
-                _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+            _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
             // A value of another type becomes null and is passed to the control as null.
             var data = value as DomoticaCANSendRelay;
