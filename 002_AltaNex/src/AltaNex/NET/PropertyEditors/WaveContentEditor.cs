@@ -105,8 +105,9 @@ namespace AltaNex.NET.PropertyEditors
             var waveContentFile = value as WaveContentFile;
 
             // The incoming wave is added to the shared control's Waves and then selected, so the
-            // dialog opens on it; the Add happens on every edit, also for null.
-            Control.Waves.Add(waveContentFile);
+            // dialog opens on it; the Add happens only for a non-null wave not already listed.
+            if (waveContentFile != null && !Control.Waves.Contains(waveContentFile))
+                Control.Waves.Add(waveContentFile);
             Control.SelectedWave = waveContentFile;
 
             //Get the service
