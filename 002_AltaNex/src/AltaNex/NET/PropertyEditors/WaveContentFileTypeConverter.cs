@@ -132,10 +132,11 @@ namespace AltaNex.NET.PropertyEditors
             if ((doc != null) && (doc.Waves != null) && (doc.Waves.Count > 0))
             {
                 var s = Parameters;
-                // Parameters must be non-null and at least four characters long. The last four
-                // characters are cut off before comparing, e.g. "Doorbell.wav" (12 characters)
-                // becomes "Doorbell" (8).
+                // Parameters must be non-null; text shorter than four characters matches nothing.
+                // The last four characters are cut off before comparing, e.g. "Doorbell.wav" (12
+                // characters) becomes "Doorbell" (8).
                 int len = s.Length - 4;
+                if (len < 0) return ret;
                 s = s.Substring(0, len);
                 WaveContentFile wave = null;
                 foreach (WaveContentFile w in doc.Waves)
