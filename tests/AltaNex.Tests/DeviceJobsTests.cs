@@ -204,7 +204,8 @@ namespace AltaNex.Tests
                 Assert.Equal(DeviceType.T3ToGo, KMDCreate.Doc.docRefs.DeviceType);
                 Assert.Equal(guids, KMDCreate.Doc.docRefs.ValidPageRefs.Select(r => r.PageGUID));
             });
-            File.WriteAllText(replay, log + "\n" + log + "\n");
+            // A step without values ("handlePrintPage~") ends its own line and does not swallow the next step.
+            File.WriteAllText(replay, log + "\nhandlePrintPage~\n" + log + "\n");
             TestApp.Ui(() =>
             {
                 NewSet();

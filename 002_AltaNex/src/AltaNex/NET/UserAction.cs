@@ -224,9 +224,10 @@ namespace AltaNex.NET
 
 			try {
 				// A recorded line ends in the '¸' separator; a serialized cell or element can hold
-				// line breaks, so physical lines are joined until one ends with '¸'. An empty line
-				// would throw here and end playback through the catch below.
-				while( myLine != null && myLine[ myLine.Length - 1 ] != '¸' ) {
+				// line breaks, so physical lines are joined until one ends with '¸', or with '~'
+				// for a step without values. An empty line would throw here and end playback
+				// through the catch below.
+				while( myLine != null && myLine[ myLine.Length - 1 ] != '¸' && myLine[ myLine.Length - 1 ] != '~' ) {
 					myLine += reader.readLine();
 				}
 				while( myLine != null ) {
@@ -254,7 +255,7 @@ namespace AltaNex.NET
 					RecordSave( startEvent );
 					
 					myLine = reader.readLine();
-					while( myLine != null && myLine[ myLine.Length - 1 ] != '¸' ) {
+					while( myLine != null && myLine[ myLine.Length - 1 ] != '¸' && myLine[ myLine.Length - 1 ] != '~' ) {
 						myLine += reader.readLine();
 					}
 				}
