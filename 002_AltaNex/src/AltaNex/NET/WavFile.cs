@@ -33,7 +33,7 @@ namespace AltaNex.NET {
                 // Drops the 4-character extension, then takes the last 36 characters, the length
                 // of a GUID string.
                 string v = Name.Substring(0,Name.Length-4);
-                return v.Substring(Name.Length - 36); 
+                return v.Substring(v.Length - 36); 
             }
         }
 
