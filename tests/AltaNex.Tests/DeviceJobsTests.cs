@@ -299,6 +299,8 @@ namespace AltaNex.Tests
                 });
                 menu.Close();
                 menu.Items.OfType<ToolStripMenuItem>().First(i => i.Text == "Algemeen").DropDownItems.Cast<ToolStripItem>().First(i => i.Text == "Woordvervoeging").PerformClick();
+                // Opening the stored action again, as the cell editor does, keeps its record.
+                new DrawTools.ActionParametersPropertyArea(0, first).Dispose();
                 return first.Actions.Single(a => a.Type == ActionType.CommonConjugation);
             });
             Assert.StartsWith("$$$lopen|W|loop|loopt|lopen|liep|", chosen.Parameters);

@@ -320,6 +320,12 @@ namespace DrawTools
             RemoveControlsDrawColor();
             RemoveControlsConjugationWord();
             RemoveControlsConjugationFunction();
+            this.myDebugTB.TextChanged -= new System.EventHandler(this.myDebugTB_TextChanged);
+            this.Controls.Remove(this.myDebugLbl);
+            this.Controls.Remove(this.myDebugTB);
+            this.mySettingsTB.TextChanged -= new System.EventHandler(this.mySettingsTB_TextChanged);
+            this.Controls.Remove(this.mySettingsLbl);
+            this.Controls.Remove(this.mySettingsTB);
         }
 
         #region Sound Methods
@@ -885,6 +891,15 @@ namespace DrawTools
                 else
                 {
                     SWordQ = KMDCell.Actions[_iActionIndex].Parameters;
+                    // A stored record has the form "$$$<word>|...", the word is the part before
+                    // the first '|'.
+                    if (SWordQ.StartsWith("$$$"))
+                    {
+                        SWordQ = SWordQ.Substring(3);
+                        int bar = SWordQ.IndexOf('|');
+                        if (bar >= 0)
+                            SWordQ = SWordQ.Substring(0, bar);
+                    }
                 }
                 this.UpdateControlsConjugationWord(SWordQ);
 
@@ -1062,7 +1077,11 @@ namespace DrawTools
 			myKBCMB.Items.Add("Toets");
 			myKBCMB.Items.Add("Combinatie");
 
-			this.myKBCMB.Text = "Toets";
+			string storedKeyboard = KMDCell.Actions[_iActionIndex].Parameters;
+			if (storedKeyboard == string.Empty || keyboardKeysDict.ContainsValue(storedKeyboard))
+				this.myKBCMB.Text = "Toets";
+			else
+				this.myKBCMB.Text = "Combinatie";
 
 			this.Controls.Add(this.myKBCMB);
 
@@ -1141,6 +1160,7 @@ namespace DrawTools
 		private void SetKeyboardParameterMenu()
 		{
 
+			string storedParameter = KMDCell.Actions[_iActionIndex].Parameters;
 			// empty comboBox
 			this.myKBCMB2.Items.Clear();
 			// fill comboboxtem with keys or words
@@ -1171,9 +1191,15 @@ namespace DrawTools
 				{
 					myKBCMB2.Items.Add(value);
 				}
-				// Switching to combinations clears the text, which raises TextChanged and stores
-				// an empty parameter until the author types or picks a combination.
-				myKBCMB2.Text = "";
+				// Switching to combinations shows the stored combination. A stored key is not a
+				// combination and clears the text. The TextChanged this raises stores the shown
+				// value.
+				string shown = storedParameter;
+				if (keyboardKeysDict.ContainsValue(storedParameter))
+					shown = "";
+				else if (keyboardWordsDict.ContainsValue(storedParameter))
+					shown = keyboardWordsDict.First(pair => pair.Value == storedParameter).Key;
+				myKBCMB2.Text = shown;
 				myKBLbl2.Text = "Kies of voer combinatie in";
 			}
 
@@ -1248,9 +1274,9 @@ namespace DrawTools
         {
             this.Controls.Remove(this.myMouseSendLbl);
             this.Controls.Remove(this.myMouseSendCMB);
-            // This test holds for every type, so the domotica mouse value is always reset to the
-            // left key.
-            if (ActionType.DomoticaMouseSend != KMDCell.Actions[_iActionIndex].Type ||
+            // The domotica mouse value is reset to the left key unless the action is a mouse
+            // action.
+            if (ActionType.DomoticaMouseSend != KMDCell.Actions[_iActionIndex].Type &&
 			    ActionType.BluetoohMouse != KMDCell.Actions[_iActionIndex].Type)
             {
                 KMDCell.Actions[_iActionIndex].DomoticaMouseSend = irPCLinkMouse.MouseLeftKey;
@@ -1335,6 +1361,7 @@ namespace DrawTools
 					enumValues = System.Enum.GetValues(typeof(irPCLinkKeyboard));
 				}
 				
+				Dictionary<string, string> keyDict = Bluetooh ? this.BluetoohKeyDict : this.irPCLinkKeysDict;
 				int selectedIndex = -1;
 				int index = -1;
 				foreach (object enumValue in enumValues)
@@ -1345,10 +1372,11 @@ namespace DrawTools
 
 					index = this.myKBSendCMB.Items.Add(description);
 
-					// The stored parameter is compared with the description. A stored translated
-					// value that differs from its description is therefore not found, and the last
-					// used index is taken instead.
-					if (description == KMDCell.Actions[_iActionIndex].Parameters)
+					// The stored parameter is compared with the description and with the value
+					// the dictionary stores for it.
+					string storedValue;
+					if (description == KMDCell.Actions[_iActionIndex].Parameters ||
+						(keyDict.TryGetValue(description, out storedValue) && storedValue == KMDCell.Actions[_iActionIndex].Parameters))
 						selectedIndex = index;
 				}
 
@@ -1356,7 +1384,7 @@ namespace DrawTools
 				// rewritten as soon as the list is built.
 				if (selectedIndex > -1)
 					this.myKBSendCMB.SelectedIndex = selectedIndex;
-				else
+				else if (KMDCreate.LastDomoticaKeyIndex < this.myKBSendCMB.Items.Count)
 					this.myKBSendCMB.SelectedIndex = KMDCreate.LastDomoticaKeyIndex;
 
 				this.Controls.Add(this.myKBSendCMB);
@@ -1371,9 +1399,8 @@ namespace DrawTools
         {
             this.Controls.Remove(this.myKBSendLbl);
             this.Controls.Remove(this.myKBSendCMB);
-            // This test holds for every action type, since no type equals both values, so the
-            // parameter is always cleared.
-            if ((ActionType.DomoticaKeyboardSend != KMDCell.Actions[_iActionIndex].Type ||
+            // The parameter is cleared unless the action is a keyboard send action.
+            if ((ActionType.DomoticaKeyboardSend != KMDCell.Actions[_iActionIndex].Type &&
 			     (ActionType.BluetoohKeyboard != KMDCell.Actions[_iActionIndex].Type)))
             {
                 KMDCell.Actions[_iActionIndex].Parameters = String.Empty;
@@ -1702,6 +1729,16 @@ namespace DrawTools
             else if (this.myIRSendDatabaseCMB.Text == "T3")
                 this.myIrDatabase = KMDCreate.DocumentIrDatabase;
 
+            this.myIRSendManufacturerCMB.Items.Clear();
+            List<string> brands;
+            if (this.myIrDatabase.GetBrand(out brands) > 0)
+            {
+                foreach (string Value in brands)
+                    this.myIRSendManufacturerCMB.Items.Add(Value);
+            }
+            if (this.myIRSendManufacturerCMB.Items.Count > 0)
+                this.myIRSendManufacturerCMB.SelectedIndex = 0;
+
             hasChanged = true;
             this.Refresh();
        	}
@@ -1895,15 +1932,14 @@ namespace DrawTools
 
             this.Controls.Add(this.myGsmSmsDirectSmsTxt);
 
-            // The parameter holds the number, a space and the SMS text. Only the part before the
-            // first space and the part before the second are read back, so text with spaces loses
-            // its later words here.
+            // The parameter holds the number, a space and the SMS text. Everything after the
+            // first space is read back as the text.
             string input = KMDCell.Actions[_iActionIndex].Parameters;
             if (0 < input.Length)
             {
                 if (input.Contains(' '))
                 {
-                    string[] values = input.Split(' ');
+                    string[] values = input.Split(new char[] { ' ' }, 2);
                     myGsmSmsDirectTxt.Text = values[0];
                     myGsmSmsDirectSmsTxt.Text = values[1];
                 }
@@ -2469,6 +2505,10 @@ namespace DrawTools
                 // when the second field is not a number.
                 cell = Convert.ToInt32(KMDCell.Actions[_iActionIndex].Parameters.Split(';')[1]);
             }
+            this.myMoveToPageCellSE.Minimum = 1;
+            this.myMoveToPageCellSE.Maximum = 256;
+            // A stored cell outside 1 to 256 makes the NumericUpDown throw.
+            this.myMoveToPageCellSE.Value = cell;
             foreach (PageRef PR in validMoveToPageRefs)
             {
                 index = this.myMoveToPageCMB.Items.Add(PR.PageShowName);
@@ -2488,10 +2528,6 @@ namespace DrawTools
 
             this.Controls.Add(this.myMoveToPageCMB);
 
-            this.myMoveToPageCellSE.Minimum = 1;
-            this.myMoveToPageCellSE.Maximum = 256;
-            // A stored cell outside 1 to 256 makes the NumericUpDown throw.
-            this.myMoveToPageCellSE.Value = cell;
             this.myMoveToPageCellSE.Left = myMoveToPageCMB.Right + comboLeft;
             this.myMoveToPageCellSE.Top = comboTop + 5;
             this.myMoveToPageCellSE.Width = 80;
@@ -2515,7 +2551,7 @@ namespace DrawTools
         private NumericUpDown myRepeatSE = new NumericUpDown();
         private void CreateControlsRepeat()
         {
-            // The label speaks of -1, but the minimum below is 0, so the box never offers it.
+            // The label offers -1 as infinite, so the minimum below is -1.
             this.myRepeatLbl.Text = "Aantal herhalingen (-1 is oneindig)";
             this.myRepeatLbl.Left = labelLeft;
             this.myRepeatLbl.Top = labelTop;
@@ -2528,7 +2564,7 @@ namespace DrawTools
                 KMDCell.Actions[_iActionIndex].Parameters = "0";
             }
 
-            this.myRepeatSE.Minimum = 0;
+            this.myRepeatSE.Minimum = -1;
             this.myRepeatSE.Maximum = 10000;
             this.myRepeatSE.Value = System.Int32.Parse(KMDCell.Actions[_iActionIndex].Parameters);
             this.myRepeatSE.Left = comboLeft;
