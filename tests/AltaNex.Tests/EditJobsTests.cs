@@ -415,6 +415,12 @@ namespace AltaNex.Tests
                     Edit.Mouse(area, "MouseDown", new Point(10, 10));
                     Edit.Mouse(area, "MouseMove", new Point(60, 40));
                     Edit.Mouse(area, "MouseUp", new Point(60, 40));
+                    // A drawn rounded rectangle gets its property panel.
+                    Edit.Tool(f, "Afgeronde rechthoek").PerformClick();
+                    Edit.Mouse(area, "MouseDown", new Point(70, 10));
+                    Edit.Mouse(area, "MouseMove", new Point(120, 40));
+                    Edit.Mouse(area, "MouseUp", new Point(120, 40));
+                    Assert.Single(Edit.All(f).OfType<DrawTools.CellRectanglePropertyArea>());
                     Edit.Shot("11_cell_editor");
                     Edit.Button(f, buttonArg).PerformClick();
                 });

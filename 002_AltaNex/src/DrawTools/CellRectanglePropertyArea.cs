@@ -48,12 +48,16 @@ namespace DrawTools
             fillTransparencyLbl.Text = "Transparantie " + KMDElement.fillColorTransparency.ToString() + "%";
             fillTransparencyHSB.Value = KMDElement.fillColorTransparency;
 
-            // The balance is set before the rounding. The balance handler resets it to 0 while the
-            // rounding is still 0.
+            // The radii are read first, because each Value set below writes RH and RW back. The
+            // rounding is set before the balance, since the balance handler resets it to 0 while
+            // the rounding is still 0.
             if (KMDElement.Type == ElementType.RoundedRectangle)
             {
-                roundingDiffNumericUpDown.Value = KMDElement.RW;
-                roundingNumericUpDown.Value = KMDElement.RH;
+                int rh = KMDElement.RH;
+                int rw = KMDElement.RW;
+                roundingDiffNumericUpDown.Value = 0;
+                roundingNumericUpDown.Value = (rh + rw) / 2;
+                roundingDiffNumericUpDown.Value = (rh - rw) / 2;
             }
             else
             {
@@ -382,6 +386,8 @@ namespace DrawTools
             updateRoundings();
 
             // keep the rounding visble in the drawArea
+            if (Parent == null)
+                return;
             int zoom = ((DrawToolsForm)Parent).cellZoomFactor;
             // Rectangle.Width may be negative for a rectangle drawn right to left, so both signs
             // are checked. The zoomed RW must not exceed half the width.
