@@ -349,7 +349,7 @@ namespace dalrebex
                         string NLSub = symbol.categories.NL[0];
                         if (NLSub.Length > 0)
                         {
-                            int subindex = catNLUS[index].NL_sub.FindIndex(x => x.ToLower() == NLSub.ToLower());
+                            int subindex = catNLUS[index].NL_sub == null ? -1 : catNLUS[index].NL_sub.FindIndex(x => x.ToLower() == NLSub.ToLower());
                             nlItem.SubIndex = subindex;
                             if (subindex >= 0)
                                 nlItem.SubName = NLSub;
@@ -389,6 +389,7 @@ namespace dalrebex
                         ArchiveOperationResult ret = myZip.ExtractFile(zipPathArg, stream);
                         if (ret.FilesAffected > 0)
                         {
+                            stream.Position = 0;
                             image.BeginInit();
                             image.StreamSource = stream;
                             // OnLoad decodes the whole stream during EndInit, so the image stays
@@ -434,7 +435,9 @@ namespace dalrebex
                             ArchiveOperationResult ret = myZip.ExtractFile(zipFn, stream);
                             if (ret.FilesAffected > 0)
                             {
-                                bitmap = new System.Drawing.Bitmap(stream);
+                                stream.Position = 0;
+                                using (System.Drawing.Bitmap decoded = new System.Drawing.Bitmap(stream))
+                                    bitmap = new System.Drawing.Bitmap(decoded);
                                 return true;
                             }
                         }
