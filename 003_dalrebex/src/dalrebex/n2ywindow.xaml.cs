@@ -48,6 +48,8 @@ namespace dalrebex
 
         public Boolean? Launch()
         {
+            if (SearchText != null)
+                TextSearch.Text = SearchText;
             return ShowDialog();
         }
 
@@ -211,6 +213,8 @@ namespace dalrebex
         {
             if (TreeText.SelectedIndex >= 0)
                 ShowImage(TreeText.SelectedIndex, false);
+            else
+                SelectedItem = null;
         }
 
         private void TreeText_KeyDown(object sender, KeyEventArgs e)
