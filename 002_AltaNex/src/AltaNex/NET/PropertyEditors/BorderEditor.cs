@@ -88,10 +88,9 @@ namespace AltaNex.NET.PropertyEditors
         public override object EditValue(System.ComponentModel.ITypeDescriptorContext context, IServiceProvider provider, object value)
         {
             //Get the service
-            if (_editorService == null)
-                _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+            _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
-            // The editor service is kept from the first edit and reused. Reading Control.Width
+            // The editor service comes from this edit's provider. Reading Control.Width
             // here creates the shared control on the first edit, which the lines below depend on.
             // The form is 100 pixels larger than the control in each direction.
             _holderForm = new Form()

@@ -89,8 +89,7 @@ namespace AltaNex.NET.PropertyEditors
                 Control.Value = (int)value;
 
                 //Get the service
-                if (_editorService == null)
-                    _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+                _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
                 //Some info
                 _refreshableObject = context.Instance as IRefreshable;

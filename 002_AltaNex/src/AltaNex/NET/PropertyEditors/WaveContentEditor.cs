@@ -111,13 +111,12 @@ namespace AltaNex.NET.PropertyEditors
             Control.SelectedWave = waveContentFile;
 
             //Get the service
-            if (_editorService == null)
-                _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
+            _editorService = (IWindowsFormsEditorService)provider.GetService(typeof(IWindowsFormsEditorService));
 
             // A control has a single parent, so this moves it out of the form used in the previous
             // edit.
             _holderForm.Controls.Add(Control);
-            // The editor service is kept from the first edit and reused; this blocks until the
+            // The editor service comes from this edit's provider; this blocks until the
             // holder form is closed.
             _editorService.ShowDialog(_holderForm);
             // There is no OK or Cancel check: whatever wave is selected when the dialog closes is
