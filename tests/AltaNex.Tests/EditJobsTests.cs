@@ -167,7 +167,7 @@ namespace AltaNex.Tests
     }
 
     /// <summary>
-    /// One test per editing job (JOBS.md 2-7, 10-14), through the side bar, the page window and
+    /// One test per editing job, through the side bar, the page window and
     /// the MainForm Handle* methods the quick menu and keys call.
     /// </summary>
     public class EditJobsTests
