@@ -6,7 +6,7 @@ namespace WordDatabase
 {
     /// <summary>
     /// The word database TekstDb.sdf: table Woorden, one row per word with its forms (see
-    /// 002_AltaNex/DB/TekstDb.sql).
+    /// AltaNex/DB/TekstDb.sql).
     /// </summary>
     public class TXTDatabase
     {
