@@ -922,17 +922,14 @@ namespace AltaNex.NET
 
             PropertyGrid propertyGrid = new PropertyGrid();
             object activeObject = new object();
-            int activePageIndex = 0;
             int pageIndex = 0;
             int cellIndex = 0;
             int elementIndex = 0;
 
-            // The second out value is used as the cell index below.
-            getSubject(out activeObject, out activePageIndex);
+            getSubject(out activeObject, out cellIndex);
 
             Page page = (Page)activeObject;
             pageIndex = Document.Pages.IndexOf(page);
-            cellIndex = activePageIndex;
             // The edited element is always the last element of that cell, which is the one
             // QuickAddElement has just added.
             elementIndex = Document.Pages[pageIndex].Cells[cellIndex].Elements.Count - 1;

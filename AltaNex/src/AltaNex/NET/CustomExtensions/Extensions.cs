@@ -149,11 +149,8 @@ namespace AltaNex.NET.CustomExtensions
             // Marks the thumbnail work as a critical region for the runtime host, so a failure
             // here is treated as possibly affecting the whole application domain.
             System.Threading.Thread.BeginCriticalRegion();
-            System.Drawing.Image img = Image.Clone() as System.Drawing.Image;
             // The default background and border from the common settings are always used.
             bmp = thumbnail(Image, ThumbnailSize, shbrush, shpen, PictureFormat);            
-            if (img != null)
-                img.Dispose();
             System.Threading.Thread.EndCriticalRegion();
             return bmp;
         }
