@@ -201,10 +201,10 @@ namespace dalrebex
                 BitmapEncoder enc = new BmpBitmapEncoder();
                 enc.Frames.Add(BitmapFrame.Create(bitmapImage));
                 enc.Save(outStream);
-                System.Drawing.Bitmap eriei = new System.Drawing.Bitmap(outStream);
+                System.Drawing.Bitmap decoded = new System.Drawing.Bitmap(outStream);
                 // The copy is made so the returned bitmap does not depend on outStream, which is
                 // disposed when this method returns.
-                return new System.Drawing.Bitmap(eriei);
+                return new System.Drawing.Bitmap(decoded);
             }
         }
 
