@@ -1611,16 +1611,10 @@ namespace DrawTools
             this.myIRSendManufacturerCMB.Height = 21;
             this.myIRSendManufacturerCMB.DropDownStyle = ComboBoxStyle.DropDownList;
             this.myIRSendManufacturerCMB.SelectedIndexChanged += new System.EventHandler(this.myIRSendManufacturerCMB_SelectedIndexChanged);
-            this.myIRSendManufacturerCMB.Items.Clear();
 
             this.Controls.Add(this.myIRSendManufacturerCMB);
 
-            List<string> brands;
-            if (this.myIrDatabase.GetBrand(out brands) > 0)
-            {
-                foreach (string Value in brands)
-                    this.myIRSendManufacturerCMB.Items.Add(Value);
-            }
+            LoadIrManufacturers();
 
             this.myIRSendManufacturerLbl.Text = "Fabrikant";
             this.myIRSendManufacturerLbl.Left = myIRSendManufacturerCMB.Left;
@@ -1722,13 +1716,8 @@ namespace DrawTools
             this.Refresh();
        		DisplayStatus();
         }
-        private void myIRSendDatabaseCMB_SelectedIndexChanged(object sender, System.EventArgs e)
+        private void LoadIrManufacturers()
         {
-            if (this.myIRSendDatabaseCMB.Text == "Create")
-                this.myIrDatabase = KMDCreate.CreateIrDatabase;
-            else if (this.myIRSendDatabaseCMB.Text == "T3")
-                this.myIrDatabase = KMDCreate.DocumentIrDatabase;
-
             this.myIRSendManufacturerCMB.Items.Clear();
             List<string> brands;
             if (this.myIrDatabase.GetBrand(out brands) > 0)
@@ -1736,6 +1725,15 @@ namespace DrawTools
                 foreach (string Value in brands)
                     this.myIRSendManufacturerCMB.Items.Add(Value);
             }
+        }
+        private void myIRSendDatabaseCMB_SelectedIndexChanged(object sender, System.EventArgs e)
+        {
+            if (this.myIRSendDatabaseCMB.Text == "Create")
+                this.myIrDatabase = KMDCreate.CreateIrDatabase;
+            else if (this.myIRSendDatabaseCMB.Text == "T3")
+                this.myIrDatabase = KMDCreate.DocumentIrDatabase;
+
+            LoadIrManufacturers();
             if (this.myIRSendManufacturerCMB.Items.Count > 0)
                 this.myIRSendManufacturerCMB.SelectedIndex = 0;
 
