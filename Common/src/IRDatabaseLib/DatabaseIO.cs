@@ -699,8 +699,6 @@ namespace IRDatabaseLib
 
                         int results = cmd.ExecuteNonQuery();
                         returncode = 4;
-                        DB.Close();
-                        DB.Open();
 
                         // BinCODE is the column that sendIrOutDbNew selects as BinCode.
                         cmd.CommandText = string.Format(
@@ -709,8 +707,6 @@ namespace IRDatabaseLib
 
                         results = cmd.ExecuteNonQuery();
                         returncode = 5;
-                        DB.Close();
-                        DB.Open();
 
                         // IrLearnd is widened to nvarchar(4000) so longer learned code strings
                         // fit.
