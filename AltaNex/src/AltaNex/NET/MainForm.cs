@@ -629,6 +629,9 @@ namespace AltaNex.NET
                             // The bitmap is copied because bmp only wraps the pinned buffer, which
                             // is freed in finally.
                             img = new Bitmap(bmp);
+                            // Rotate180FlipX is a vertical flip. It turns the bottom-up row order
+                            // of the DIB upright.
+                            img.RotateFlip(RotateFlipType.Rotate180FlipX);
                         }
                         finally
                         {
@@ -655,14 +658,11 @@ namespace AltaNex.NET
         private Image getClipboardImage()
         {
             Image img = null;
-            // The Clipboard.ContainsImage test guards the RotateFlip call below against a null
+            // The Clipboard.ContainsImage test guards the format checks below against a null
             // image.
             if (System.Windows.Forms.Clipboard.ContainsImage())
             {
                 img = getImageFromClipboard();
-                // Rotate180FlipX is a vertical flip. It turns the bottom-up row order of a DIB
-                // upright, and it is applied to every image returned here.
-                img.RotateFlip(RotateFlipType.Rotate180FlipX);
 
                 // The format name is written only to debug output; it does not affect the returned
                 // image.
