@@ -213,6 +213,17 @@ namespace AltaNex.Tests
                 Assert.False(UserAction.Playing);
                 Assert.Equal(3, KMDCreate.Doc.Pages.Count);
             });
+            // Annuleren on the prompt to close the changed set keeps it open, and nothing is replayed into it.
+            string regressionSet = TestApp.TempDir("regression");
+            File.WriteAllText(Path.Combine(regressionSet, UserAction.LogFile), log + "\n");
+            TestApp.Ui(() =>
+            {
+                KMDCreate.Doc._hasChanged = true;
+                TestApp.AnswerNext(f => { f.DialogResult = DialogResult.Cancel; TestApp.AnswerNext(DialogResult.OK); });
+                TestApp.Form.HandleRegressDocument(Path.GetFileName(regressionSet), Path.GetDirectoryName(regressionSet) + "\\");
+                Assert.Equal(3, KMDCreate.Doc.Pages.Count);
+                KMDCreate.Doc._hasChanged = false;
+            });
         }
         /// <summary>A database made the way the editor's .sdf files are, through the SQL CE stand-in.</summary>
         internal static string MakeDatabase(string schemaArg, string fileArg)

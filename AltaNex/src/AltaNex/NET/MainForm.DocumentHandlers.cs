@@ -547,14 +547,14 @@ namespace AltaNex.NET
             try
             {
                 UserAction.RegressionSet = pathArg + docNameArg;
-                // A regression run needs the log file inside the set folder. Without it nothing
-                // happens, and the current project is not closed.
+                // A regression run needs the log file inside the set folder. Without it, or when
+                // the user cancels closing the current project, nothing happens.
                 regressionFile = UserAction.RegressionSet + @"\" + UserAction.LogFile;
 
                 if (File.Exists(regressionFile))
                 {
                     //close        
-                    HandleCloseProject();
+                    if (!HandleCloseProject()) return;
 
                     //perform action
                     UserAction.Run(regressionFile);
