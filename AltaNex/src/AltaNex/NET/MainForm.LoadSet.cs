@@ -548,7 +548,11 @@ namespace AltaNex.NET
             {
                 KMDCreate.PathOfSet = docPath;
                 // Editing happens on a copy in the project directory, never on the source set.
-                CopyProjectFilesToTempProject(docPath, docWadiMode);
+                if (!CopyProjectFilesToTempProject(docPath, docWadiMode))
+                {
+                    _singleProgressBar.SetSubArgs("Oude werkkopie kon niet verwijderd worden. Openen van " + docNameArg + " afgebroken!", "Werkkopie in gebruik", Progressmode.Exclamation);
+                    return;
+                }
                 LoadSet(KMDCreate.ProjectDirectory);
                 Cursor.Current = Cursors.Default;
                 // Set again because loading sets it to the working-copy directory.
@@ -623,7 +627,11 @@ namespace AltaNex.NET
                 Progressmode docWadiMode = Progressmode.ReadFromHdDevice;
                
 
-                CopyProjectFilesToTempProject(docPath, docWadiMode);
+                if (!CopyProjectFilesToTempProject(docPath, docWadiMode))
+                {
+                    MessageBox.Show("Oude werkkopie kon niet verwijderd worden. Openen van " + docNameArg + " afgebroken!");
+                    return false;
+                }
                 LoadSet(KMDCreate.ProjectDirectory);
                 Cursor.Current = Cursors.Default;
                 KMDCreate.PathOfSet = docPath; // does not reset in load;
