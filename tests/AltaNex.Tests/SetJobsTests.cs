@@ -165,6 +165,8 @@ namespace AltaNex.Tests
             WaitSaved();
             Assert.Equal(3, Document.LoadDocRefs(setPath).ValidPageRefs.Count);
             Assert.Equal(3, Directory.GetFiles(setPath + "\\Sheet", "*.xml").Length);
+            // A saved page file is known again by the page ID it holds.
+            Assert.Equal(TestApp.Ui(() => KMDCreate.Doc.Pages.Last().ID), FileActions.GetSavedPageID(sheet));
         }
 
         [Fact]

@@ -922,8 +922,8 @@ namespace AltaNex.NET
         }
 
         /// <summary>
-        /// Reads the file as a bare Page, not a Document wrapper. Returns Guid.Empty when the file
-        /// is missing or yields no page.
+        /// Reads the page from its Document wrapper, as LoadPage does. Returns Guid.Empty when the
+        /// file is missing or yields no page.
         /// </summary>
         public static Guid GetSavedPageID(string Path)
         {
@@ -931,8 +931,7 @@ namespace AltaNex.NET
 
             if (File.Exists(Path))
             {
-                Page page = null;
-                XML.Deserialize<Page>(Path, ref page);
+                Page page = LoadPage(Path);
                 if (page != null)
                     ret = page.ID;
             }
