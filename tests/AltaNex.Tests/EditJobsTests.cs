@@ -331,6 +331,15 @@ namespace AltaNex.Tests
             string set = Edit.Save("Fruit");
             Assert.True(File.Exists(set + "\\Picture\\" + picture.ImageUniqueName));
             Assert.Contains("UniqueName=\"" + picture.ImageUniqueName + "\" ReferenceCount=\"1\"", File.ReadAllText(set + ".kdf"));
+            // Counting picture use warns about a page file that cannot be read.
+            DocRefs refs = Document.LoadDocRefs(set);
+            File.WriteAllText(refs.AllPageRefs[0].SheetFileName, "kapot");
+            TestApp.Ui(() =>
+            {
+                TestApp.AnswerNext(m => { shown = DeviceJobsTests.Message(m); m.DialogResult = DialogResult.OK; });
+                Assert.Empty(FileActions.GetPictureUse(set, refs));
+            });
+            Assert.Contains("Fout tijdens inlezen pagina", shown);
         }
 
         [Fact]

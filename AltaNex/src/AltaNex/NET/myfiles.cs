@@ -529,11 +529,11 @@ namespace AltaNex.NET
                     // Keeps the window responsive while pages are loaded one by one.
                     Application.DoEvents();
                     curPage = pr.LoadPage();
-                    curPage.Parent = KMDCreate.Doc;
                     if (curPage == null)
                         MessageBox.Show("Fout tijdens inlezen pagina " + pr.PageShowName, "Pagina niet ingelezen", MessageBoxButtons.OK, MessageBoxIcon.Warning);
                     else
                     {
+                        curPage.Parent = KMDCreate.Doc;
                         // Write something about each page
                         System.Diagnostics.Debug.WriteLine(string.Format("Bezig met Verwerken met Blad:{0}" + curPage.Name, curPage.PageNumber));
                         curPage.Background.Transparent = true;
