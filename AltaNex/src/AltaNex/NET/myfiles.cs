@@ -110,7 +110,7 @@ namespace AltaNex.NET
 
         /// <summary>
         /// Writes to "tempFile.tmp" in the current working directory and only then replaces the
-        /// target, so a failed write leaves the target untouched. Exceptions are swallowed.
+        /// target, so a failed write leaves the target untouched. An exception returns false.
         /// </summary>
         public static bool safeWriteSingleLine(string fileNameArg, string lineArg)
         {
@@ -130,7 +130,7 @@ namespace AltaNex.NET
                     File.Move("tempFile.tmp", fileNameArg);
                 }
             }
-            catch (Exception) { }
+            catch (Exception) { success = false; }
             return success;
         }
 
