@@ -275,6 +275,13 @@ namespace AltaNex.Tests
             Assert.Equal(new[] { "Aan/uit", "Volume +" }, device.Buttons.Select(b => b.Button));
             Assert.Equal(12, device.Buttons[0].ButtonCode);
             Assert.Equal("rc5.irp", device.Buttons[0].IRPFile);
+            // A device deleted after Ja reports success and is gone.
+            TestApp.Ui(() =>
+            {
+                TestApp.AnswerNext(DialogResult.Yes);
+                Assert.Equal(0, io.EreaseIrDbDevice(2, "Bravia"));
+            });
+            Assert.Equal(0, io.GetDevices("Sony", out devices));
             io.closeIrDb();
         }
 

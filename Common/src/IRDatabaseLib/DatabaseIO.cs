@@ -601,6 +601,8 @@ namespace IRDatabaseLib
 
 
                         DB.Close();
+                        // 0 means the deletes ran.
+                        retcode = 0;
                     }
                 }
             }
