@@ -209,8 +209,8 @@ namespace Common
             else
             {
                 // Records to the shared temporary path and deletes any previous file there first.
-                // On IOException the panel disposes itself and returns before any control is
-                // created.
+                // On IOException the panel disposes itself and passes the exception on before any
+                // control is created.
                 outputFilename = Common.Media.Settings.tempRecPath;
 
                 outputFolder = Path.GetDirectoryName(outputFilename);
@@ -226,7 +226,7 @@ namespace Common
                 {
                     Debug.WriteLine(ex.Message);
                     Dispose();
-                    return;
+                    throw;
                 }
 
                 InitializeComponent();
@@ -265,7 +265,7 @@ namespace Common
                 {
                     Debug.WriteLine(ex.Message);
                     Dispose();
-                    return;
+                    throw;
                 }
 
 
