@@ -219,7 +219,7 @@ namespace AltaNex.Tests
             TestApp.Ui(() =>
             {
                 KMDCreate.Doc._hasChanged = true;
-                TestApp.AnswerNext(f => { f.DialogResult = DialogResult.Cancel; TestApp.AnswerNext(DialogResult.OK); });
+                TestApp.AnswerNext(DialogResult.Cancel);
                 TestApp.Form.HandleRegressDocument(Path.GetFileName(regressionSet), Path.GetDirectoryName(regressionSet) + "\\");
                 Assert.Equal(3, KMDCreate.Doc.Pages.Count);
                 KMDCreate.Doc._hasChanged = false;
