@@ -884,9 +884,12 @@ namespace AltaNex.NET
             catch (Exception e)
             {
                 System.Diagnostics.Debug.WriteLine(e.StackTrace);
-                // A partly written file is removed first, since File.Move does not overwrite.
-                if (File.Exists(pathArg + "_tmp") && File.Exists(pathArg)) File.Delete(pathArg);
-                if (File.Exists(pathArg + "_tmp")) File.Move(pathArg + "_tmp", pathArg);
+                if (File.Exists(pathArg + "_tmp"))
+                {
+                    // A partly written file is removed first, since File.Move does not overwrite.
+                    if (File.Exists(pathArg)) File.Delete(pathArg);
+                    File.Move(pathArg + "_tmp", pathArg);
+                }
                 bReturn = false;
             }
             // Parent is restored whether or not saving succeeded.
